@@ -34,7 +34,11 @@ namespace HydroLinkCore
             Read,
             Write,
             Private,
-            Action
+            Action,
+            READ = Read, SENSORREAD = Read, ReadSensor = Read, READVARIABLE = Read, QUERY = Read,
+            WRITE = Write, SENSORWRITE = Write, WriteSensor = Write, COMMAND = Write,
+            ACTION = Action,
+            PRIVATE = Private, PrivateRead = Private, READ_PARAM = Private
         };
         /// <summary>
         /// Enumeration describing Interface types
@@ -68,7 +72,11 @@ namespace HydroLinkCore
             HL_INVALID_MSGTYPE,
             HL_PARAMETER_1_OUT_OF_RANGE,
             HL_INVALID_MESSAGE,
-            HL_NOT_IMPLEMENTED
+            HL_NOT_IMPLEMENTED,
+            HL_DAMAGED,
+            HS_INVALIDPARAMETER,
+            HL_SUCCESS = HL_OK,
+            Success = HL_OK
         };
         /// <summary>
         /// Enumeration for Message processing state

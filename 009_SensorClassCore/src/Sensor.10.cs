@@ -10,7 +10,7 @@ namespace SensorClassCore
     /// This class holds only nested types, which are reached as Sensor.Product, Sensor.Parameter
     /// and so on.
     /// </summary>
-    public class Sensor
+    public partial class Sensor
     {
 
         /// <summary>
@@ -179,7 +179,11 @@ namespace SensorClassCore
             SETPASSWORD,
             UPDATEFLASH,
             WRITEFLASH,
-            SETSTATION
+            SETSTATION,
+            MODECAL,
+            CONFIGINTERFACECONFIG,
+            CONFIGSIGPROCCONFIG,
+            DATALOGMULTIPLEFUNSCALED
         }
 
         /// <summary>
@@ -274,8 +278,154 @@ namespace SensorClassCore
             HMXT_EX,
             MIXXTATEX,
             MIXXT,
-            UNSPECIFIED
+            UNSPECIFIED,
+            HPORB,
+            HPORB2PRE117,
+            FMCRBLTINVALID,
+            HM01,
+            HP02,
+            HM02,
+            HP01,
+            HM01V2,
+            HM03,
+            HM04,
+            HTXT,
+            AggregateTrack,
+            Armor,
+            Armor2,
+            ArmorFuture,
+            ArmorSR2,
+            Blade,
+            BladeFuture,
+            BladeFuture2,
+            BrixOnlyArmor,
+            BrixOnlyArmorFuture,
+            BrixOnlyBladeFuture,
+            BrixOnlyLargeSmooth,
+            BrixOnlyMaster,
+            BrixOnlyMasterFuture,
+            BrixOnlySmallSmooth,
+            GaugeMaster,
+            GaugeMaster2,
+            GaugeMasterFuture,
+            GaugeMasterLite,
+            HSMultiMixedModePrimary,
+            HSMultiMixedModePrimaryLarge,
+            HSMultiMixedModePrimaryLightType,
+            HSMultiMixedModePrimaryRTV1,
+            HSMultiMixedModePrimarySmall,
+            HSMultiMixedModeSecondary,
+            HSMultiMixedModeSecondaryLarge,
+            HSMultiMixedModeSecondaryLightType,
+            HSMultiMixedModeSecondaryRTV1,
+            HSMultiMixedModeSecondarySmall,
+            IndependentLarge,
+            IndependentLargeSmooth,
+            IndependentLightype,
+            IndependentSmall,
+            IndependentSmallSmooth,
+            LegacyLarge,
+            LegacySmall,
+            LegacySmooth,
+            MixerBlade,
+            MixerBlade2,
+            MixerBladeFuture,
+            OrbiterPrimaryLarge,
+            OrbiterPrimaryLightype,
+            OrbiterPrimarySmall,
+            OrbiterPrimarySmallSmooth,
+            OrbiterSecondaryLarge,
+            OrbiterSecondaryLightype,
+            OrbiterSecondarySmall,
+            OrbiterSecondarySmallSmooth,
+            POS,
+            POS_MB2,
+            POS_SC2,
+            SlurryLine,
+            SlurryLineExternal,
+            Standard,
+            StandardSmooth,
+            VelocityAndSolids,
+            UNKNOWN = UNSPECIFIED
         }
+
+        /// <summary>
+        /// Product codes as SetSensorConfig compares them. Names that match a Product member take
+        /// its code; HPBX, HPMT_FS, HPMT_EX_FS, COND4, HMHT_FS, HMHT_EX and HMHT_EX_FS have no code
+        /// in the sources, so each was given a distinct unused number.
+        /// </summary>
+        public enum ProductTypes
+        {
+            NDEF = 0x0000,
+            HPORB = 0x0010,
+            HT = 0x0020,
+            HPSE = 0x0028,
+            HPBX = 0x0030,
+            HPM = 0x0040,
+            HPMT = 0x0048,
+            HPMT_EX = 0x004C,
+            HPMT_FS = 0x0050,
+            HPMT_EX_FS = 0x0054,
+            HL = 0x0080,
+            HP = 0x0100,
+            HPXT = 0x0108,
+            HPXT_EX = 0x010C,
+            HTEMP = 0x0201,
+            HTEMP_MIX = 0x0202,
+            HMHT_FS = 0x0210,
+            HMHT_EX = 0x0214,
+            HMHT_EX_FS = 0x0218,
+            ETM = 0x0400,
+            COND4 = 0x0800
+        }
+
+        /// <summary>
+        /// Action numbers sent with HydroLink.MessageType.Action. The sources give no numbers, so
+        /// these were chosen distinct within 1 to 999.
+        /// </summary>
+        public enum Action
+        {
+            COMMITTOFLASH = 1,
+            AVERAGEOFF = 2,
+            AVERAGEON = 3,
+            CALIBRATESTATUS = 4,
+            CALIBRATE = 5,
+            CHANGEADDRESS = 6,
+            BACKUPFLASH = 7,
+            RESTOREFLASH = 8
+        }
+
+        /// <summary>
+        /// Parameter numbers of the multi-value strings read with ReadSensorString. The sources
+        /// give no numbers, so these were chosen among the unused ones.
+        /// </summary>
+        public static class SenString
+        {
+            public const int AlldataU = 92;
+            public const int AllMoisturedata = 93;
+            public const int AlldataAT = 94;
+        }
+
+        /// <summary>
+        /// Private command numbers. IDUpdateflash 17, IDWriteflash 18 and IDSetPassword 30 are the
+        /// numbers the code itself uses; IDLoopback 1 answers "serial name"; the others were given
+        /// distinct unused numbers.
+        /// </summary>
+        public const int IDLoopback = 1;
+        public const int IDResonatorgraph = 2;
+        public const int IDResonatorparameters = 3;
+        public const int IDSignalParameters = 4;
+        public const int IDReadMinmaxTemp = 5;
+        public const int IDResetMinmaxTemp = 6;
+        public const int IDReadHardwarestatus = 7;
+        public const int IDHardwarediagnostic = 8;
+        public const int IDBinaryparameters = 9;
+        public const int IDWriteStationidAndName = 10;
+        public const int IDStoreFactoryConfiguration = 11;
+        public const int IDRestoreFactoryConfiguration = 12;
+        public const int IDUpdateflash = 17;
+        public const int IDWriteflash = 18;
+        public const int IDSetPassword = 30;
 
         #region task for firmware restore
 

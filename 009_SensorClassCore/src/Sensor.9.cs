@@ -31,7 +31,12 @@ namespace SensorClassCore
             Amplitude = 1,
             Voltage = 2,
             Energy = 3,
-            Intensity = 4
+            Intensity = 4,
+            F = Standard,
+            A = Amplitude,
+            V = Voltage,
+            E = Energy,
+            I = Intensity
         }
 
         /// <summary>

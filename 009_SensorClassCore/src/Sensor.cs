@@ -2000,20 +2000,6 @@ namespace SensorClassCore
         
         Timer hardwareDiagnosticTimer;
 
-        public delegate void RestoreSensorProgressDelegate(int progress);
-
-        public delegate void RestoreSensorCompleteDelegate(bool success);
-
-        public delegate void TaskFinished(String cmd, bool hlOK);        
-
-        public delegate void AirWaterCalWrite(double facomplete, int fwcomplete);
-        
-        public delegate void SensorUpgradeCompleteDelegate(string response);
-
-        public delegate void SensorFirmwareUpdateDelegate(double progress);
-
-        public delegate void LiveDataUpdated(Sensor s);
-
 
     }
     
