@@ -412,8 +412,8 @@ namespace Dalvevio.Anybus
             ADI_DefaultMap.Add(new AD_DefaultMapType(65535, PD_DirType.PD_END_MAP, 0, 0));
 
             ADI_Values.Clear();
-            ADI_Values.Add(1, 0);
-            ADI_Values.Add(2, 0);
+            ADI_Values.Add(1, (ushort)0);
+            ADI_Values.Add(2, (ushort)0);
         }
 
         /// <summary>
@@ -870,11 +870,11 @@ namespace Dalvevio.Anybus
             }
         }
 
-        public UInt16 Get_ADI_Float(int ADI)
+        public float Get_ADI_Float(int ADI)
         {
             lock (updating_ADI_List)
             {
-                return (UInt16)ADI_Values[ADI];
+                return (float)ADI_Values[ADI];
             }
         }
 
