@@ -125,5 +125,12 @@ namespace SensorCommunicationCore.Contracts
         [EnumMember]
         AveragingStatus,
 
+        // Aliases that the logger uses for the raw unscaled values; not part of the contract.
+        ModeF = RawUnscaledModeF,
+        ModeA = RawUnscaledModeA,
+        ModeV = RawUnscaledModeV,
+        ModeE = RawUnscaledModeE,
+        ModeI = RawUnscaledModeI,
+
     }
 }
