@@ -50,12 +50,14 @@ namespace Dalvevio.ExpansionBoards
         }
 
         public HHUB16DigIn(bool initialize)
+            : this(initialize, Environment.OSVersion.Platform == PlatformID.Unix ? new GpioController() : null)
         {
-            OperatingSystem os = Environment.OSVersion;
-            PlatformID pid = os.Platform;
+        }
 
-            if (pid == PlatformID.Unix)
-                this.controller = new GpioController();
+        /// <summary>Uses the given controller, so any GPIO driver can be handed in.</summary>
+        public HHUB16DigIn(bool initialize, GpioController controller)
+        {
+            this.controller = controller;
 
             // Opening pins needs the controller, which is only created on Unix, so passing true on
             // any other platform throws here.
