@@ -17,6 +17,14 @@ public class FenveRiaDBContext : DbContext
     public virtual DbSet<SiteEntities> SiteEntities { get; set; } 
     public virtual DbSet<UserEntities> UserEntities { get; set; }
 
+    /// <summary>
+    /// Creates the tables when the database file lacks them, so a caller needs no setup step.
+    /// </summary>
+    public FenveRiaDBContext()
+    {
+        Database.EnsureCreated();
+    }
+
     protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
     {
         // appsettings.json must exist beside the binaries; the development file is optional and

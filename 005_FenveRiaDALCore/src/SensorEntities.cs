@@ -204,8 +204,8 @@ namespace FenveRia.DALCore
         [Column("CalibrationCoefficientSSDModeI", TypeName = "float")]
         public double CalibrationCoefficientSsdmodeI { get; set; }
         /// <summary>
-        /// Although declared as a uniqueidentifier column, this is held as a string; on read any
-        /// string that parses as a Guid is handed to the configuration as a Guid.
+        /// Although declared as a uniqueidentifier column, this is held as a string, and it is
+        /// handed to the configuration's string property as text on read.
         /// </summary>
         [Column(TypeName = "uniqueidentifier")]
         public string CurrentCalibrationInUse { get; set; }

@@ -146,10 +146,9 @@ namespace FenveRia.DALCore
                     else if (val != null & ConfigProp.Name != "Id")
                     {
                         Guid g = new Guid();
-                        // String values that parse as a Guid are set as Guid values, which is what
-                        // the configuration's Guid properties need. A string property that happens
-                        // to hold Guid text would fail here.
-                        if (val.GetType() == typeof(String) && Guid.TryParse((String)val,out g))
+                        // String values that parse as a Guid are set as Guid values where the
+                        // configuration's property is a Guid; string properties keep the text.
+                        if (ConfigProp.PropertyType == typeof(Guid) && val.GetType() == typeof(String) && Guid.TryParse((String)val,out g))
                         {
                             dto.GetType().GetProperty(ConfigProp.Name).SetValue(dto, Guid.Parse((string)val), null);
                         }
