@@ -106,12 +106,10 @@ namespace Dalvevio.Math.Regressions
                     }
                 }
                 // Finished Loop - Assign Values Here
-                this.CoeffA = ASeed[0];
-                // The final search position is stored, which can differ from ABest even though the
-                // error reported is ErrorMin.
-                this.CoeffB = ASeed[1];
-                this.CoeffC = ASeed[2];
-                this.CoeffD = ASeed[3];
+                this.CoeffA = ABest[0];
+                this.CoeffB = ABest[1];
+                this.CoeffC = ABest[2];
+                this.CoeffD = ABest[3];
                 // Root of the least squared error divided by point count; for example ErrorMin 4
                 // over 8 points gives 0.25.
                 this.BestFitError = System.Math.Sqrt(ErrorMin) / Convert.ToDouble(dataPointsToFit.Count);

@@ -118,6 +118,7 @@ namespace Dalvevio.Math.Regressions
         /// </summary>
         public override List<DataPoint> CalculateBestFitCoefficients(List<DataPoint> dataPointsToFit, CalibrationRuleSet RuleSet = CalibrationRuleSet.NoRules)
         {
+            CalibrationRuleFailure = CalibrationRuleError.NONE;
             try
             {
                 double sum1 = 0;

@@ -78,9 +78,6 @@ namespace Dalvevio.Math.Regressions
             return DataPoints;
         }
 
-        /// <summary>
-        /// Evaluates at the index 0,1,2,... rather than at each point's X.
-        /// </summary>
         public override List<DataPoint> GetBestFitPoints(List<DataPoint> points)
         {
             List<DataPoint> DataPoints = new List<DataPoint>();
@@ -89,7 +86,8 @@ namespace Dalvevio.Math.Regressions
             int pointCount = 0;
             while (pointCount < points.Count)
             {
-                DataPoints.Add(new DataPoint(pointCount, this.CoeffC + (this.CoeffB * pointCount) + (this.CoeffA * pointCount * pointCount), ""));
+                double x = points[pointCount].X;
+                DataPoints.Add(new DataPoint(x, this.CoeffC + (this.CoeffB * x) + (this.CoeffA * x * x), ""));
                 pointCount++;
             }
 
