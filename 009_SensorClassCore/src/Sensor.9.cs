@@ -333,7 +333,7 @@ namespace SensorClassCore
         /// </summary>
         public static int GetMeasurementMode(string MeasurementMode, CultureInfo RequiredCulture)
         {
-            ResourceManager LanguageStrings = new ResourceManager("SensorClass.LanguageFolder.LanguageStrings", Assembly.GetExecutingAssembly());
+            ResourceManager LanguageStrings = new ResourceManager("SensorClassCore.Languages.LanguageStrings", Assembly.GetExecutingAssembly());
             if (LanguageStrings.GetString("StdModeText", RequiredCulture) == MeasurementMode)
                 return (int)Sensor.Mode.Standard;
             else if (LanguageStrings.GetString("ModeAText", RequiredCulture) == MeasurementMode)
@@ -367,14 +367,14 @@ namespace SensorClassCore
         /// </summary>
         private static int GetOPVariable(string TextOPVariable, CultureInfo RequiredCulture)
         {
-            ResourceManager LanguageStrings = new ResourceManager("SensorClass.LanguageFolder.LanguageStrings", Assembly.GetExecutingAssembly());
+            ResourceManager LanguageStrings = new ResourceManager("SensorClassCore.Languages.LanguageStrings", Assembly.GetExecutingAssembly());
             if (LanguageStrings.GetString("RawText", RequiredCulture) + " " + LanguageStrings.GetString("MoistureText", RequiredCulture) == TextOPVariable)
                 return (int)Sensor.LiveDataType.RawMoisture;
             else if (LanguageStrings.GetString("FilteredText", RequiredCulture) + " " + LanguageStrings.GetString("MoistureText", RequiredCulture) == TextOPVariable)
                 return (int)Sensor.LiveDataType.FilteredMoisture;
             else if (LanguageStrings.GetString("AverageText", RequiredCulture) + " " + LanguageStrings.GetString("MoistureText", RequiredCulture) == TextOPVariable)
                 return (int)Sensor.LiveDataType.AverageMoisture;
-            else if (LanguageStrings.GetString("Raw", RequiredCulture) + " US" == TextOPVariable)
+            else if (LanguageStrings.GetString("RawText", RequiredCulture) + " US" == TextOPVariable)
                 return (int)Sensor.LiveDataType.RawUnscaled;
             else if (LanguageStrings.GetString("FilteredText", RequiredCulture) + " US" == TextOPVariable)
                 return (int)Sensor.LiveDataType.FilteredUnscaled;
@@ -408,7 +408,7 @@ namespace SensorClassCore
             {
                 // Progress starts at 0 before the file is opened and reaches 100 only on success.
                 RestoreSensorProgress?.Invoke(0);
-                ResourceManager LanguageStrings = new ResourceManager("SensorClass.LanguageFolder.LanguageStrings", Assembly.GetExecutingAssembly());
+                ResourceManager LanguageStrings = new ResourceManager("SensorClassCore.Languages.LanguageStrings", Assembly.GetExecutingAssembly());
                 // English is the fallback culture when no header line matches any known language.
                 CultureInfo BackupCulture = CultureInfo.CreateSpecificCulture("en");
                 // Must use the same encoding BackupSensor writes with.
