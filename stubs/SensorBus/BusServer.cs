@@ -1,0 +1,246 @@
+// Stand-in for a sensor bus (the device): sensors at bus addresses, each with a parameter table
+// seeded from a plain data file, answering HydroLink frames over TCP on 127.0.0.1 and over a serial
+// line (one end of a socat pty pair), with the Ethernet adapter's configuration port (30718, UDP and
+// TCP) on the same host.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace SensorBus
+{
+    public class Sensor
+    {
+        public int Address;
+        public string Id = "";
+        public string Name = "";
+        public Dictionary<int, string> Parameters = new Dictionary<int, string>();
+    }
+
+    public class BusServer : IDisposable
+    {
+        private const byte STX = 0x02, ETX = 0x03, DLE = 0x10;
+        public const int AdapterPort = 30718;
+
+        public readonly Dictionary<int, Sensor> Sensors = new Dictionary<int, Sensor>();
+
+        /// <summary>The adapter's configuration block: byte 3 F9, IP at 4..7, gateway at 16..19,
+        /// baud code at 21, data port at 24..25 (low byte first).</summary>
+        public readonly byte[] AdapterBlock = new byte[32];
+
+        /// <summary>Line noise: the next reply goes out with a wrong checksum.</summary>
+        public bool GarbleNextReply;
+
+        public int Port { get; private set; }
+
+        private readonly List<Action> stops = new List<Action>();
+
+        /// <summary>Reads the seed file: lines "address parameter text", parameter a number or id/name.</summary>
+        public BusServer(string dataFile)
+        {
+            foreach (string line in File.ReadAllLines(dataFile))
+            {
+                string[] field = line.Split(' ', 3);
+                if (line.StartsWith("#") || field.Length < 2) continue;
+                int address = int.Parse(field[0]);
+                if (!Sensors.TryGetValue(address, out Sensor sensor)) Sensors[address] = sensor = new Sensor { Address = address };
+                string text = field.Length > 2 ? field[2] : "";
+                if (field[1] == "id") sensor.Id = text;
+                else if (field[1] == "name") sensor.Name = text;
+                else sensor.Parameters[int.Parse(field[1])] = text;
+            }
+            AdapterBlock[3] = 0xF9;
+            AdapterBlock[4] = 127;
+            AdapterBlock[7] = 1;        // IP 127.0.0.1, gateway 0.0.0.0
+            AdapterBlock[21] = 2;       // baud code of 9600
+        }
+
+        /// <summary>Serves the bus on TCP 127.0.0.1:port (0 takes a free port) and the adapter's
+        /// configuration port 30718 on UDP and TCP.</summary>
+        public void Start(int port)
+        {
+            TcpListener bus = new TcpListener(IPAddress.Loopback, port);
+            bus.Start();
+            Port = ((IPEndPoint)bus.LocalEndpoint).Port;
+            AdapterBlock[24] = (byte)(Port % 256);
+            AdapterBlock[25] = (byte)(Port / 256);
+            Accept(bus, Serve);
+            Accept(new TcpListener(IPAddress.Loopback, AdapterPort), ServeAdapter);
+            UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, AdapterPort));
+            stops.Add(udp.Close);
+            Run(() =>
+            {
+                while (true)
+                {
+                    IPEndPoint from = null;
+                    byte[] message = udp.Receive(ref from);
+                    byte[] reply = Configure(message, message.Length);
+                    if (reply != null) udp.Send(reply, reply.Length, from);
+                }
+            });
+        }
+
+        /// <summary>Serves the bus on a serial line: one end of a pty pair, opened as a file.</summary>
+        public void OpenSerial(string path)
+        {
+            FileStream line = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1);
+            stops.Add(line.Close);
+            Run(() => Serve(line));
+        }
+
+        public void Dispose()
+        {
+            foreach (Action stop in stops) stop();
+        }
+
+        private void Accept(TcpListener listener, Action<Stream> serve)
+        {
+            listener.Start();
+            stops.Add(listener.Stop);
+            Run(() =>
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    Run(() => { using (client) serve(client.GetStream()); });
+                }
+            });
+        }
+
+        private static void Run(Action action)
+        {
+            new Thread(() => { try { action(); } catch (Exception) { } }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>Reads frames (lead-in, STX, address, message number, type, parameter, ETX, two
+        /// checksum characters) and writes each answer; the request is not echoed.</summary>
+        private void Serve(Stream stream)
+        {
+            List<byte> frame = null;
+            bool escaped = false;
+            int etx = -1;
+            byte[] buffer = new byte[512];
+            int n;
+            while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                for (int i = 0; i < n; i++)
+                {
+                    byte b = buffer[i];
+                    if (etx >= 0)
+                    {
+                        frame.Add(b);
+                        if (frame.Count < etx + 3) continue;
+                        foreach (byte[] reply in Answer(frame, etx)) stream.Write(reply, 0, reply.Length);
+                        frame = null;
+                        etx = -1;
+                    }
+                    else if (!escaped && b == STX) frame = new List<byte>();
+                    else if (frame == null) continue;
+                    else
+                    {
+                        if (!escaped && b == ETX) etx = frame.Count;
+                        frame.Add(b);
+                        escaped = !escaped && b == DLE;
+                    }
+                }
+            }
+        }
+
+        private List<byte[]> Answer(List<byte> frame, int etx)
+        {
+            List<byte[]> replies = new List<byte[]>();
+            int sum = 0;
+            for (int i = 0; i < etx; i++) sum ^= frame[i];
+            if (etx < 4 || sum != (frame[etx + 1] - 0x40) * 16 + frame[etx + 2] - 0x40) return replies;   // a corrupt request is not answered
+            int address = frame[0] - 0x40;
+            int number = (frame[1] - 0x40) * 16 + frame[2] - 0x40;
+            List<byte> body = new List<byte>();
+            for (int i = 4; i < etx; i++)
+            {
+                if (frame[i] == DLE && i + 1 < etx) i++;     // DLE stuffing: the byte after a DLE is data
+                body.Add(frame[i]);
+            }
+            string text = Encoding.Latin1.GetString(body.ToArray());
+            lock (Sensors)
+            {
+                // Address 0 is the broadcast: every sensor answers in turn.
+                foreach (Sensor sensor in Sensors.Values.Where(s => address == 0 || s.Address == address))
+                    replies.Add(Frame(0x60 + sensor.Address, (number + 1) % 256, Reply(sensor, (char)frame[3], text)));
+            }
+            return replies;
+        }
+
+        private static string Reply(Sensor sensor, char type, string body)
+        {
+            if (type == 'P')
+            {
+                // Private: the parameter is one character whose code is the number; data follows it.
+                if (body.Length == 0) return "?";
+                if (body[0] == 1) return sensor.Id + " " + sensor.Name;
+                return Table(sensor, body[0], body.Length > 1 ? body.Substring(1) : null);
+            }
+            int space = body.IndexOf(' ');
+            if (!int.TryParse(space < 0 ? body : body.Substring(0, space), out int parameter)) return "?";
+            switch (type)
+            {
+                case 'R': return Table(sensor, parameter, null);
+                case 'W': return Table(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
+                case 'A': return "!";
+                default: return "?";
+            }
+        }
+
+        private static string Table(Sensor sensor, int parameter, string write)
+        {
+            if (!sensor.Parameters.TryGetValue(parameter, out string text)) return "?";
+            if (write == null) return text;
+            sensor.Parameters[parameter] = write;
+            return "!";
+        }
+
+        private byte[] Frame(int address, int number, string text)
+        {
+            List<byte> frame = new List<byte> { (byte)address, (byte)(0x40 + number / 16), (byte)(0x40 + number % 16) };
+            foreach (byte b in Encoding.Latin1.GetBytes(text))
+            {
+                if (b == STX || b == ETX || b == DLE) frame.Add(DLE);
+                frame.Add(b);
+            }
+            int sum = frame.Aggregate(0, (x, b) => x ^ b);
+            if (GarbleNextReply) sum ^= 1;
+            GarbleNextReply = false;
+            frame.Insert(0, STX);
+            frame.AddRange(new byte[] { ETX, (byte)(0x40 + sum / 16), (byte)(0x40 + sum % 16) });
+            return frame.ToArray();
+        }
+
+        /// <summary>The configuration port: a probe with byte 3 F8 is answered with the block; a
+        /// block with byte 3 FD replaces what the adapter reports.</summary>
+        private byte[] Configure(byte[] message, int length)
+        {
+            if (length < 4) return null;
+            lock (AdapterBlock)
+            {
+                if (message[3] == 0xF8) return (byte[])AdapterBlock.Clone();
+                if (message[3] == 0xFD) Array.Copy(message, 4, AdapterBlock, 4, Math.Min(length, AdapterBlock.Length) - 4);
+            }
+            return null;
+        }
+
+        private void ServeAdapter(Stream stream)
+        {
+            byte[] buffer = new byte[256];
+            int n, more;
+            while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
+            {
+                while (n >= 4 && buffer[3] == 0xFD && n < AdapterBlock.Length && (more = stream.Read(buffer, n, AdapterBlock.Length - n)) > 0) n += more;
+                byte[] reply = Configure(buffer, n);
+                if (reply != null) stream.Write(reply, 0, reply.Length);
+            }
+        }
+    }
+}
