@@ -352,6 +352,12 @@ namespace HydroLinkCore
         }
 
         /// <summary>
+        /// Where the Ethernet adapter discovery of SearchChannels is sent: the broadcast address
+        /// unless set to one host, e.g. 127.0.0.1 for an adapter on this machine.
+        /// </summary>
+        public static string DiscoveryAddress { get; set; } = IPAddress.Broadcast.ToString();
+
+        /// <summary>
         /// Logs how many messages have been sent since the last time it was reset
         /// </summary>
         public int MessagesSent { get; set; }
@@ -1197,13 +1203,27 @@ namespace HydroLinkCore
         {
             reply = new byte[1];
             TcpClient TCP = new TcpClient();
+            if (channeltype == IfaceType.Socket)
+            {
+                try
+                {
+                    int i = channeladdress.IndexOf(":");            // : in Ethernet address is IP Address:Port;
+                    TCP.Connect(IPAddress.Parse(channeladdress.Substring(0, i)), Convert.ToInt32(channeladdress.Substring(i + 1)));
+                }
+                catch (Exception e)
+                {
+                    errortext = "Error connecting to Ethernet Device: " + e.Message;
+                    return HLSTATUS.HL_EXCEPTION;
+                }
+            }
 
             HLSTATUS SendStatus = SendData(message, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), message.Length, ref TCP);            // Send the message
             System.Threading.Thread.Sleep(TimeOut);                                                                                        // Allow a message turn around time
             // reply starts as a one-byte zero array, so DataReceived replaces it with what
             // arrived. If nothing arrived it stays as that single 0x00.
             DataReceived(ref reply, ref TCP);                                                                                                                   // Gather the reply
-            return HLSTATUS.HL_OK;
+            if (TCP.Client.Connected) TCP.Client.Close();
+            return SendStatus;
         }
 
 
@@ -1313,6 +1333,7 @@ namespace HydroLinkCore
                 {
                     errortext = "No Channel Open";
                     returnObject.ErrorMessage = ErrorText;
+                    returnObject.ErrorCode = (int)HLSTATUS.HL_CHANNEL_NOT_OPEN;
                     return returnObject;
                 }
                 // A busy channel returns with ErrorText from an earlier call, since nothing new is
@@ -1320,6 +1341,7 @@ namespace HydroLinkCore
                 if (channelbusy)
                 {
                     returnObject.ErrorMessage = ErrorText;
+                    returnObject.ErrorCode = 3;
                     return returnObject;
                 }
                 lock (CommsLock)
@@ -1339,6 +1361,7 @@ namespace HydroLinkCore
                             errortext = "Error connecting to Ethernet Device: " + e.Message;
                             channelbusy = false;
                             returnObject.ErrorMessage = ErrorText;
+                            returnObject.ErrorCode = 1;
                             return returnObject;
                         }
                     }
@@ -1346,7 +1369,7 @@ namespace HydroLinkCore
                     returnObject.BytesSent = message;
 
                     // Currently arbitrarily transfer times this may be affected by a prescaler value but possibly not, doesn't matter anyway as we are only comparing transfer times
-                    returnObject.SendTransmissionTimeTicks = returnObject.BytesSent.Length * 10 * 10000000;
+                    returnObject.SendTransmissionTimeTicks = returnObject.BytesSent.Length * 10L * 10000000;
 
                     SendStatus = SendData(message, TimeOut, TimeOut, message.Length, ref TCP);                                                //Send the device identification message
                     Byte[] Geocom = new byte[1];
@@ -1356,7 +1379,7 @@ namespace HydroLinkCore
                         returnObject.Reply = TextReply;
 
                         // Currently arbitrarily transfer times this may be affected by a prescaler value but possibly not, doesn't matter anyway as we are only comparing transfer times
-                        returnObject.ReceiveTransmissionTimeTicks = returnObject.Reply.Length * 10 * 10000000;
+                        returnObject.ReceiveTransmissionTimeTicks = returnObject.Reply.Length * 10L * 10000000;
 
                         returnObject.TotalTransmissionTimeTicks = returnObject.SendTransmissionTimeTicks + returnObject.ReceiveTransmissionTimeTicks;
                     }
@@ -1365,6 +1388,7 @@ namespace HydroLinkCore
                         channelbusy = false;
                         if (TCP.Client.Connected) TCP.Client.Close();
                         returnObject.ErrorMessage = ErrorText;
+                        returnObject.ErrorCode = (int)SendStatus;
                         return returnObject;
                     }
                     channelbusy = false;
@@ -1388,12 +1412,13 @@ namespace HydroLinkCore
             // so "HH:mm:ss" becomes "HH:mm:ss.fff".
             tsFormat = System.Text.RegularExpressions.Regex.Replace(tsFormat, "(:ss|:s)", "$1.fff");
             returnObject.TimeStamp = DateTime.Now.ToString(tsFormat);
-            returnObject.TotalMessageTimeTicks = messageTimer.ElapsedTicks;
+            returnObject.TotalMessageTimeTicks = messageTimer.Elapsed.Ticks;
             // Turnaround is the measured time minus the estimated transmission time. With the
             // scaling above this can be negative.
             returnObject.TurnAroundTimeTicks = returnObject.TotalMessageTimeTicks - returnObject.TotalTransmissionTimeTicks;
 
             returnObject.ErrorMessage = errortext;
+            returnObject.ErrorCode = (int)SendStatus;
 
             return returnObject;
         }
@@ -1430,6 +1455,7 @@ namespace HydroLinkCore
                     {
                         errortext = "No Channel Open";
                         returnObject.ErrorMessage = ErrorText;
+                        returnObject.ErrorCode = (int)HLSTATUS.HL_CHANNEL_NOT_OPEN;
                         return returnObject;
                     }
                     if (channelbusy)
@@ -1868,6 +1894,7 @@ namespace HydroLinkCore
             {
                 Byte[] ByteData = new Byte[1];
                 HLSTATUS Status = SendMessage(Address, TXNum, Type, Message, TData, out ByteData, Timeout);
+                if (ByteData == null) { RData = String.Empty; return Status; }     // an early failure leaves no reply
                 int i = ByteData.Length;
                 // Decoded without UTF7Pad, so '+' in the reply may be misread.
                 RData = System.Text.Encoding.UTF7.GetString(ByteData);     // Parity checking should not be required at this time
@@ -2095,7 +2122,7 @@ namespace HydroLinkCore
         }
 
         /// <summary>
-        /// Broadcasts a UDP discovery to port 0x7846 and collects every adapter that answers within
+        /// Sends a UDP discovery to port 30718 at DiscoveryAddress and collects every adapter that answers within
         /// the wait window. Each entry is "IP:port", with the port read from reply bytes 24..25.
         /// </summary>
         HLSTATUS SearchEthernet()
@@ -2119,7 +2146,7 @@ namespace HydroLinkCore
                 s.ReceiveTimeout = 8000;
                 int index;
 
-                IPEndPoint TargetEP = new IPEndPoint(IPAddress.Broadcast, 0x7846);
+                IPEndPoint TargetEP = new IPEndPoint(IPAddress.Parse(DiscoveryAddress), 30718);
 
                 for (index = 0; index < 4; DiscoveryCommand[index++] = 0) ;
                 DiscoveryCommand[3] = 0xF8;                                               // 0xF8 = Discovery message
@@ -2226,7 +2253,7 @@ namespace HydroLinkCore
                     }
                     break;
                 // An Ethernet link has no lasting connection. Opening only reads the adapter's
-                // configuration over port 0x7846 (30718); each message later makes its own TCP
+                // configuration over port 30718; each message later makes its own TCP
                 // connection to the IP:port in channeladdress.
                 case IfaceType.Socket:
                     TcpClient TCP = new TcpClient();
@@ -2244,7 +2271,7 @@ namespace HydroLinkCore
                         ipaddr = channeladdress.Substring(0, pos);      // Use the : to split the values accordingly
 
                         // Attempt to make the connection
-                        TCP.Connect(IPAddress.Parse(ipaddr), 0x7846);							// Ethernet Device messages all go on port 30718 (which is 0x7846)
+                        TCP.Connect(IPAddress.Parse(ipaddr), 30718);							// Ethernet Device messages all go on port 30718 (which is 0x77FE)
                         NetworkStream NetworkData = TCP.GetStream();                            // Our data is in the form of a TCP stream
                         NetworkData.Write(DiscoveryCommand, 0, DiscoveryCommand.Length);
 
@@ -2259,8 +2286,9 @@ namespace HydroLinkCore
 
                             #region Translate reply and populate the config objects
                             // A byte 3 of 0xF9 marks a discovery reply. Bytes 4..7 hold the
-                            // adapter's IP, all zero meaning DHCP, and bytes 24..25 hold the data
-                            // port, low byte first: 0x46 at 24 and 0x78 at 25 give 30718.
+                            // adapter's IP, all zero meaning DHCP, bytes 16..19 the gateway, byte 21
+                            // the baud code, and bytes 24..25 hold the data port, low byte first:
+                            // 0xFE at 24 and 0x77 at 25 give 30718.
                             if (ResponseData[3] == 0xF9)
                             {
                                 ethernetdeviceconfig.IPAddress = Convert.ToString(ResponseData[4]) + "." + Convert.ToString(ResponseData[5]) + "." + Convert.ToString(ResponseData[6]) + "." + Convert.ToString(ResponseData[7]);
@@ -2273,6 +2301,8 @@ namespace HydroLinkCore
                                     ethernetdeviceconfig.DHCP = false;
                                 }
                                 ethernetdeviceconfig.Port = ResponseData[25] * 256 + ResponseData[24];
+                                ethernetdeviceconfig.Gateway = ResponseData[16] + "." + ResponseData[17] + "." + ResponseData[18] + "." + ResponseData[19];
+                                ethernetdeviceconfig.BaudRate = ResponseData[21];
                             }
                             else
                             {
@@ -3438,10 +3468,6 @@ namespace HydroLinkCore
                                         if ((BroadcastIncoming[ReplyPos] == STX) || (BroadcastIncoming[ReplyPos] == ETX) || (BroadcastIncoming[ReplyPos] == DLE))
                                         {
                                             BroadcastState = MessageState.DATA_PROCESSING;
-                                            // The escaped byte is XORed into the checksum here and
-                                            // again below, so the two XORs cancel and an escaped
-                                            // byte adds nothing to the checksum.
-                                            ChecksumCalc = ChecksumCalc ^ BroadcastIncoming[ReplyPos];
                                             if (ReceivedArray[0] == 0x00)
                                             {
                                                 ReceivedArray[0] = BroadcastIncoming[ReplyPos];
@@ -3503,15 +3529,16 @@ namespace HydroLinkCore
                 }
 
                 // After a parse error the buffer and any unread bytes are dropped. After success
-                // or timeout the bytes past ReplyPos are shifted to the front and the rest is
-                // zero-filled, with the length unchanged.
+                // the bytes past ReplyPos are shifted to the front and the rest is zero-filled,
+                // with the length unchanged; after a timeout every byte has been parsed, so none is
+                // kept.
                 if (MessageStatus != HLSTATUS.HL_TIMEOUT && MessageStatus != HLSTATUS.HL_OK)
                     BroadcastIncoming = new Byte[1];
                 else
                 {
                     // "slide up" the remaining unused bytes if there are any
                     Byte[] newBroadcastIncoming = new Byte[BroadcastIncoming.Length];
-                    Buffer.BlockCopy(BroadcastIncoming, ReplyPos + 1, newBroadcastIncoming, 0, BroadcastIncoming.Length - (ReplyPos + 1));
+                    Buffer.BlockCopy(BroadcastIncoming, Math.Min(ReplyPos + 1, BroadcastIncoming.Length), newBroadcastIncoming, 0, Math.Max(BroadcastIncoming.Length - (ReplyPos + 1), 0));
                     BroadcastIncoming = newBroadcastIncoming;
                 }
 
@@ -3738,7 +3765,7 @@ namespace HydroLinkCore
             // Attempt to make the connection
             try
             {
-                TCP.Connect(IPAddress.Parse(ipaddr), 0x7846);							// HydroLink Ethernet Devices are always 0x7846
+                TCP.Connect(IPAddress.Parse(ipaddr), 30718);							// HydroLink Ethernet Devices are always 30718
                 NetworkStream NetworkData = TCP.GetStream();
                 NetworkData.Write(DiscoveryCommand, 0, DiscoveryCommand.Length);
 
@@ -3837,11 +3864,11 @@ namespace HydroLinkCore
                                     SetMessage[index] = Convert.ToByte(NewSettings.BaudRate);	// The baud rate speed setting	    
                                     break;
                                 case (24):
-                                    // For port 30718 (0x7846) this writes 0x46 then 0x78.
+                                    // For port 30718 (0x77FE) this writes 0xFE then 0x77.
                                     SetMessage[index] = Convert.ToByte(NewSettings.Port % 256);
                                     break;
                                 case (25):
-                                    SetMessage[index] = Convert.ToByte(NewSettings.Port / 256);      // 0x7846 is the default port
+                                    SetMessage[index] = Convert.ToByte(NewSettings.Port / 256);      // 30718 is the default port
                                     break;
                                 default:
                                     SetMessage[index] = ResponseData[index];
@@ -3849,7 +3876,7 @@ namespace HydroLinkCore
                             }
                         }			//About to send everything that was in and amend the message
 
-                        // Send the new configuration Ethernet Device messages all go on port 30718 (which is 0x7846)
+                        // Send the new configuration Ethernet Device messages all go on port 30718 (which is 0x77FE)
                         NetworkData.Write(SetMessage, 0, BytesRead);	 // Set Config
                         #endregion
                     }
