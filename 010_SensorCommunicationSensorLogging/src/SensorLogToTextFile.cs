@@ -50,9 +50,9 @@ namespace SensorCommunication.SensorLogging
                         case LogRate.TenSeconds: LogFileIntervalText = "10 " + rm.GetString("SecondsText"); break;
                         case LogRate.OneMinute: LogFileIntervalText = "1 " + rm.GetString("MinutesText"); break;
                         case LogRate.TenMinutes: LogFileIntervalText = "10 " + rm.GetString("MinutesText"); break;
+                        case LogRate.ThirtyMinutes: LogFileIntervalText = "30 " + rm.GetString("MinutesText"); break;
                         case LogRate.SixtyMinutes: LogFileIntervalText = "60 " + rm.GetString("MinutesText"); break;
-                        // Any rate without a case, including ThirtyMinutes, falls through to this
-                        // value, with no space before the unit.
+                        // Raw falls through to this value, with no space before the unit.
                         default: LogFileIntervalText = (.040).ToString() + rm.GetString("SecondsText"); break;
                     }
                     myFile.WriteLine(rm.GetString("LogFileIntervalText") + ":\t" + LogFileIntervalText);
