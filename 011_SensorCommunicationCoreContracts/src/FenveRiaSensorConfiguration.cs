@@ -659,28 +659,10 @@ namespace SensorCommunicationCore.Contracts
 		}
 
 		/// <summary>
-		/// Same by-name copy as above, but the lookup is case-sensitive and reads from a Sensor.
-		/// Property names still come from SensorConfiguration, so Sensor must expose each of them
-		/// under the same spelling.
+		/// Snapshots the Sensor into a SensorConfiguration, then copies that as the constructor above.
 		/// </summary>
-		public FenveRiaSensorConfiguration(Sensor SensorToSerialize)
+		public FenveRiaSensorConfiguration(Sensor SensorToSerialize) : this(new SensorConfiguration(SensorToSerialize))
 		{
-			PropertyInfo[] properties = typeof(SensorConfiguration).GetProperties();
-			int num = 0;
-			while (num < properties.Length)
-			{
-				PropertyInfo propertyInfo = properties[num];
-				try
-				{
-					object value = SensorToSerialize.GetType().GetProperty(propertyInfo.Name).GetValue(SensorToSerialize, null);
-					GetType().GetProperty(propertyInfo.Name).SetValue(this, value, null);
-				}
-				catch (NullReferenceException)
-				{
-					GetType().GetProperty(propertyInfo.Name).SetValue(this, null, null);
-				}
-				num++;
-			}
 		}
 
 		/// <summary>

@@ -259,6 +259,7 @@ namespace SensorCommunicationCore.Contracts
             switch (ConfigurationType)
             {
                 case Sensor.SensorConfig.OrbiterPrimaryLarge:
+                case Sensor.SensorConfig.OrbiterPrimaryLightype:
                 case Sensor.SensorConfig.OrbiterPrimarySmallSmooth:
                 case Sensor.SensorConfig.OrbiterSecondaryLarge:
                 case Sensor.SensorConfig.HSMultiMixedModePrimary:
