@@ -4,6 +4,7 @@
 // TCP) on the same host.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -19,6 +20,10 @@ namespace SensorBus
         public string Id = "";
         public string Name = "";
         public Dictionary<int, string> Parameters = new Dictionary<int, string>();
+        /// <summary>Values written under a calibration table and measurement mode, keyed "parameter table mode".</summary>
+        public Dictionary<string, string> Qualified = new Dictionary<string, string>();
+        /// <summary>The private commands' answers (seeded as "p" and the number).</summary>
+        public Dictionary<int, string> Private = new Dictionary<int, string>();
     }
 
     public class BusServer : IDisposable
@@ -51,6 +56,7 @@ namespace SensorBus
                 string text = field.Length > 2 ? field[2] : "";
                 if (field[1] == "id") sensor.Id = text;
                 else if (field[1] == "name") sensor.Name = text;
+                else if (field[1][0] == 'p') sensor.Private[int.Parse(field[1].Substring(1))] = text;
                 else sensor.Parameters[int.Parse(field[1])] = text;
             }
             AdapterBlock[3] = 0xF9;
@@ -181,24 +187,47 @@ namespace SensorBus
                 // Private: the parameter is one character whose code is the number; data follows it.
                 if (body.Length == 0) return "?";
                 if (body[0] == 1) return sensor.Id + " " + sensor.Name;
-                return Table(sensor, body[0], body.Length > 1 ? body.Substring(1) : null);
+                return Table(sensor.Private, body[0], body.Length > 1 ? body.Substring(1) : null);
             }
             int space = body.IndexOf(' ');
             if (!int.TryParse(space < 0 ? body : body.Substring(0, space), out int parameter)) return "?";
             switch (type)
             {
-                case 'R': return Table(sensor, parameter, null);
-                case 'W': return Table(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
+                case 'R': return Read(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
+                case 'W': return Write(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
                 case 'A': return "!";
                 default: return "?";
             }
         }
 
-        private static string Table(Sensor sensor, int parameter, string write)
+        /// <summary>A read may name a table and mode ("0 F") or a mode alone; a value written under
+        /// them answers, else the parameter's own value.</summary>
+        private static string Read(Sensor sensor, int parameter, string rest)
         {
-            if (!sensor.Parameters.TryGetValue(parameter, out string text)) return "?";
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length > 0 && sensor.Qualified.TryGetValue(parameter + " " + string.Join(" ", words), out string text)) return text;
+            return Table(sensor.Parameters, parameter, null);
+        }
+
+        /// <summary>A write of numbers beside a mode letter, "table mode value" or "value mode", keeps
+        /// the value under that table and mode; any other write replaces the parameter's value.</summary>
+        private static string Write(Sensor sensor, int parameter, string rest)
+        {
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int mode = Array.FindIndex(words, w => w.Length == 1 && "FAVEI".Contains(w));
+            if (mode < 0 || words.Length < 2 || !sensor.Parameters.ContainsKey(parameter)
+                || !words.Where((w, i) => i != mode).All(w => double.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+                return Table(sensor.Parameters, parameter, rest);
+            int value = mode == words.Length - 1 ? 0 : words.Length - 1;
+            sensor.Qualified[parameter + " " + string.Join(" ", words.Where((w, i) => i != value))] = words[value];
+            return "!";
+        }
+
+        private static string Table(Dictionary<int, string> table, int parameter, string write)
+        {
+            if (!table.TryGetValue(parameter, out string text)) return "?";
             if (write == null) return text;
-            sensor.Parameters[parameter] = write;
+            table[parameter] = write;
             return "!";
         }
 
