@@ -275,22 +275,22 @@ namespace SensorClassCore
             switch (ModeToRead)
             {
                 case (Mode.Standard):
-                    filteredmoisturemodef = mode_rmm;
+                    rawmoisturemodef = mode_rmm;
                 break;
                 case(Mode.Amplitude):
-                    filteredmoisturemodea = mode_rmm;
+                    rawmoisturemodea = mode_rmm;
                 break;
                 case(Mode.Voltage):
-                    filteredmoisturemodev = mode_rmm;
+                    rawmoisturemodev = mode_rmm;
                 break;
                 case(Mode.Energy):
-                    filteredmoisturemodee = mode_rmm;
+                    rawmoisturemodee = mode_rmm;
                 break;
                 case(Mode.Intensity):
-                    filteredmoisturemodei = mode_rmm;
+                    rawmoisturemodei = mode_rmm;
                 break;
                 case(Mode.Legacy):
-                    filteredmoisture = mode_rmm;
+                    rawmoisture = mode_rmm;
                 break;
             }
             return(mode_rmm);
