@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Xml;
 using System.Xml.Linq;
+using HydroLinkCore;
 using SensorClassCore;
 using SensorCommunicationCore.Contracts;
 using Xunit;
@@ -167,6 +169,124 @@ namespace Tests
             List<LantronixEthernetDevice> distinct = devices.Distinct(new LantronixDeviceComparer()).ToList();
 
             Assert.Equal(new[] { "127.0.0.1:10001", "127.0.0.2:10001" }, distinct.Select(d => d.ToString()));
+        }
+    }
+
+    /// <summary>
+    /// The contracts on the sensor-bus stand-in: a Sensor read over TCP, and the Ethernet adapter's
+    /// configuration port on 127.0.0.1.
+    /// </summary>
+    [Collection("bus")]
+    public class ContractsBusTests
+    {
+        private readonly BusFixture fixture;
+
+        public ContractsBusTests(BusFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        private Sensor Connect(int address)
+        {
+            HydroLink link = new HydroLink(HydroLink.IfaceType.Socket, fixture.Tcp);
+            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.OpenChannel());
+            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.SearchNetwork(100));
+            return new Sensor(link, link.Sensors.Single(s => s.Address == address), 500, 0);
+        }
+
+        private static void AssertSameProperties(object expected, object actual)
+        {
+            foreach (PropertyInfo p in expected.GetType().GetProperties())
+                Assert.True(Equals(p.GetValue(expected), p.GetValue(actual)), p.Name + ": " + p.GetValue(expected) + " vs " + p.GetValue(actual));
+        }
+
+        [Fact]
+        public void SensorSnapshotsConvertBothWays()
+        {
+            Sensor sensor = Connect(2);
+            sensor.ReadCalibrationCoefficients();
+
+            var config = new SensorConfiguration(sensor);
+            var fenveria = new FenveRiaSensorConfiguration(sensor);
+
+            Assert.Equal(("00C0FFEE", "Mixer Bay 2", "HS0102 v1.20", 2L, 0.1, -5.0, 2650.0, Config.HM08),
+                (config.Id, config.SensorName, config.FirmwareVersion, config.SensorAddress, config.CalibrationCoefficientA, config.CalibrationCoefficientC, config.CalibrationSsd, config.CustomConfigs));
+            Assert.Equal(("00C0FFEE", "Mixer Bay 2", 2, 0.1, 2650.0, 64, Config.HM08),
+                (fenveria.ID, fenveria.SensorName, fenveria.SensorAddress, fenveria.CalibrationCoefficientA, fenveria.CalibrationSSD, fenveria.ProductType, fenveria.CustomConfigs));
+            AssertSameProperties(fenveria, new FenveRiaSensorConfiguration(new SensorConfiguration(fenveria)));
+
+            Guid calibration = Guid.NewGuid();
+            config.CurrentCalibrationInUse = calibration.ToString();
+            fenveria = new FenveRiaSensorConfiguration(config);
+            Assert.Equal(calibration, fenveria.CurrentCalibrationInUse);
+            AssertSameProperties(config, new SensorConfiguration(fenveria));
+        }
+
+        [Fact]
+        public void StatusFlagsFollowTheStatusString()
+        {
+            Dictionary<int, string> table = fixture.Bus.Sensors[2].Parameters;
+            string seeded = table[69];
+            Sensor sensor = Connect(2);
+            try
+            {
+                table[69] = "100000110000011";
+                sensor.ReadSensorStatus();
+                var status = new SensorStatus(sensor);
+                Assert.True(status.DataInvalid && status.DigitalIn1 && status.DigitalIO2 && status.AutoTrackStatusLatched && status.DigitalIODirection);
+                Assert.False(status.DataInvalidLatched || status.Unreliable || status.OffscaleLatched || status.SensorHot || status.SensorColdLatched || status.AutoTrackStatus);
+
+                table[69] = "00000000000001";
+                sensor.ReadSensorStatus();
+                status = new SensorStatus(sensor);
+                Assert.True(status.AutoTrackStatusLatched);
+                Assert.False(status.DigitalIODirection);
+            }
+            finally
+            {
+                table[69] = seeded;
+            }
+        }
+
+        [Fact]
+        public void LiveDataComesFromTheSensorsReadings()
+        {
+            Sensor sensor = Connect(4);
+            sensor.ReadLiveData();
+
+            var live = new SensorLiveData(sensor);
+
+            Assert.Equal((48.20, 48.10, 7.25, 7.20, 7.18), (live.RawUscaled2, live.FilteredUnscaled2, live.RawMoisture, live.FilteredMoisture, live.AverageMoisture));
+            Assert.Equal((52.40, 52.35, 52.30, 12.40), (live.RawUnscaled, live.FilteredUnscaled, live.AverageUnscaled, live.Brix));
+            Assert.Equal((24.5, 23.9, 21.3), (live.ElectronicsTemperature, live.ResonatorTemperature, live.MaterialTemperature));
+        }
+
+        [Fact]
+        public void AdapterTakesTheDeviceAddressAndPort()
+        {
+            byte[] block = fixture.Bus.AdapterBlock;
+            byte[] before = (byte[])block.Clone();
+            var channel = new HydroLinkObject { ChannelType = HydroLinkObject.IfaceType.Socket, ChannelAddress = fixture.Tcp };
+            try
+            {
+                channel.EthernetDeviceConfig = new LantronixEthernetDevice("127.0.0.5:10001", false);
+                Assert.True(BusFixture.WaitFor(() => block[5] == 0 && block[7] == 5));
+                Assert.Equal(new byte[] { 127, 0, 0, 5 }, block.Skip(4).Take(4));
+                Assert.Equal((17, 39, before[21]), (block[24], block[25], block[21]));
+
+                channel.EthernetDeviceConfig = new LantronixEthernetDevice("127.0.0.6:10002", true);
+                Assert.True(BusFixture.WaitFor(() => block[24] == 18));
+                Assert.Equal(new byte[4], block.Skip(4).Take(4));
+
+                block[3] = 0;
+                channel.EthernetDeviceConfig = new LantronixEthernetDevice("127.0.0.7", false);
+                Assert.Equal("Incorrect response from Ethernet Adapter", channel.ErrorText);
+                Assert.Equal(18, block[24]);
+            }
+            finally
+            {
+                lock (block) Array.Copy(before, block, block.Length);
+            }
         }
     }
 }
