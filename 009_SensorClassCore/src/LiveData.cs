@@ -63,14 +63,13 @@ namespace SensorClassCore
                     // A type with no entry leaves outMethodName null.
                     CommandList.TryGetValue(TempLiveData, out outMethodName);
 
-                    if ((FastTrend) && (!((outMethodName == "ElectronicsTemp") && (outMethodName == "ResonatorTemp")) || (outMethodName != "MaterialTemp")))
+                    if ((FastTrend) && (outMethodName != "ReadElectronicsTemperature") && (outMethodName != "ReadResonatorTemperature") && (outMethodName != "ReadMaterialTemperature") && (outMethodName != "ReadBRIX"))
                         InfoMethod = type.GetMethod("ResetFastTrend" + outMethodName.Substring(4), Type.EmptyTypes);
                     else
                         InfoMethod = type.GetMethod(outMethodName, Type.EmptyTypes);
 
-                    // ModeRequired is the argument passed to the chosen method, defaulting to mode
-                    // F.
-                    InfoMethod.Invoke(SensorToRead, new object[] { ModeRequired });
+                    // The chosen method is parameterless, so ModeRequired is not passed on.
+                    InfoMethod.Invoke(SensorToRead, null);
                 }
             }
         }

@@ -53,7 +53,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.PRIVATE;
                 temp.ReturnValue = "";
                 temp.SendParameter = Parameter.SETPASSWORDSTATUS;
-                temp.ParamNumber = 30;
+                temp.ParamNumber = 31;
                 taskqueue.Add(temp);
                 return "";
             }
@@ -80,7 +80,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp;
                 temp.MessageTyperequired = HydroLink.MessageType.PRIVATE;
-                temp.ReturnValue = ProductType;
+                temp.ReturnValue = Convert.ToString(ProductType);
                 temp.SendParameter = Parameter.SETPRODUCTTYPE;
                 temp.ParamNumber = 78;
                 taskqueue.Add(temp);

@@ -448,7 +448,7 @@ namespace SensorClassCore
                             SensorValueUpdated = taskqueue[0];
                             break;
                         case Parameter.FASTTRENDRAWUNSCALED:
-                            fasttrendaverageunscaled = (byte[])taskqueue[0].ReturnValue;
+                            fasttrendrawunscaled = (byte[])taskqueue[0].ReturnValue;
                             SensorValueUpdated = taskqueue[0];
                             break;
                         case Parameter.FASTTRENDRAWMOISTURE:
@@ -578,7 +578,7 @@ namespace SensorClassCore
                             break;
                         // SETPRODUCTTYPE and PRODUCTTYPE both update producttype.
                         case Parameter.SETPRODUCTTYPE:
-                            producttype = (int)taskqueue[0].ReturnValue;
+                            producttype = Convert.ToInt32(taskqueue[0].ReturnValue);
                             SensorValueUpdated = taskqueue[0];
                             break;
                     }

@@ -308,7 +308,7 @@ namespace SensorClassCore
                 SensorUpdate Packet;
                 Packet.MessageTyperequired = HydroLink.MessageType.SENSORWRITE;
                 Packet.ReturnValue = NewValue;
-                Packet.SendParameter = Parameter.SMOOTHTIME;
+                Packet.SendParameter = Parameter.MIXERMASK;
                 Packet.ParamNumber = 15;
                 taskqueue.Add(Packet);
                 return HS_STATUS.HS_SUCCESS;
@@ -1346,7 +1346,7 @@ namespace SensorClassCore
                     SensorUpdate Packet;
                     Packet.MessageTyperequired = HydroLink.MessageType.SENSORWRITE;
                     Packet.ReturnValue = Number;
-                    Packet.SendParameter = Parameter.DACATTENUATOR;
+                    Packet.SendParameter = Parameter.PLLPOWER;
                     Packet.ParamNumber = 327;
                     taskqueue.Add(Packet);
                 }

@@ -297,7 +297,7 @@ namespace SensorClassCore
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
                 temp.ReturnValue = "";
-                temp.SendParameter = Parameter.SLOWTRENDRAWMOISTURE;
+                temp.SendParameter = Parameter.SLOWTRENDSMOOTHUNSCALED;
                 temp.ParamNumber = (int)Parameter.SLOWTRENDSMOOTHUNSCALED;
                 taskqueue.Add(temp);
                 return new byte[1];
@@ -514,7 +514,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.ACTION;
                 temp.ReturnValue = "";
                 temp.SendParameter = Parameter.COMMITTOFLASH;
-                temp.ParamNumber = (int)Parameter.COMMITTOFLASH;
+                temp.ParamNumber = (int)Action.COMMITTOFLASH;
                 taskqueue.Add(temp);
                 return HS_STATUS.HS_SUCCESS;
             }
@@ -544,7 +544,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.ACTION;
                 temp.ReturnValue = "";
                 temp.SendParameter = Parameter.AVERAGEOFF;
-                temp.ParamNumber = (int)Parameter.AVERAGEOFF;
+                temp.ParamNumber = (int)Action.AVERAGEOFF;
                 taskqueue.Add(temp);
                 return HS_STATUS.HS_SUCCESS;
             }
@@ -572,7 +572,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.ACTION;
                 temp.ReturnValue = "";
                 temp.SendParameter = Parameter.AVERAGEON;
-                temp.ParamNumber = (int)Parameter.AVERAGEON;
+                temp.ParamNumber = (int)Action.AVERAGEON;
                 taskqueue.Add(temp);
                 return HS_STATUS.HS_SUCCESS;
             }
@@ -640,7 +640,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.ACTION;
                 temp.ReturnValue = "";
                 temp.SendParameter = Parameter.CALIBRATESTATUS;
-                temp.ParamNumber = (int)Parameter.CALIBRATESTATUS;
+                temp.ParamNumber = (int)Action.CALIBRATESTATUS;
                 taskqueue.Add(temp);
                 return "";
             }
@@ -656,7 +656,7 @@ namespace SensorClassCore
                 string ModeStr = ActionToSensor((int)Action.CALIBRATE);
                 // The sensor has accepted calibration when it answers either "0" or "!". Any other
                 // reply returns HS_FAIL and raises no event here.
-                if ((String.Compare(ActionToSensor((int)Action.CALIBRATE), "0") == 0) || (String.Compare(ActionToSensor((int)Action.CALIBRATE), "!") == 0))
+                if ((String.Compare(ModeStr, "0") == 0) || (String.Compare(ModeStr, "!") == 0))
                 {
                     return HS_STATUS.HS_SUCCESS;
                 }
@@ -690,7 +690,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.ACTION;
                 temp.ReturnValue = "";
                 temp.SendParameter = Parameter.CALIBRATE;
-                temp.ParamNumber = (int)Parameter.CALIBRATE;
+                temp.ParamNumber = (int)Action.CALIBRATE;
                 taskqueue.Add(temp);
                 return HS_STATUS.HS_SUCCESS;
             }
@@ -722,7 +722,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.ACTION;
                 temp.ReturnValue = "";
                 temp.SendParameter = Parameter.CHANGEADDRESS;
-                temp.ParamNumber = (int)Parameter.CHANGEADDRESS;
+                temp.ParamNumber = (int)Action.CHANGEADDRESS;
                 taskqueue.Add(temp);
                 return HS_STATUS.HS_SUCCESS;
             }

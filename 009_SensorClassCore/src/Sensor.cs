@@ -1505,9 +1505,8 @@ namespace SensorClassCore
                     //Restricts values between 0-4096
                     if (value >= 0 && value < 4096)
                     {
-                        // Unlike DACLoop1, this setter calls WriteDACLoop1, not a DACLoop2 writer,
-                        // and the dacloop2 field is assigned only in demo mode.
-                        WriteDACLoop1(value);
+                        // The dacloop2 field is assigned only in demo mode.
+                        WriteDACLoop2(value);
                     }
                 }
                 else

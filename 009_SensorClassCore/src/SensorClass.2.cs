@@ -115,9 +115,9 @@ namespace SensorClassCore
         /// <returns>HL_STATUS</returns>
         public HS_STATUS WriteCalibrationSSD(double Number, int TableNumber = 0)
         {
-            // This overload writes parameter 1 at the given table slot, while the single-argument
-            // overload writes parameter 4. Both set calibssd when the write succeeds.
-            if (WriteToSensor(1, TableNumber, Number) == HS_STATUS.HS_SUCCESS)
+            // This overload writes parameter 4 at the given table slot, like the single-argument
+            // overload. Both set calibssd when the write succeeds.
+            if (WriteToSensor(4, TableNumber, Number) == HS_STATUS.HS_SUCCESS)
             {
                 // fail safe for updating the local version of the variable
                 GetType().GetField("calibssd", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(this, Number);
@@ -510,7 +510,7 @@ namespace SensorClassCore
                     SensorUpdate t = new SensorUpdate();
                     t.MessageTyperequired = HydroLink.MessageType.WRITE;
                     t.ReturnValue = Number;
-                    t.SendParameter = Parameter.CONFIGOUTPUTTYPE;
+                    t.SendParameter = Parameter.UNSCALEDTYPE2;
                     t.ParamNumber = 47;
                     taskqueue.Add(t);
                 }
@@ -618,7 +618,7 @@ namespace SensorClassCore
                         SensorUpdate t = new SensorUpdate();
                         t.MessageTyperequired = HydroLink.MessageType.WRITE;
                         t.ReturnValue = Number;
-                        t.SendParameter = Parameter.UNSCALEDTYPE2;
+                        t.SendParameter = Parameter.CONFIGORBARMTYPE;
                         t.ParamNumber = 79;
                         taskqueue.Add(t);
                         break;

@@ -1118,8 +1118,8 @@ namespace SensorClassCore
         public Double ReadMinimumResonatorTemperature()
         {
             // This read runs immediately only; there is no queued overload for parameter 309.
-            maxtemp = ReadSensorDouble(309);
-            return maxtemp;
+            mintemp = ReadSensorDouble(309);
+            return mintemp;
         }
         #endregion
 
@@ -1261,7 +1261,7 @@ namespace SensorClassCore
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
                 queueitem.ReturnValue = "";
-                queueitem.SendParameter = Parameter.AVERAGINGSTATUS;
+                queueitem.SendParameter = Parameter.SENSORSTATUS;
                 queueitem.ParamNumber = 69;
                 taskqueue.Add(queueitem);
                 return "";
