@@ -189,7 +189,7 @@ namespace SensorBus
             {
                 case 'R': return Table(sensor, parameter, null);
                 case 'W': return Table(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
-                case 'A': return "!";
+                case 'A': return Act(sensor, parameter);
                 default: return "?";
             }
         }
@@ -216,6 +216,18 @@ namespace SensorBus
             frame.Insert(0, STX);
             frame.AddRange(new byte[] { ETX, (byte)(0x40 + sum / 16), (byte)(0x40 + sum % 16) });
             return frame.ToArray();
+        }
+
+        /// <summary>An action seeded under its negative number ("-n reply p=text ...") answers the
+        /// reply and stores each text in its entry (negative entries are other actions); any other
+        /// action answers "!".</summary>
+        private static string Act(Sensor sensor, int action)
+        {
+            if (!sensor.Parameters.TryGetValue(-action, out string entry)) return "!";
+            string[] words = entry.Split(' ');
+            foreach (string pair in words.Skip(1).Where(w => w.Contains('=')))
+                sensor.Parameters[int.Parse(pair.Substring(0, pair.IndexOf('=')))] = pair.Substring(pair.IndexOf('=') + 1);
+            return words[0];
         }
 
         /// <summary>The configuration port: a probe with byte 3 F8 is answered with the block; a
