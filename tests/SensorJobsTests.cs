@@ -1,0 +1,244 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using HydroLinkCore;
+using SensorClassCore;
+using Xunit;
+using static HydroLinkCore.HydroLink;
+using static SensorClassCore.Sensor;
+
+namespace Tests
+{
+    /// <summary>
+    /// The sensor class's jobs, each through a Sensor talking to the sensor at address 6 of the
+    /// bus stand-in (an HS0089 probe of product type 256; seeded at the end of sensors.txt).
+    /// </summary>
+    [Collection("bus")]
+    public class SensorJobsTests
+    {
+        private const int Address = 6, Silent = 15;
+        private readonly BusFixture fx;
+
+        public SensorJobsTests(BusFixture fixture)
+        {
+            fx = fixture;
+        }
+
+        private Sensor Probe(int address = Address, string firmware = "HS0089 v1.03")
+        {
+            HydroLink link = new HydroLink(IfaceType.Socket, fx.Tcp);
+            Assert.Equal(HLSTATUS.HL_OK, link.OpenChannel());
+            return new Sensor(link, address, firmware, 256, 300);
+        }
+
+        private static byte[] Bytes(string text) => Encoding.Latin1.GetBytes(text);
+
+        [Fact]
+        public void AirWaterCalibration()
+        {
+            Sensor sensor = Probe();
+            List<HS_STATUS> results = new List<HS_STATUS>();
+            sensor.AirWaterCalWritten += (updated, result) => results.Add(result);
+
+            Assert.Equal("3", sensor.ActionCalibrateStatus());
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionCalibrate());
+            Assert.Equal("1", sensor.ActionCalibrateStatus());
+            Assert.Equal(new[] { HS_STATUS.HS_BUSY, HS_STATUS.HS_SUCCESS }, results);
+            Assert.Equal(812.5, sensor.FrequencyAirCalibration);
+            Assert.Equal(1.85, sensor.AmplitudeAirCalibration);
+
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteFrequencyWaterCalibration(910.25));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteAmplitudeWaterCalibration(2.4));
+            Sensor other = Probe();
+            other.ReadCalibrationData();
+            Assert.Equal(new[] { 812.5, 910.25, 1.85, 2.4 }, new[] { other.FrequencyAirCalibration, other.FrequencyWaterCalibration, other.AmplitudeAirCalibration, other.AmplitudeWaterCalibration });
+        }
+
+        [Fact]
+        public void TemperatureCompensation()
+        {
+            Sensor sensor = Probe();
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteElectronicsTemperatureOffset(1.5));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteResonatorTemperatureOffset(-0.5));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteMaterialTemperatureOffset(2.0));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteElectronicsFrequencyCoefficient(0.12));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteResonatorFrequencyCoefficient(0.34));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteMaterialFrequencyCoefficient(0.56));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteElectronicsAmplitudeCoefficient(0.01));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteResonatorAmplitudeCoefficient(0.02));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteMaterialAmplitudeCoefficient(0.03));
+
+            Sensor other = Probe();
+            other.ReadTemperatureCompensation();
+            Assert.Equal(new[] { 1.5, -0.5, 2.0, 0.12, 0.34, 0.56, 0.01, 0.02, 0.03 }, new[] {
+                other.ElectronicsTemperatureOffset, other.ResonatorTemperatureOffset, other.MaterialTemperatureOffset,
+                other.ElectronicsFrequencyCoefficient, other.ResonatorFrequencyCoefficient, other.MaterialFrequencyCoefficient,
+                other.ElectronicsAmplitudeCoefficient, other.ResonatorAmplitudeCoefficient, other.MaterialAmplitudeCoefficient });
+        }
+
+        [Fact]
+        public void OutputAndInputConfiguration()
+        {
+            Sensor sensor = Probe();
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteConfigOutputType(1));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteConfigOutputVariable(3));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteConfigOutput2Variable(11));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteOutputLowMoisture(2.5));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteOutputHighMoisture(18.5));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteInputUse(1));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteIO2Use(2));
+
+            Sensor other = Probe();
+            other.ReadConfigInterfaceConfiguration();
+            Assert.Equal(new[] { 1, 3, 11, 1, 2 }, new[] { other.ConfigOutputType, other.ConfigOutputVariable, other.ConfigOutput2Variable, other.ConfigInputUse, other.ConfigIo2use });
+            Assert.Equal(new[] { 2.5, 18.5 }, new[] { other.ConfigOutputLowMoisture, other.ConfigOutputHighMoisture });
+        }
+
+        [Fact]
+        public void SignalProcessing()
+        {
+            Sensor sensor = Probe();
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteUnscaledType(2));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteSmoothTime(7));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WritePositiveSlew(10));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteNegativeSlew(12));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteAverageHoldDelay(3));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteConfigAveragingMode(1));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteAverageIncludeLow(1.5));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteAverageIncludeHigh(25.0));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteUnscaledIncludeLow(10.0));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteUnscaledIncludeHigh(90.0));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteAutotrackTime(4.0));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteAutotrackDeviationThreshold(0.5));
+
+            Sensor other = Probe();
+            other.ReadConfigSigProcConfiguration();
+            Assert.Equal(new[] { 2, 7, 10, 12, 3, 1 }, new[] { other.UnscaledType, other.SmoothingTime, other.PositiveSlew, other.NegativeSlew, other.AverageHoldDelay, other.ConfigAveragingMode });
+            Assert.Equal(new[] { 1.5, 25.0, 10.0, 90.0, 4.0, 0.5 }, new[] { other.AverageIncludeLow, other.AverageIncludeHigh, other.UnscaledIncludeLow, other.UnscaledIncludeHigh, other.AutotrackTime, other.AutotrackDeviationThreshold });
+        }
+
+        [Fact]
+        public void ReadSelectedLiveDataRaisesTheUpdate()
+        {
+            Sensor sensor = Probe();
+            int updates = 0;
+            sensor.SensorLiveDataUpdated += () => updates++;
+            sensor.LiveDataRequired = new List<LiveDataType> { LiveDataType.RawMoisture, LiveDataType.FilteredUnscaled, LiveDataType.MaterialTemperature };
+
+            sensor.ReadSelectedLiveData(false);
+            Assert.Equal(1, updates);
+            Assert.Equal(new[] { 7.25, 52.35, 21.3 }, new[] { sensor.RawMoisture, sensor.FilteredUnscaled, sensor.MaterialTemperature });
+
+            // As a fast trend, unscaled and moisture values come as trends; temperatures as before.
+            sensor.ReadSelectedLiveData(true);
+            Assert.Equal(2, updates);
+            Assert.Equal(Bytes("STUV"), sensor.FastTrendSmoothUnscaled);
+        }
+
+        [Fact]
+        public void TrendsAndDataLogs()
+        {
+            Sensor sensor = Probe();
+            Assert.Equal(Bytes("ABCDEF"), sensor.ReadFastTrendRawUnscaled());
+            Assert.Equal(new List<double> { 167.06, 172.20 }, sensor.ReadSensorTrendByParameterNumber(80));
+            Assert.Equal(Bytes("GHIJ"), sensor.ReadSlowTrendSmoothUnscaled());
+            Assert.Equal(Bytes("KLMN"), sensor.ResetSlowTrendSmoothUnscaled());
+            Assert.Equal(Bytes("KLMN"), sensor.SlowTrendSmoothUnscaled);
+            Assert.Equal("12:00 7.25 52.40", sensor.ReadLogData());
+            Assert.Equal(Bytes("OPQR"), sensor.ResetDataLogMultiple());
+            Assert.Equal(Bytes("OPQR"), sensor.DataLogMultiple);
+        }
+
+        [Fact]
+        public void AveragingOnAndOff()
+        {
+            Sensor sensor = Probe();
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionAverageON());
+            Assert.True(sensor.IsAveraging);
+            Assert.Equal(1, sensor.ReadAveragingStatus());
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionAverageOFF());
+            Assert.False(sensor.IsAveraging);
+            Assert.Equal(0, sensor.ReadAveragingStatus());
+        }
+
+        [Fact]
+        public void ReadAllData()
+        {
+            Sensor sensor = Probe();
+            UnscaledData unscaled = sensor.ReadAllUnscaledData();
+            Assert.Equal(new[] { 52.4, 48.1, 43.9, 21.3 }, new[] { unscaled.RawUnscaledModeF, unscaled.FilteredUnscaledModeA, unscaled.AverageUnscaledModeI, unscaled.MaterialTemperature });
+            Assert.True(unscaled.AveragingStatus);
+            MoistureData moisture = sensor.ReadAllMoistureData();
+            Assert.Equal(new[] { 6.25, 5.85, 5.4, 23.9 }, new[] { moisture.RawMoistureModeF, moisture.FilteredMoistureModeA, moisture.AverageMoistureModeI, moisture.ResonatorTemperature });
+            Assert.False(moisture.AveragingStatus);
+            AutoTrackData track = sensor.ReadAllAutoTrackData();
+            Assert.Equal(new[] { 52.3, 0.12, 0.11, 24 }, new[] { track.AutoTrackValueModeF, track.AutoTrackDeviationModeA, track.AutoTrackDeviationModeI, track.ElectronicsTemperature });
+            Assert.True(track.AutoTrackStatus);
+        }
+
+        [Fact]
+        public void FlashAndFactoryConfiguration()
+        {
+            Sensor sensor = Probe();
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionCommitToFlash());
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionBackupConfigurationToFlash());
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionRestoreConfigurationToFlash());
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.PrivateStoreFactoryConfiguration("00AB5E05"));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.PrivateRestoreFactoryConfiguration("00AB5E05"));
+            Assert.Equal(new[] { "00AB5E05", "00AB5E05" }, new[] { fx.Bus.Sensors[Address].Private[11], fx.Bus.Sensors[Address].Private[12] });
+        }
+
+        [Fact]
+        public void WrongInputs()
+        {
+            // A "?" reply: the sensor at 1 holds none of these parameters.
+            Sensor bare = Probe(1);
+            Assert.Null(bare.ReadAllUnscaledData());
+            Assert.Equal(HS_STATUS.HS_FAIL, bare.WriteConfigOutputType(1));
+            Assert.Equal(-99, bare.ReadFrequencyAirCalibration());
+            Assert.NotEqual("", bare.ErrorText);
+
+            // A sensor that does not answer.
+            Sensor silent = Probe(Silent);
+            Assert.Equal(HS_STATUS.HS_FAIL, silent.ActionCommitToFlash());
+            Assert.Equal(HS_STATUS.HS_FAIL, silent.ActionAverageON());
+            Assert.False(silent.IsAveraging);
+            Assert.Null(silent.ReadAllMoistureData());
+            Assert.Equal(HS_STATUS.HS_FAIL, silent.PrivateStoreFactoryConfiguration("00AB5E05"));
+
+            // Values the code refuses before sending, and a probe that cannot calibrate.
+            Sensor sensor = Probe(Address, "HP0100 v1.00");
+            List<HS_STATUS> results = new List<HS_STATUS>();
+            sensor.AirWaterCalWritten += (updated, result) => results.Add(result);
+            Assert.Equal(HS_STATUS.HS_FAIL, sensor.ActionCalibrate());
+            Assert.Equal(new[] { HS_STATUS.HS_FAIL }, results);
+            Assert.Equal(HS_STATUS.HS_FAIL, sensor.WriteFrequencyAirCalibration(-1));
+            Assert.Equal(HS_STATUS.HS_FAIL, sensor.WriteConfigOutputType(3));
+        }
+
+        [Fact]
+        public void QueuedItemsLandInTheirOwnFields()
+        {
+            Sensor sensor = Probe();
+            Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionAverageOFF());
+            int configOutputType = sensor.ReadConfigOutputType();
+            sensor.ReadSensorStatus(true);
+            sensor.WriteUnscaledType2(2, true);
+            sensor.WriteConfigOrbArmType(16, true);
+            sensor.WriteMixerMask("3", true);
+            sensor.PrivateSetProductType(16, true);
+            sensor.ActionAverageON(true);
+            int finished = 0;
+            sensor.ThisTaskFinished += (ref SensorUpdate update) => finished++;
+            sensor.Running = true;
+            Assert.True(BusFixture.WaitFor(() => finished == 6));
+            sensor.Running = false;
+
+            Assert.Equal("000000100000000", sensor.SensorStatus);
+            Assert.Equal(new[] { 2, 16, configOutputType, 16 }, new[] { sensor.UnscaledType2, sensor.ConfigOrbArmType, sensor.ConfigOutputType, sensor.ProductType });
+            Assert.Equal("3", sensor.MixerMask);
+            Assert.Equal(1, sensor.ReadAveragingStatus());
+        }
+    }
+}
