@@ -512,7 +512,7 @@ namespace SensorClassCore
                     WriteConfigOutputType(2);
 
                 WriteConfigOutputVariable(Convert.ToInt32(GetOPVariable(Data[LanguageStrings.GetString("OPVarText", BackupCulture) + " 1"], BackupCulture)));
-                WriteConfigOutputVariable(Convert.ToInt32(GetOPVariable(Data[LanguageStrings.GetString("OPVarText", BackupCulture) + " 2"], BackupCulture)));
+                WriteConfigOutput2Variable(Convert.ToInt32(GetOPVariable(Data[LanguageStrings.GetString("OPVarText", BackupCulture) + " 2"], BackupCulture)));
                 WriteOutputHighMoisture(Convert.ToDouble(Data[LanguageStrings.GetString("HighText", BackupCulture) + " %"]));
                 WriteOutputLowMoisture(Convert.ToDouble(Data[LanguageStrings.GetString("LowText", BackupCulture) + " %"]));
 
@@ -544,8 +544,8 @@ namespace SensorClassCore
                 //Update Progress
                 RestoreSensorProgress?.Invoke(60);
 
-                WriteOutputLowMoisture(Convert.ToDouble(Data[LanguageStrings.GetString("MoistureText", BackupCulture) + " " + LanguageStrings.GetString("LowText", BackupCulture)]));
-                WriteOutputHighMoisture(Convert.ToDouble(Data[LanguageStrings.GetString("MoistureText", BackupCulture) + " " + LanguageStrings.GetString("HighText", BackupCulture)]));
+                WriteAverageIncludeLow(Convert.ToDouble(Data[LanguageStrings.GetString("MoistureText", BackupCulture) + " " + LanguageStrings.GetString("LowText", BackupCulture)]));
+                WriteAverageIncludeHigh(Convert.ToDouble(Data[LanguageStrings.GetString("MoistureText", BackupCulture) + " " + LanguageStrings.GetString("HighText", BackupCulture)]));
                 WriteUnscaledIncludeLow(Convert.ToDouble(Data[LanguageStrings.GetString("UnscaledText", BackupCulture) + " " + LanguageStrings.GetString("LowText", BackupCulture)]));
                 WriteUnscaledIncludeHigh(Convert.ToDouble(Data[LanguageStrings.GetString("UnscaledText", BackupCulture) + " " + LanguageStrings.GetString("HighText", BackupCulture)]));
                 // Each text mirrors a case in BackupSensor's hold-delay switch. A value matching
@@ -624,8 +624,8 @@ namespace SensorClassCore
                 // This is the only diagnostics value restored. It is read from the key "Electronic
                 // Coeffs" in the file's language.
                 WriteElectronicsFrequencyCoefficient(Convert.ToDouble(Data[LanguageStrings.GetString("ElectronicText", BackupCulture) + " " + LanguageStrings.GetString("CoeffsText", BackupCulture)]));
-                WriteUnscaledType(GetMeasurementMode(LanguageStrings.GetString("MeasurementModeText", BackupCulture), BackupCulture));
-                WriteUnscaledType(GetMeasurementMode(LanguageStrings.GetString("MeasurementModeText", BackupCulture) + " 2", BackupCulture));
+                WriteUnscaledType(GetMeasurementMode(Data[LanguageStrings.GetString("MeasurementModeText", BackupCulture)], BackupCulture));
+                WriteUnscaledType2(GetMeasurementMode(Data[LanguageStrings.GetString("MeasurementModeText", BackupCulture) + " 2"], BackupCulture));
 
                 // Runs only after every preceding write completed without an exception.
                 ActionCommitToFlash();
