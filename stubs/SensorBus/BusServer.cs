@@ -19,11 +19,16 @@ namespace SensorBus
         public string Id = "";
         public string Name = "";
         public Dictionary<int, string> Parameters = new Dictionary<int, string>();
+        /// <summary>Replies keyed by text: "P&lt;n&gt;" a private command, "&lt;key&gt;/&lt;argument&gt;" the reply to that argument.</summary>
+        public Dictionary<string, string> Entries = new Dictionary<string, string>();
+        /// <summary>The program flash, written in 128-byte pages by the flash-write private command.</summary>
+        public byte[] Flash = new byte[65536];
     }
 
     public class BusServer : IDisposable
     {
         private const byte STX = 0x02, ETX = 0x03, DLE = 0x10;
+        private const int UpdateFlash = 17, WriteFlash = 18, PageSize = 128, ChecksumParameter = 51;
         public const int AdapterPort = 30718;
 
         public readonly Dictionary<int, Sensor> Sensors = new Dictionary<int, Sensor>();
@@ -51,7 +56,8 @@ namespace SensorBus
                 string text = field.Length > 2 ? field[2] : "";
                 if (field[1] == "id") sensor.Id = text;
                 else if (field[1] == "name") sensor.Name = text;
-                else sensor.Parameters[int.Parse(field[1])] = text;
+                else if (int.TryParse(field[1], out int number)) sensor.Parameters[number] = text;
+                else sensor.Entries[field[1]] = text;
             }
             AdapterBlock[3] = 0xF9;
             AdapterBlock[4] = 127;
@@ -181,17 +187,44 @@ namespace SensorBus
                 // Private: the parameter is one character whose code is the number; data follows it.
                 if (body.Length == 0) return "?";
                 if (body[0] == 1) return sensor.Id + " " + sensor.Name;
-                return Table(sensor, body[0], body.Length > 1 ? body.Substring(1) : null);
+                string data = body.Length > 1 ? body.Substring(1) : null;
+                if (body[0] == WriteFlash) return StorePage(sensor, data);
+                if (body[0] == UpdateFlash)
+                {
+                    // The written image becomes the program: its checksum (16-bit sum of the bytes) is reported from then on.
+                    sensor.Parameters[ChecksumParameter] = (sensor.Flash.Sum(b => b) & 0xFFFF).ToString("X4");
+                    return "!";
+                }
+                // A command seeded as "P<n>" answers from there, any other shares the parameter table.
+                string key = "P" + (int)body[0];
+                return Entry(sensor, key, data) ?? (sensor.Entries.TryGetValue(key, out string reply) ? reply : Table(sensor, body[0], data));
             }
             int space = body.IndexOf(' ');
             if (!int.TryParse(space < 0 ? body : body.Substring(0, space), out int parameter)) return "?";
             switch (type)
             {
-                case 'R': return Table(sensor, parameter, null);
+                case 'R': return (space < 0 ? null : Entry(sensor, parameter.ToString(), body.Substring(space + 1))) ?? Table(sensor, parameter, null);
                 case 'W': return Table(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
                 case 'A': return "!";
                 default: return "?";
             }
+        }
+
+        /// <summary>The reply seeded for a key with this argument, or null.</summary>
+        private static string Entry(Sensor sensor, string key, string argument)
+        {
+            if (argument == null || !sensor.Entries.TryGetValue(key + "/" + argument.Trim(), out string text)) return null;
+            return text;
+        }
+
+        /// <summary>Flash write "&lt;page, five digits&gt;,&lt;128 bytes&gt;": the page is stored and "0" acknowledges it.</summary>
+        private static string StorePage(Sensor sensor, string data)
+        {
+            int comma = data == null ? -1 : data.IndexOf(',');
+            if (comma < 0 || !int.TryParse(data.Substring(0, comma), out int page) || page < 0 || (page + 1) * PageSize > sensor.Flash.Length
+                || data.Length - comma - 1 != PageSize) return "?";
+            Encoding.Latin1.GetBytes(data, comma + 1, PageSize, sensor.Flash, page * PageSize);
+            return "0";
         }
 
         private static string Table(Sensor sensor, int parameter, string write)

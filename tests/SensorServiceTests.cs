@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using HydroLinkCore;
+using SensorBus;
+using SensorClassCore;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The sensor-bus stand-in on a free TCP port of 127.0.0.1, seeded from its data file.</summary>
+    public class SensorBusFixture : IDisposable
+    {
+        public readonly BusServer Bus = new BusServer(Path.Combine(AppContext.BaseDirectory, "sensors.txt"));
+
+        public SensorBusFixture()
+        {
+            Bus.Start(0);
+        }
+
+        /// <summary>A Sensor joined as the program joins one: channel opened, its details read from the bus.</summary>
+        public SensorClassCore.Sensor Connect(int address, uint timeout = 500)
+        {
+            HydroLink link = new HydroLink(HydroLink.IfaceType.Socket, "127.0.0.1:" + Bus.Port);
+            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.OpenChannel());
+            HydroLink.SensorInfo? info = link.GetSensorInfo(address, (int)timeout);
+            if (info == null)
+                return new SensorClassCore.Sensor(link, address, "HS0102 v1.20", (int)SensorClassCore.Sensor.ProductTypes.HPSE, timeout);
+            return new SensorClassCore.Sensor(link, info.Value, timeout, 0);
+        }
+
+        public void Dispose() => Bus.Dispose();
+    }
+
+    [CollectionDefinition("SensorBus")]
+    public class SensorBusCollection : ICollectionFixture<SensorBusFixture> { }
+
+    [Collection("SensorBus")]
+    public class SensorServiceTests
+    {
+        private const int Address = 12, Absent = 13;
+        private readonly SensorBusFixture fixture;
+        private readonly SensorBus.Sensor device;
+
+        public SensorServiceTests(SensorBusFixture fixture)
+        {
+            this.fixture = fixture;
+            device = fixture.Bus.Sensors[Address];
+        }
+
+        /// <summary>An image file as UpgradeSensorFirmware reads it: header lines "&lt;version&gt; #&lt;n&gt;", a line
+        /// "@", then the images of 65536 bytes, each followed by two bytes.</summary>
+        private static string WriteImageFile(string folder, byte[] first, byte[] second)
+        {
+            string file = Path.Combine(folder, "upgrade.bin");
+            using (FileStream fs = new FileStream(file, FileMode.Create))
+            {
+                byte[] header = Encoding.ASCII.GetBytes("HS0089 v1.03 #1\r\nHS0102 v1.21 #2\r\n@\r\n");
+                fs.Write(header, 0, header.Length);
+                fs.Write(first, 0, first.Length);
+                fs.Write(new byte[] { 13, 10 }, 0, 2);
+                fs.Write(second, 0, second.Length);
+            }
+            return file;
+        }
+
+        private static byte[] Image(int seed) => Enumerable.Range(0, 65536).Select(i => (byte)(i * 7 + i / 256 + seed)).ToArray();
+
+        [Fact]
+        public void FirmwareUpgradeSendsTheSensorsImageAndReportsProgress()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            try
+            {
+                byte[] second = Image(5);
+                string file = WriteImageFile(folder, Image(1), second);
+                SensorClassCore.Sensor sensor = fixture.Connect(Address);
+                List<int> progress = new List<int>();
+                bool? complete = null;
+                sensor.FirmwareUpdateProgress += percent => progress.Add(percent);
+                sensor.SensorUpgradeComplete += result => complete = result;
+
+                sensor.UpgradeSensorFirmware(file);
+
+                Assert.True(complete);
+                Assert.Equal(512, progress.Count);
+                Assert.Equal(50, progress[255]);
+                Assert.Equal(100, progress.Last());
+                Assert.Equal(second, device.Flash);     // the image listed for HS0102, page by page
+                Assert.Equal(device.Parameters[51], sensor.FirmwareChecksum);     // read back after the update
+
+                // A sensor that does not answer: each block is tried three times, then the upgrade fails.
+                SensorClassCore.Sensor silent = fixture.Connect(Absent, 100);
+                progress.Clear();
+                complete = null;
+                silent.FirmwareUpdateProgress += percent => progress.Add(percent);
+                silent.SensorUpgradeComplete += result => complete = result;
+                silent.UpgradeSensorFirmware(file);
+                Assert.False(complete);
+                Assert.Empty(progress);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void DiagnosticsAndServiceCommandsReadTheSensor()
+        {
+            SensorClassCore.Sensor sensor = fixture.Connect(Address);
+
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.PrivateHardwareDiagnostic());
+            Assert.True(sensor.HardwareDiagnostic);
+            Assert.Equal("0,1205.5,1211.0,1216.5", sensor.PrivateResonatorGraph(0));
+            Assert.Equal("1,0.82,0.91,0.87", sensor.PrivateResonatorGraph(1));
+            Assert.Equal("Invalid Graph Requested", sensor.PrivateResonatorGraph(6));
+            Assert.Equal(3.5, sensor.ReadMinimumTemperature());
+            Assert.Equal(41.0, sensor.ReadMaximumTemperature());
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.PrivateResetMinMaxTemp());
+            Assert.Equal("3.5 41.0", sensor.PrivateReadMinMaxTemp());
+            Assert.Equal(3.5, sensor.MinimumTemperature);
+            Assert.Equal(41.0, sensor.MaximumTemperature);
+            Assert.Equal("40 2 09:15 temperature high", sensor.ReadEventLogEntry(1));
+            Assert.Equal(1234, sensor.ReadRunTime());
+
+            // A "?" reply: an entry the sensor does not hold.
+            Assert.Equal("?", sensor.ReadEventLogEntry(9));
+
+            // A sensor that does not answer.
+            SensorClassCore.Sensor silent = fixture.Connect(Absent, 100);
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_FAIL, silent.PrivateHardwareDiagnostic());
+            Assert.False(silent.HardwareDiagnostic);
+            Assert.Equal("-99", silent.PrivateReadMinMaxTemp());
+            Assert.Equal(-99, silent.MinimumTemperature);
+            Assert.Equal("-99", silent.ReadEventLogEntry(1));
+            Assert.Equal(-99, silent.ReadRunTime());
+        }
+
+        [Fact]
+        public void SecondaryPortSettingsAreReadAndWritten()
+        {
+            SensorClassCore.Sensor sensor = fixture.Connect(Address);
+            device.Parameters[328] = "0";
+            device.Parameters[329] = "4";
+            device.Parameters[330] = "0";
+            device.Parameters[331] = "1";
+
+            sensor.ReadModbusSettings();
+            Assert.Equal(new[] { 0, 4, 0, 1 }, new[] { sensor.SecondaryProtocol, sensor.SecondaryBaudRate, sensor.SecondaryParity, sensor.SecondaryAddress });
+
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.WriteSecondaryProtocol(2));
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.WriteSecondaryBaudRate(6));
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.WriteSecondaryParity(3));
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.WriteSecondaryAddress(247));
+            Assert.Equal(new[] { "2", "6", "3", "247" }, new[] { 328, 329, 330, 331 }.Select(p => device.Parameters[p]));
+
+            // Out-of-range values are refused before anything is sent.
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_FAIL, sensor.WriteSecondaryProtocol(1));
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_FAIL, sensor.WriteSecondaryBaudRate(7));
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_FAIL, sensor.WriteSecondaryParity(4));
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_FAIL, sensor.WriteSecondaryAddress(248));
+            Assert.Equal(new[] { "2", "6", "3", "247" }, new[] { 328, 329, 330, 331 }.Select(p => device.Parameters[p]));
+            sensor.ReadModbusSettings();
+            Assert.Equal(new[] { 2, 6, 3, 247 }, new[] { sensor.SecondaryProtocol, sensor.SecondaryBaudRate, sensor.SecondaryParity, sensor.SecondaryAddress });
+        }
+    }
+}
