@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -137,6 +138,30 @@ namespace Tests
             Assert.Equal(-99, silent.MinimumTemperature);
             Assert.Equal("-99", silent.ReadEventLogEntry(1));
             Assert.Equal(-99, silent.ReadRunTime());
+        }
+
+        [Fact]
+        public void DisplayStringsNameEachCodeInTheRequiredCulture()
+        {
+            CultureInfo en = CultureInfo.GetCultureInfo("en-GB");
+            Assert.Equal("Mode A", SensorClassCore.Sensor.GetMeasurementModeStringExtention(1, en));
+            Assert.Equal("Filtered", SensorClassCore.Sensor.GetAveragingModeStringExtention(1, en));
+            Assert.Equal("Heavy", SensorClassCore.Sensor.GetSlewRateStringExtension(3, en));
+            Assert.Equal(new[] { "Raw Moisture", "Remote Value US", "Brix", "Raw US 2", "AutoTrack Deviation", "Electronics Temperature" },
+                new[] { 0, 6, 7, 10, 13, 15 }.Select(code => SensorClassCore.Sensor.GetOPConfigStringExtention(code, en)));
+            Assert.Equal(new[] { "4-20mA", "0-20mA (0-10V)", "Compatibility" }, new[] { 0, 1, 2 }.Select(code => SensorClassCore.Sensor.GetOPTypeText(code, en)));
+            Assert.Equal("Bin Empty (Output)", SensorClassCore.Sensor.GetIO2Use(2, en));
+            Assert.Equal("Average Hold", SensorClassCore.Sensor.GetInput1Use(1, en));
+            Assert.Equal("5.0", SensorClassCore.Sensor.GetAverageHoldDelay(5, en));
+            Assert.Equal("7", SensorClassCore.Sensor.GetSmoothingTime(7, en));
+            Assert.Equal("Very Heavy", SensorClassCore.Sensor.GetDSPType(5, en));
+            Assert.Equal("Polynomial", SensorClassCore.Sensor.GetCalibrationType(1, en));
+            Assert.Equal("Raw", SensorClassCore.Sensor.GetAveragingMode(0, en));
+            Assert.Equal("ORBA2 700", SensorClassCore.Sensor.GetOrbiterArmType(33, en));
+            // Codes outside each list give an empty text.
+            Assert.All(new Func<int, CultureInfo, string>[] { SensorClassCore.Sensor.GetMeasurementModeStringExtention, SensorClassCore.Sensor.GetSlewRateStringExtension,
+                SensorClassCore.Sensor.GetOPTypeText, SensorClassCore.Sensor.GetIO2Use, SensorClassCore.Sensor.GetDSPType, SensorClassCore.Sensor.GetOrbiterArmType },
+                text => Assert.Equal("", text(17, en)));
         }
 
         [Fact]
