@@ -14,11 +14,25 @@ namespace Tests
     /// <summary>The sensor-bus stand-in on a free TCP port of 127.0.0.1, seeded from its data file.</summary>
     public class SensorBusFixture : IDisposable
     {
-        public readonly BusServer Bus = new BusServer(Path.Combine(AppContext.BaseDirectory, "sensors.txt"));
+        public readonly BusServer Bus;
 
+        /// <summary>The adapter port is one for the machine: while another run holds it, this waits.</summary>
         public SensorBusFixture()
         {
-            Bus.Start(0);
+            for (int attempt = 0; ; attempt++)
+            {
+                Bus = new BusServer(Path.Combine(AppContext.BaseDirectory, "sensors.txt"));
+                try
+                {
+                    Bus.Start(0);
+                    return;
+                }
+                catch (System.Net.Sockets.SocketException) when (attempt < 300)
+                {
+                    Bus.Dispose();
+                    System.Threading.Thread.Sleep(200);
+                }
+            }
         }
 
         /// <summary>A Sensor joined as the program joins one: channel opened, its details read from the bus.</summary>
@@ -138,6 +152,45 @@ namespace Tests
             Assert.Equal(-99, silent.MinimumTemperature);
             Assert.Equal("-99", silent.ReadEventLogEntry(1));
             Assert.Equal(-99, silent.ReadRunTime());
+        }
+
+        [Fact]
+        public void BackupThenRestoreWritesTheSettingsBack()
+        {
+            int[] settings = { 1, 2, 3, 4, 5, 6, 29, 7, 8, 9, 24, 20, 21, 22, 23, 13, 14, 16, 17, 77, 12, 38, 47 };
+            string folder = Directory.CreateTempSubdirectory().FullName;
+            try
+            {
+                SensorClassCore.Sensor sensor = fixture.Connect(Address);
+                sensor.ReadCalibrationCoefficients();
+                sensor.ReadIOConfiguration();
+                sensor.ReadSigProcConfiguration();
+                sensor.ReadTemperatureCompensation();
+                FileInfo file = new FileInfo(Path.Combine(folder, "backups", "sensor12.txt"));
+                sensor.BackupSensor(file, CultureInfo.GetCultureInfo("en-GB"), "Service 1.0");
+                double[] saved = settings.Select(p => double.Parse(device.Parameters[p], CultureInfo.InvariantCulture)).ToArray();
+
+                // The sensor is set up otherwise, then restored from the file.
+                foreach (int p in settings) device.Parameters[p] = "0";
+                List<int> progress = new List<int>();
+                bool? complete = null;
+                sensor.RestoreSensorProgress += percent => progress.Add(percent);
+                sensor.RestoreSensorComplete += result => complete = result;
+                sensor.RestoreSensor(file.FullName);
+
+                Assert.True(complete);
+                Assert.Equal(new[] { 0, 15, 30, 45, 60, 75, 90, 100 }, progress);
+                Assert.Equal(saved, settings.Select(p => double.Parse(device.Parameters[p], CultureInfo.InvariantCulture)));
+
+                // A file that lacks a setting fails the restore.
+                File.WriteAllLines(file.FullName, File.ReadAllLines(file.FullName, Encoding.Unicode).Where(line => !line.StartsWith("DSP")), Encoding.Unicode);
+                sensor.RestoreSensor(file.FullName);
+                Assert.False(complete);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]
