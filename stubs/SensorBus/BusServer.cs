@@ -4,6 +4,7 @@
 // TCP) on the same host.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -19,8 +20,10 @@ namespace SensorBus
         public string Id = "";
         public string Name = "";
         public Dictionary<int, string> Parameters = new Dictionary<int, string>();
-        /// <summary>Replies keyed by text: "P&lt;n&gt;" a private command, "&lt;key&gt;/&lt;argument&gt;" the reply to that argument.</summary>
-        public Dictionary<string, string> Entries = new Dictionary<string, string>();
+        /// <summary>Values written under a calibration table and measurement mode, keyed "parameter table mode".</summary>
+        public Dictionary<string, string> Qualified = new Dictionary<string, string>();
+        /// <summary>The private commands' answers (seeded as "p" and the number).</summary>
+        public Dictionary<int, string> Private = new Dictionary<int, string>();
         /// <summary>The program flash, written in 128-byte pages by the flash-write private command.</summary>
         public byte[] Flash = new byte[65536];
     }
@@ -56,8 +59,9 @@ namespace SensorBus
                 string text = field.Length > 2 ? field[2] : "";
                 if (field[1] == "id") sensor.Id = text;
                 else if (field[1] == "name") sensor.Name = text;
-                else if (int.TryParse(field[1], out int number)) sensor.Parameters[number] = text;
-                else sensor.Entries[field[1]] = text;
+                else if (field[1].Contains('/')) sensor.Qualified[field[1].Replace('/', ' ')] = text;     // the reply to one argument
+                else if (field[1][0] == 'p') sensor.Private[int.Parse(field[1].Substring(1))] = text;
+                else sensor.Parameters[int.Parse(field[1])] = text;
             }
             AdapterBlock[3] = 0xF9;
             AdapterBlock[4] = 127;
@@ -195,26 +199,41 @@ namespace SensorBus
                     sensor.Parameters[ChecksumParameter] = (sensor.Flash.Sum(b => b) & 0xFFFF).ToString("X4");
                     return "!";
                 }
-                // A command seeded as "P<n>" answers from there, any other shares the parameter table.
-                string key = "P" + (int)body[0];
-                return Entry(sensor, key, data) ?? (sensor.Entries.TryGetValue(key, out string reply) ? reply : Table(sensor, body[0], data));
+                if (data != null && sensor.Qualified.TryGetValue("p" + (int)body[0] + " " + data.Trim(), out string reply)) return reply;
+                return Table(sensor.Private, body[0], data);
             }
             int space = body.IndexOf(' ');
             if (!int.TryParse(space < 0 ? body : body.Substring(0, space), out int parameter)) return "?";
             switch (type)
             {
-                case 'R': return (space < 0 ? null : Entry(sensor, parameter.ToString(), body.Substring(space + 1))) ?? Table(sensor, parameter, null);
-                case 'W': return Table(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
+                case 'R': return Read(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
+                case 'W': return Write(sensor, parameter, space < 0 ? "" : body.Substring(space + 1));
                 case 'A': return "!";
                 default: return "?";
             }
         }
 
-        /// <summary>The reply seeded for a key with this argument, or null.</summary>
-        private static string Entry(Sensor sensor, string key, string argument)
+        /// <summary>A read may name a table and mode ("0 F") or a mode alone; a value written under
+        /// them answers, else the parameter's own value.</summary>
+        private static string Read(Sensor sensor, int parameter, string rest)
         {
-            if (argument == null || !sensor.Entries.TryGetValue(key + "/" + argument.Trim(), out string text)) return null;
-            return text;
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length > 0 && sensor.Qualified.TryGetValue(parameter + " " + string.Join(" ", words), out string text)) return text;
+            return Table(sensor.Parameters, parameter, null);
+        }
+
+        /// <summary>A write of numbers beside a mode letter, "table mode value" or "value mode", keeps
+        /// the value under that table and mode; any other write replaces the parameter's value.</summary>
+        private static string Write(Sensor sensor, int parameter, string rest)
+        {
+            string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int mode = Array.FindIndex(words, w => w.Length == 1 && "FAVEI".Contains(w));
+            if (mode < 0 || words.Length < 2 || !sensor.Parameters.ContainsKey(parameter)
+                || !words.Where((w, i) => i != mode).All(w => double.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+                return Table(sensor.Parameters, parameter, rest);
+            int value = mode == words.Length - 1 ? 0 : words.Length - 1;
+            sensor.Qualified[parameter + " " + string.Join(" ", words.Where((w, i) => i != value))] = words[value];
+            return "!";
         }
 
         /// <summary>Flash write "&lt;page, five digits&gt;,&lt;128 bytes&gt;": the page is stored and "0" acknowledges it.</summary>
@@ -227,11 +246,11 @@ namespace SensorBus
             return "0";
         }
 
-        private static string Table(Sensor sensor, int parameter, string write)
+        private static string Table(Dictionary<int, string> table, int parameter, string write)
         {
-            if (!sensor.Parameters.TryGetValue(parameter, out string text)) return "?";
+            if (!table.TryGetValue(parameter, out string text)) return "?";
             if (write == null) return text;
-            sensor.Parameters[parameter] = write;
+            table[parameter] = write;
             return "!";
         }
 
