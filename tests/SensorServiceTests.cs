@@ -215,6 +215,16 @@ namespace Tests
             Assert.All(new Func<int, CultureInfo, string>[] { SensorClassCore.Sensor.GetMeasurementModeStringExtention, SensorClassCore.Sensor.GetSlewRateStringExtension,
                 SensorClassCore.Sensor.GetOPTypeText, SensorClassCore.Sensor.GetIO2Use, SensorClassCore.Sensor.GetDSPType, SensorClassCore.Sensor.GetOrbiterArmType },
                 text => Assert.Equal("", text(17, en)));
+
+            // In German the texts come from the German resources, the neutral ones where they hold none, and a
+            // measurement mode's text reads back as its mode, as RestoreSensor needs.
+            CultureInfo de = CultureInfo.GetCultureInfo("de-DE");
+            Assert.Equal(new[] { "Standard Mode", "Mode A", "Mode V", "Mode E", "Mode I" },
+                Enumerable.Range(0, 5).Select(mode => SensorClassCore.Sensor.GetMeasurementModeStringExtention(mode, de)));
+            Assert.Equal(Enumerable.Range(0, 5), Enumerable.Range(0, 5)
+                .Select(mode => SensorClassCore.Sensor.GetMeasurementMode(SensorClassCore.Sensor.GetMeasurementModeStringExtention(mode, de), de)));
+            Assert.Equal("Compatibility", SensorClassCore.Sensor.GetOPTypeText(2, de));
+            Assert.Equal("Medium", SensorClassCore.Sensor.GetDSPType(3, de));
         }
 
         [Fact]
