@@ -11,58 +11,28 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The sensor-bus stand-in on a free TCP port of 127.0.0.1, seeded from its data file.</summary>
-    public class SensorBusFixture : IDisposable
+    [Collection("bus")]
+    public class SensorServiceTests
     {
-        public readonly BusServer Bus;
+        private const int Address = 12, Absent = 13;
+        private readonly BusFixture fixture;
+        private readonly SensorBus.Sensor device;
 
-        /// <summary>The adapter port is one for the machine: while another run holds it, this waits.</summary>
-        public SensorBusFixture()
+        public SensorServiceTests(BusFixture fixture)
         {
-            for (int attempt = 0; ; attempt++)
-            {
-                Bus = new BusServer(Path.Combine(AppContext.BaseDirectory, "sensors.txt"));
-                try
-                {
-                    Bus.Start(0);
-                    return;
-                }
-                catch (System.Net.Sockets.SocketException) when (attempt < 300)
-                {
-                    Bus.Dispose();
-                    System.Threading.Thread.Sleep(200);
-                }
-            }
+            this.fixture = fixture;
+            device = fixture.Bus.Sensors[Address];
         }
 
         /// <summary>A Sensor joined as the program joins one: channel opened, its details read from the bus.</summary>
-        public SensorClassCore.Sensor Connect(int address, uint timeout = 500)
+        private SensorClassCore.Sensor Connect(int address, uint timeout = 500)
         {
-            HydroLink link = new HydroLink(HydroLink.IfaceType.Socket, "127.0.0.1:" + Bus.Port);
+            HydroLink link = new HydroLink(HydroLink.IfaceType.Socket, fixture.Tcp);
             Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.OpenChannel());
             HydroLink.SensorInfo? info = link.GetSensorInfo(address, (int)timeout);
             if (info == null)
                 return new SensorClassCore.Sensor(link, address, "HS0102 v1.20", (int)SensorClassCore.Sensor.ProductTypes.HPSE, timeout);
             return new SensorClassCore.Sensor(link, info.Value, timeout, 0);
-        }
-
-        public void Dispose() => Bus.Dispose();
-    }
-
-    [CollectionDefinition("SensorBus")]
-    public class SensorBusCollection : ICollectionFixture<SensorBusFixture> { }
-
-    [Collection("SensorBus")]
-    public class SensorServiceTests
-    {
-        private const int Address = 12, Absent = 13;
-        private readonly SensorBusFixture fixture;
-        private readonly SensorBus.Sensor device;
-
-        public SensorServiceTests(SensorBusFixture fixture)
-        {
-            this.fixture = fixture;
-            device = fixture.Bus.Sensors[Address];
         }
 
         /// <summary>An image file as UpgradeSensorFirmware reads it: header lines "&lt;version&gt; #&lt;n&gt;", a line
@@ -91,7 +61,7 @@ namespace Tests
             {
                 byte[] second = Image(5);
                 string file = WriteImageFile(folder, Image(1), second);
-                SensorClassCore.Sensor sensor = fixture.Connect(Address);
+                SensorClassCore.Sensor sensor = Connect(Address);
                 List<int> progress = new List<int>();
                 bool? complete = null;
                 sensor.FirmwareUpdateProgress += percent => progress.Add(percent);
@@ -107,7 +77,7 @@ namespace Tests
                 Assert.Equal(device.Parameters[51], sensor.FirmwareChecksum);     // read back after the update
 
                 // A sensor that does not answer: each block is tried three times, then the upgrade fails.
-                SensorClassCore.Sensor silent = fixture.Connect(Absent, 100);
+                SensorClassCore.Sensor silent = Connect(Absent, 100);
                 progress.Clear();
                 complete = null;
                 silent.FirmwareUpdateProgress += percent => progress.Add(percent);
@@ -125,7 +95,7 @@ namespace Tests
         [Fact]
         public void DiagnosticsAndServiceCommandsReadTheSensor()
         {
-            SensorClassCore.Sensor sensor = fixture.Connect(Address);
+            SensorClassCore.Sensor sensor = Connect(Address);
 
             Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.PrivateHardwareDiagnostic());
             Assert.True(sensor.HardwareDiagnostic);
@@ -145,7 +115,7 @@ namespace Tests
             Assert.Equal("?", sensor.ReadEventLogEntry(9));
 
             // A sensor that does not answer.
-            SensorClassCore.Sensor silent = fixture.Connect(Absent, 100);
+            SensorClassCore.Sensor silent = Connect(Absent, 100);
             Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_FAIL, silent.PrivateHardwareDiagnostic());
             Assert.False(silent.HardwareDiagnostic);
             Assert.Equal("-99", silent.PrivateReadMinMaxTemp());
@@ -161,7 +131,7 @@ namespace Tests
             string folder = Directory.CreateTempSubdirectory().FullName;
             try
             {
-                SensorClassCore.Sensor sensor = fixture.Connect(Address);
+                SensorClassCore.Sensor sensor = Connect(Address);
                 sensor.ReadCalibrationCoefficients();
                 sensor.ReadIOConfiguration();
                 sensor.ReadSigProcConfiguration();
@@ -230,7 +200,7 @@ namespace Tests
         [Fact]
         public void SecondaryPortSettingsAreReadAndWritten()
         {
-            SensorClassCore.Sensor sensor = fixture.Connect(Address);
+            SensorClassCore.Sensor sensor = Connect(Address);
             device.Parameters[328] = "0";
             device.Parameters[329] = "4";
             device.Parameters[330] = "0";
