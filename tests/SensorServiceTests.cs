@@ -102,12 +102,12 @@ namespace Tests
             Assert.Equal("0,1205.5,1211.0,1216.5", sensor.PrivateResonatorGraph(0));
             Assert.Equal("1,0.82,0.91,0.87", sensor.PrivateResonatorGraph(1));
             Assert.Equal("Invalid Graph Requested", sensor.PrivateResonatorGraph(6));
-            Assert.Equal(3.5, sensor.ReadMinimumTemperature());
-            Assert.Equal(41.0, sensor.ReadMaximumTemperature());
-            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.PrivateResetMinMaxTemp());
             Assert.Equal("3.5 41.0", sensor.PrivateReadMinMaxTemp());
             Assert.Equal(3.5, sensor.MinimumTemperature);
             Assert.Equal(41.0, sensor.MaximumTemperature);
+            Assert.Equal(SensorClassCore.Sensor.HS_STATUS.HS_SUCCESS, sensor.PrivateResetMinMaxTemp());
+            Assert.Equal(3.5, sensor.ReadMinimumTemperature());
+            Assert.Equal(41.0, sensor.ReadMaximumTemperature());
             Assert.Equal("40 2 09:15 temperature high", sensor.ReadEventLogEntry(1));
             Assert.Equal(1234, sensor.ReadRunTime());
 
