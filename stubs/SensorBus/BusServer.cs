@@ -24,11 +24,14 @@ namespace SensorBus
         public Dictionary<string, string> Qualified = new Dictionary<string, string>();
         /// <summary>The private commands' answers (seeded as "p" and the number).</summary>
         public Dictionary<int, string> Private = new Dictionary<int, string>();
+        /// <summary>The program flash, written in 128-byte pages by the flash-write private command.</summary>
+        public byte[] Flash = new byte[65536];
     }
 
     public class BusServer : IDisposable
     {
         private const byte STX = 0x02, ETX = 0x03, DLE = 0x10;
+        private const int UpdateFlash = 17, WriteFlash = 18, PageSize = 128, ChecksumParameter = 51;
         public const int AdapterPort = 30718;
 
         public readonly Dictionary<int, Sensor> Sensors = new Dictionary<int, Sensor>();
@@ -56,6 +59,7 @@ namespace SensorBus
                 string text = field.Length > 2 ? field[2] : "";
                 if (field[1] == "id") sensor.Id = text;
                 else if (field[1] == "name") sensor.Name = text;
+                else if (field[1].Contains('/')) sensor.Qualified[field[1].Replace('/', ' ')] = text;     // the reply to one argument
                 else if (field[1][0] == 'p') sensor.Private[int.Parse(field[1].Substring(1))] = text;
                 else sensor.Parameters[int.Parse(field[1])] = text;
             }
@@ -187,7 +191,16 @@ namespace SensorBus
                 // Private: the parameter is one character whose code is the number; data follows it.
                 if (body.Length == 0) return "?";
                 if (body[0] == 1) return sensor.Id + " " + sensor.Name;
-                return Table(sensor.Private, body[0], body.Length > 1 ? body.Substring(1) : null);
+                string data = body.Length > 1 ? body.Substring(1) : null;
+                if (body[0] == WriteFlash) return StorePage(sensor, data);
+                if (body[0] == UpdateFlash)
+                {
+                    // The written image becomes the program: its checksum (16-bit sum of the bytes) is reported from then on.
+                    sensor.Parameters[ChecksumParameter] = (sensor.Flash.Sum(b => b) & 0xFFFF).ToString("X4");
+                    return "!";
+                }
+                if (data != null && sensor.Qualified.TryGetValue("p" + (int)body[0] + " " + data.Trim(), out string reply)) return reply;
+                return Table(sensor.Private, body[0], data);
             }
             int space = body.IndexOf(' ');
             if (!int.TryParse(space < 0 ? body : body.Substring(0, space), out int parameter)) return "?";
@@ -221,6 +234,16 @@ namespace SensorBus
             int value = mode == words.Length - 1 ? 0 : words.Length - 1;
             sensor.Qualified[parameter + " " + string.Join(" ", words.Where((w, i) => i != value))] = words[value];
             return "!";
+        }
+
+        /// <summary>Flash write "&lt;page, five digits&gt;,&lt;128 bytes&gt;": the page is stored and "0" acknowledges it.</summary>
+        private static string StorePage(Sensor sensor, string data)
+        {
+            int comma = data == null ? -1 : data.IndexOf(',');
+            if (comma < 0 || !int.TryParse(data.Substring(0, comma), out int page) || page < 0 || (page + 1) * PageSize > sensor.Flash.Length
+                || data.Length - comma - 1 != PageSize) return "?";
+            Encoding.Latin1.GetBytes(data, comma + 1, PageSize, sensor.Flash, page * PageSize);
+            return "0";
         }
 
         private static string Table(Dictionary<int, string> table, int parameter, string write)
