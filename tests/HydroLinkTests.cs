@@ -67,11 +67,12 @@ namespace Tests
         {
             HydroLink link = Open();
             Assert.Equal(HLSTATUS.HL_OK, link.SearchNetwork(300));
-            Assert.Equal(new[] { 1, 3 }, link.Sensors.Select(s => s.Address));
-            Assert.Equal("5E6F7A8B", link.Sensors[1].SensorID);
-            Assert.Equal("Hydro-Mix", link.Sensors[1].Name);
-            Assert.Equal("HM0207 v2.07", link.Sensors[1].FirmwareVersion);
-            Assert.Equal(4, link.Sensors[1].ProductType);
+            Assert.Equal(fx.Bus.Sensors.Keys.Order(), link.Sensors.Select(s => s.Address));
+            SensorInfo mix = link.Sensors.Single(s => s.Address == 3);
+            Assert.Equal("5E6F7A8B", mix.SensorID);
+            Assert.Equal("Hydro-Mix", mix.Name);
+            Assert.Equal("HM0207 v2.07", mix.FirmwareVersion);
+            Assert.Equal(4, mix.ProductType);
         }
 
         [Fact]
@@ -81,9 +82,9 @@ namespace Tests
             try
             {
                 List<SensorInfo> found = Open().FastSearch(200);
-                Assert.Equal(new[] { 1, 3 }, found.Select(s => s.Address));
-                Assert.Equal("1A2B3C4D", found[0].SensorID);
-                Assert.Equal("Hydro\u0010Mix", found[1].Name);
+                Assert.Equal(fx.Bus.Sensors.Keys, found.Select(s => s.Address));
+                Assert.Equal("1A2B3C4D", found.Single(s => s.Address == 1).SensorID);
+                Assert.Equal("Hydro\u0010Mix", found.Single(s => s.Address == 3).Name);
             }
             finally
             {
