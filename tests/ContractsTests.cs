@@ -204,6 +204,7 @@ namespace Tests
         public void SensorSnapshotsConvertBothWays()
         {
             Sensor sensor = Connect(2);
+            sensor.WriteCalibrationSSD(2650.0); // other tests on this bus write their own SSD
             sensor.ReadCalibrationCoefficients();
 
             var config = new SensorConfiguration(sensor);
