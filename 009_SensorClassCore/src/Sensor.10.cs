@@ -397,13 +397,14 @@ namespace SensorClassCore
 
         /// <summary>
         /// Parameter numbers of the multi-value strings read with ReadSensorString. The sources
-        /// give no numbers, so these were chosen among the unused ones.
+        /// give no numbers, so these were chosen among the unused ones (above the Parameter ordinals
+        /// that the trend reads send as numbers).
         /// </summary>
         public static class SenString
         {
-            public const int AlldataU = 92;
-            public const int AllMoisturedata = 93;
-            public const int AlldataAT = 94;
+            public const int AlldataU = 336;
+            public const int AllMoisturedata = 337;
+            public const int AlldataAT = 338;
         }
 
         /// <summary>
