@@ -36,6 +36,7 @@ namespace Example
 
             Console.WriteLine("SearchNetwork: " + link.SearchNetwork(500) + ", " + link.Sensors.Count + " sensors");
             List<SensorConfiguration> configurations = new List<SensorConfiguration>();
+            Dictionary<string, List<double>> readings = new Dictionary<string, List<double>>();
             foreach (HydroLink.SensorInfo info in link.Sensors)
             {
                 Sensor sensor = new Sensor(link, info, 500, 0);
@@ -44,11 +45,12 @@ namespace Example
                 Console.WriteLine("  live data: raw unscaled " + sensor.RawUnscaled + ", raw moisture " + sensor.RawMoisture + ", filtered moisture " + sensor.FilteredMoisture + ", average moisture " + sensor.AverageMoisture);
                 Console.WriteLine("  WriteCalibrationCoefficientB(0.25): " + sensor.WriteCalibrationCoefficientB(0.25, 0, Sensor.Mode.Standard) + ", read back " + sensor.ReadCalibrationCoefficientB(Sensor.Mode.Standard, 0));
                 configurations.Add(new SensorConfiguration(sensor));
+                readings[sensor.ID] = Enumerable.Range(0, 3).Select(i => sensor.ReadFilteredMoisture()).ToList();
             }
             link.CloseChannel();
 
             SaveInStore(configurations);
-            LogLiveData(configurations);
+            LogLiveData(configurations, readings);
             FitCalibration();
             ReadInputBoard();
             StartFieldbusModule();
@@ -76,7 +78,7 @@ namespace Example
             }
         }
 
-        private static void LogLiveData(List<SensorConfiguration> configurations)
+        private static void LogLiveData(List<SensorConfiguration> configurations, Dictionary<string, List<double>> readings)
         {
             string file = Path.Combine(Path.GetTempPath(), "example-log", "live.txt");
             List<SensorLog> logs = configurations.Select(c => new SensorLog(c, false)).ToList();
@@ -85,8 +87,8 @@ namespace Example
             SensorLogToTextFile writer = new SensorLogToTextFile(file, logs, LogRate.OneSecond, "Example 1.0", "yyyy-MM-dd HH:mm:ss");
             DateTime start = DateTime.Now;
             foreach (SensorLog log in logs)
-                log.AddRawTrendData(log.Sensor.Id, Enumerable.Range(0, 3).ToDictionary(i => start.AddSeconds(i + 1), i => 5.0 + i), CommonLiveParameterType.FilteredMoistureModeF);
-            writer.WriteLogEntries(ref logs, "yyyy-MM-dd HH:mm:ss", new DateTimeMarker { Text = "Example", YValue = 6 });
+                log.AddRawTrendData(log.Sensor.Id, readings[log.Sensor.Id].Select((value, i) => (value, i)).ToDictionary(r => start.AddSeconds(r.i + 1), r => r.value), CommonLiveParameterType.FilteredMoistureModeF);
+            writer.WriteLogEntries(ref logs, "yyyy-MM-dd HH:mm:ss", new DateTimeMarker { Text = "Example", YValue = 0 });
             Console.WriteLine("Log file " + file + ":");
             Console.WriteLine(File.ReadAllText(file));
         }
