@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using System.Linq;
 using HydroLinkCore;
+using Sensor = SensorClassCore.Sensor;
 using SensorBus;
 using Xunit;
 
@@ -29,6 +31,15 @@ namespace Tests
         }
 
         public string Tcp => "127.0.0.1:" + Bus.Port;
+
+        /// <summary>A Sensor as the program builds it: an open channel and the SensorInfo that the bus search found.</summary>
+        public Sensor Connect(int address)
+        {
+            HydroLink link = new HydroLink(HydroLink.IfaceType.Socket, Tcp);
+            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.OpenChannel());
+            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.SearchNetwork(100));
+            return new Sensor(link, link.Sensors.Single(s => s.Address == address), 500, 0);
+        }
 
         public static bool WaitFor(Func<bool> done)
         {

@@ -186,14 +186,6 @@ namespace Tests
             this.fixture = fixture;
         }
 
-        private Sensor Connect(int address)
-        {
-            HydroLink link = new HydroLink(HydroLink.IfaceType.Socket, fixture.Tcp);
-            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.OpenChannel());
-            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.SearchNetwork(100));
-            return new Sensor(link, link.Sensors.Single(s => s.Address == address), 500, 0);
-        }
-
         private static void AssertSameProperties(object expected, object actual)
         {
             foreach (PropertyInfo p in expected.GetType().GetProperties())
@@ -203,7 +195,7 @@ namespace Tests
         [Fact]
         public void SensorSnapshotsConvertBothWays()
         {
-            Sensor sensor = Connect(2);
+            Sensor sensor = fixture.Connect(2);
             sensor.WriteCalibrationSSD(2650.0); // other tests on this bus write their own SSD
             sensor.ReadCalibrationCoefficients();
 
@@ -228,7 +220,7 @@ namespace Tests
         {
             Dictionary<int, string> table = fixture.Bus.Sensors[2].Parameters;
             string seeded = table[69];
-            Sensor sensor = Connect(2);
+            Sensor sensor = fixture.Connect(2);
             try
             {
                 table[69] = "100000110000011";
@@ -252,7 +244,7 @@ namespace Tests
         [Fact]
         public void LiveDataComesFromTheSensorsReadings()
         {
-            Sensor sensor = Connect(4);
+            Sensor sensor = fixture.Connect(4);
             sensor.ReadLiveData();
 
             var live = new SensorLiveData(sensor);

@@ -21,23 +21,15 @@ namespace Tests
             this.fixture = fixture;
         }
 
-        private Sensor Connect(int address)
-        {
-            HydroLink link = new HydroLink(HydroLink.IfaceType.Socket, fixture.Tcp);
-            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.OpenChannel());
-            Assert.Equal(HydroLink.HLSTATUS.HL_OK, link.SearchNetwork(100));
-            return new Sensor(link, link.Sensors.Single(s => s.Address == address), 500, 0);
-        }
-
         [Fact]
         public void ConnectAndIdentify()
         {
-            Sensor mixer = Connect(2);
+            Sensor mixer = fixture.Connect(2);
             Assert.Equal(("00C0FFEE", "Mixer Bay 2", "HS0102 v1.20", 64), (mixer.ID, mixer.SensorName, mixer.FirmwareVersion, mixer.ProductType));
             Assert.Equal(Sensor.SensorConfig.HM08, mixer.CustomConfigs);
             Assert.True(mixer.IsMultiMode);
 
-            Sensor probe = Connect(4);
+            Sensor probe = fixture.Connect(4);
             Assert.Equal("0BADCAFE Bin Probe 4", probe.PrivateLoopback());
             Assert.Equal(("0BADCAFE", "Bin Probe 4", "HS0089 v1.03"), (probe.ID, probe.SensorName, probe.FirmwareVersion));
             Assert.Equal(Sensor.SensorConfig.HP03, probe.CustomConfigs);
@@ -47,7 +39,7 @@ namespace Tests
         [Fact]
         public void CalibrationCoefficientsPerModeAndTable()
         {
-            Sensor s = Connect(2);
+            Sensor s = fixture.Connect(2);
             Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteCalibrationCoefficientA(1.25, 1, Sensor.Mode.Amplitude));
             Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteCalibrationCoefficientB(0.375, 1, Sensor.Mode.Amplitude));
             Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteCalibrationCoefficientC(-2.5, 1, Sensor.Mode.Amplitude));
@@ -60,7 +52,7 @@ namespace Tests
             Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteBRIXCoefficientD(brix[3]));
 
             // A fresh Sensor on the same bus reads back what was written, each in its own table and mode.
-            Sensor again = Connect(2);
+            Sensor again = fixture.Connect(2);
             Assert.Equal(1.25, again.ReadCalibrationCoefficientA(Sensor.Mode.Amplitude, 1));
             Assert.Equal(0.375, again.ReadCalibrationCoefficientB(Sensor.Mode.Amplitude, 1));
             Assert.Equal(-2.5, again.ReadCalibrationCoefficientC(Sensor.Mode.Amplitude, 1));
@@ -74,7 +66,7 @@ namespace Tests
         [Fact]
         public void ReadLiveData()
         {
-            Sensor s = Connect(4);
+            Sensor s = fixture.Connect(4);
             s.ReadLiveData();
             Assert.Equal(new[] { 52.40, 48.20, 7.25, 52.35, 48.10, 7.20, 52.30, 7.18, 12.40, 0.00, 24.5, 23.9, 21.3, 12.5, 41.0 },
                 new[] { s.RawUnscaled, s.RawUnscaled2, s.RawMoisture, s.FilteredUnscaled, s.FilteredUnscaled2, s.FilteredMoisture, s.AverageUnscaled,
@@ -91,7 +83,7 @@ namespace Tests
         [Fact]
         public void QueuedOperation()
         {
-            Sensor s = Connect(4);
+            Sensor s = fixture.Connect(4);
             List<Sensor.Parameter> finished = new List<Sensor.Parameter>();
             s.ThisTaskFinished += (ref Sensor.SensorUpdate update) => { lock (finished) finished.Add(update.SendParameter); };
             s.WriteCalibrationCoefficientB(0.75, true);
