@@ -96,6 +96,20 @@ namespace Tests
         }
 
         [Fact]
+        public void PackedConfigurationReadsFillTheFieldsOfTheirFallbacks()
+        {
+            // An HS0102 answers each packed read in one reply; its fields land where the per-value reads put them.
+            SensorBus.Sensor device = fx.Bus.Sensors[12];
+            device.Parameters[(int)Parameter.CONFIGSIGPROCCONFIG] = "3 7 10 12 2 4 0.5 1.5 25.0 10.0 90.0 1 0 0 40.0 5.0 2 0";
+            device.Parameters[(int)Parameter.CONFIGINTERFACECONFIG] = "1 9 11 2.5 18.5 1 2 0 0";
+            Sensor sensor = fx.Connect(12);
+            sensor.ReadConfigSigProcConfiguration();
+            sensor.ReadConfigInterfaceConfiguration();
+            Assert.Equal((0.5, 0.0), (sensor.AutotrackDeviationThreshold, sensor.AutotrackDeviation));
+            Assert.Equal((1, 2, 0, 0), (sensor.ConfigInputUse, sensor.ConfigIo2use, sensor.DigitalInput, sensor.DigitalIO2));
+        }
+
+        [Fact]
         public void SignalProcessing()
         {
             Sensor sensor = Probe();
@@ -124,13 +138,13 @@ namespace Tests
             Sensor sensor = Probe();
             int updates = 0;
             sensor.SensorLiveDataUpdated += () => updates++;
-            sensor.LiveDataRequired = new List<LiveDataType> { LiveDataType.RawMoisture, LiveDataType.FilteredUnscaled, LiveDataType.MaterialTemperature };
+            sensor.LiveDataRequired = new List<LiveDataType> { LiveDataType.RawMoisture, LiveDataType.FilteredUnscaled, LiveDataType.MaterialTemperature, LiveDataType.Strain };
 
             sensor.ReadSelectedLiveData(false);
             Assert.Equal(1, updates);
-            Assert.Equal(new[] { 7.25, 52.35, 21.3 }, new[] { sensor.RawMoisture, sensor.FilteredUnscaled, sensor.MaterialTemperature });
+            Assert.Equal(new[] { 7.25, 52.35, 21.3, 0.75 }, new[] { sensor.RawMoisture, sensor.FilteredUnscaled, sensor.MaterialTemperature, sensor.Strain });
 
-            // As a fast trend, unscaled and moisture values come as trends; temperatures as before.
+            // As a fast trend, unscaled and moisture values come as trends; temperatures and strain as before.
             sensor.ReadSelectedLiveData(true);
             Assert.Equal(2, updates);
             Assert.Equal(Bytes("STUV"), sensor.FastTrendSmoothUnscaled);
@@ -141,7 +155,8 @@ namespace Tests
         {
             Sensor sensor = Probe();
             Assert.Equal(Bytes("ABCDEF"), sensor.ReadFastTrendRawUnscaled());
-            Assert.Equal(new List<double> { 167.06, 172.20 }, sensor.ReadSensorTrendByParameterNumber(80));
+            Assert.Equal(new List<double> { 167.06, 172.20, 177.34 }, sensor.ReadSensorTrendByParameterNumber(80));
+            Assert.Equal(new List<double> { 167.06, 172.20, 177.34 }, sensor.ReadSensorTrendByParameterNumber(80, Mode.A));
             Assert.Equal(Bytes("GHIJ"), sensor.ReadSlowTrendSmoothUnscaled());
             Assert.Equal(Bytes("KLMN"), sensor.ResetSlowTrendSmoothUnscaled());
             Assert.Equal(Bytes("KLMN"), sensor.SlowTrendSmoothUnscaled);
@@ -215,6 +230,17 @@ namespace Tests
             Assert.Equal(new[] { HS_STATUS.HS_FAIL }, results);
             Assert.Equal(HS_STATUS.HS_FAIL, sensor.WriteFrequencyAirCalibration(-1));
             Assert.Equal(HS_STATUS.HS_FAIL, sensor.WriteConfigOutputType(3));
+
+            // A "?" to a sensor found by the search: the one at 4 holds no offsets, output variables or calibration status.
+            Sensor probe = fx.Connect(4);
+            fx.Bus.Sensors[4].Parameters[-4] = "?";
+            results.Clear();
+            probe.AirWaterCalWritten += (updated, result) => results.Add(result);
+            Assert.Equal(-99, probe.ReadElectronicsTemperatureOffset());
+            Assert.Equal(new[] { HS_STATUS.HS_FAIL, HS_STATUS.HS_FAIL, HS_STATUS.HS_FAIL },
+                new[] { probe.WriteConfigOutputVariable(3), probe.WriteConfigOutputVariable(3, Mode.A), probe.WriteConfigOutput2Variable(3, Mode.A) });
+            Assert.Equal("?", probe.ActionCalibrateStatus());
+            Assert.Equal(new[] { HS_STATUS.HS_BUSY }, results);
         }
 
         [Fact]
@@ -239,6 +265,34 @@ namespace Tests
             Assert.Equal(new[] { 2, 16, configOutputType, 16 }, new[] { sensor.UnscaledType2, sensor.ConfigOrbArmType, sensor.ConfigOutputType, sensor.ProductType });
             Assert.Equal("3", sensor.MixerMask);
             Assert.Equal(1, sensor.ReadAveragingStatus());
+        }
+
+        [Fact]
+        public void QueuedReadsAndWritesKeepTheDirectFormsValues()
+        {
+            SensorBus.Sensor device = fx.Bus.Sensors[Address];
+            device.Parameters[11] = "880.0";
+            device.Parameters[52] = "-12";
+            Sensor sensor = fx.Connect(Address);
+            List<Parameter> finished = new List<Parameter>();
+            sensor.ThisTaskFinished += (ref SensorUpdate update) => { lock (finished) finished.Add(update.SendParameter); };
+            sensor.ReadFrequencyAirCalibration(true);
+            sensor.ReadElectronicsTemperatureOffset(true);
+            sensor.WriteResonatorTemperatureOffset(-0.5, true);
+            sensor.ReadFastTrendRawUnscaled(true);
+            sensor.ActionAverageOFF(true);
+            sensor.ActionAverageON(true);
+            sensor.Running = true;
+            Assert.True(BusFixture.WaitFor(() => { lock (finished) return finished.Count == 6; }));
+            sensor.Running = false;
+
+            // Each item is reported as itself, and each read lands in its field as the direct read gives it.
+            Assert.Equal(new[] { Parameter.FREQUENCYAIRCAL, Parameter.ELECTEMPOFFSET, Parameter.RESTEMPOFFSET, Parameter.FASTTRENDRAWUNSCALED, Parameter.AVERAGEOFF, Parameter.AVERAGEON }, finished);
+            Assert.Equal((880.0, -1.2), (sensor.FrequencyAirCalibration, sensor.ElectronicsTemperatureOffset));
+            Assert.Equal(Bytes("ABCDEF"), sensor.FastTrendRawUnscaled);
+            // The offset goes out in tenths, as the direct write sends it.
+            Assert.Equal("-5", device.Parameters[53]);
+            Assert.Equal(-0.5, sensor.ReadResonatorTemperatureOffset());
         }
     }
 }

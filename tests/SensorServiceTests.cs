@@ -132,6 +132,7 @@ namespace Tests
             try
             {
                 SensorClassCore.Sensor sensor = Connect(Address);
+                device.Parameters[6] = "6";     // output variable 1 is the remote value
                 sensor.ReadCalibrationCoefficients();
                 sensor.ReadIOConfiguration();
                 sensor.ReadSigProcConfiguration();

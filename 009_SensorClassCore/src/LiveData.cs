@@ -40,6 +40,7 @@ namespace SensorClassCore
             CommandList.Add(Sensor.LiveDataType.ResonatorTemperature, "ReadResonatorTemperature");
             CommandList.Add(Sensor.LiveDataType.MaterialTemperature, "ReadMaterialTemperature");
             CommandList.Add(Sensor.LiveDataType.BRIX, "ReadBRIX");
+            CommandList.Add(Sensor.LiveDataType.Strain, "ReadStrain");
         }
 
 
@@ -63,7 +64,7 @@ namespace SensorClassCore
                     // A type with no entry leaves outMethodName null.
                     CommandList.TryGetValue(TempLiveData, out outMethodName);
 
-                    if ((FastTrend) && (outMethodName != "ReadElectronicsTemperature") && (outMethodName != "ReadResonatorTemperature") && (outMethodName != "ReadMaterialTemperature") && (outMethodName != "ReadBRIX"))
+                    if ((FastTrend) && (outMethodName != "ReadElectronicsTemperature") && (outMethodName != "ReadResonatorTemperature") && (outMethodName != "ReadMaterialTemperature") && (outMethodName != "ReadBRIX") && (outMethodName != "ReadStrain"))
                         InfoMethod = type.GetMethod("ResetFastTrend" + outMethodName.Substring(4), Type.EmptyTypes);
                     else
                         InfoMethod = type.GetMethod(outMethodName, Type.EmptyTypes);

@@ -146,7 +146,7 @@ namespace SensorClassCore
 
                 for (int i = 0; i < sensorData.Length; i += 2)
                 {
-                    if (i + 2 < sensorData.Length)
+                    if (i + 1 < sensorData.Length)
                     {
                         // Each pair of bytes is a big-endian 16-bit value scaled by 1/100. For
                         // example, 0x01 0x2C gives 300, which becomes 3.00.
@@ -170,7 +170,7 @@ namespace SensorClassCore
 
                 for (int i = 0; i < sensorData.Length; i += 2)
                 {
-                    if (i + 2 < sensorData.Length)
+                    if (i + 1 < sensorData.Length)
                     {
                         retValues.Add(Convert.ToDouble((sensorData[i] << 8) + sensorData[i + 1]) / 100);
                     }

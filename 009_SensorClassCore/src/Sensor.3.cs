@@ -45,10 +45,10 @@ namespace SensorClassCore
 
                                     // The boxed type of the placeholder in ReturnValue decides
                                     // which read is made. The queue methods put 0d there, whose
-                                    // Type.Name is "Double", so ReadSensorDouble runs. A type with
-                                    // no case here, such as bool or byte[], sends nothing. It
-                                    // still sets sensorcommandsent below, so the item is dequeued
-                                    // with its placeholder unchanged.
+                                    // Type.Name is "Double", so ReadSensorDouble runs; an empty
+                                    // byte array reads a trend or log. A type with no case here,
+                                    // such as bool, sends nothing. It still sets sensorcommandsent
+                                    // below, so the item is dequeued with its placeholder unchanged.
                                     switch (type.Name)
                                     {
                                         case "Double":
@@ -67,6 +67,12 @@ namespace SensorClassCore
                                             break;
                                         case "String":
                                             returned = ReadSensorString(taskqueue[0].ParamNumber);
+                                            update = taskqueue[0];
+                                            update.ReturnValue = returned;
+                                            taskqueue[0] = update;
+                                            break;
+                                        case "Byte[]":
+                                            returned = ReadSensorByteArray(taskqueue[0].ParamNumber);
                                             update = taskqueue[0];
                                             update.ReturnValue = returned;
                                             taskqueue[0] = update;
@@ -149,13 +155,15 @@ namespace SensorClassCore
 
                     //Need to update info once it has been read from the sensor. Can't directly modify the queue,
                     //so need to use updatearguments and data is updated through sensorchanged event
+                    // Every item is reported as itself, whether or not it has a cached field below.
+                    SensorValueUpdated = taskqueue[0];
                     switch (taskqueue[0].SendParameter)
                     {
                         // Each cast in this switch must match the boxed type left in ReturnValue
                         // for that parameter. After a Read that is what the ReadSensor call
                         // returned; after a Write it is the value that was queued. On a mismatch
-                        // the cast throws and the catch swallows it, so neither the cached field
-                        // nor SensorValueUpdated changes for this item. Queued items carry no
+                        // the cast throws and the catch swallows it, so the cached field does not
+                        // change for this item. Queued items carry no
                         // mode, so coefficients A, B and C from the queue always land in the base
                         // calibcoeffAMode, calibcoeffBMode and calibcoeffCMode fields, never in a
                         // per-mode one.
@@ -236,15 +244,15 @@ namespace SensorClassCore
                             SensorValueUpdated = taskqueue[0];
                             break;
                         case Sensor.Parameter.ELECTEMPOFFSET:
-                            electempoffset = (double)taskqueue[0].ReturnValue;
+                            electempoffset = FromTenths(taskqueue[0].ReturnValue);
                             SensorValueUpdated = taskqueue[0];
                             break;
                         case Sensor.Parameter.RESTEMPOFFSET:
-                            restempoffset = (double)taskqueue[0].ReturnValue;
+                            restempoffset = FromTenths(taskqueue[0].ReturnValue);
                             SensorValueUpdated = taskqueue[0];
                             break;
                         case Sensor.Parameter.MATERIALTEMPOFFSET:
-                            materialtempoffset = (double)taskqueue[0].ReturnValue;
+                            materialtempoffset = FromTenths(taskqueue[0].ReturnValue);
                             SensorValueUpdated = taskqueue[0];
                             break;
                         case Sensor.Parameter.ELECFREQCOEFF:

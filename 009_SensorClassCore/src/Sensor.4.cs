@@ -30,9 +30,8 @@ namespace SensorClassCore
                 // code won't compile.
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                // A READ entry carries no value, so ReturnValue is only filled to complete the
-                // struct.
-                p.ReturnValue = 0;
+                // A READ entry carries no value; the 0d placeholder makes the worker read a double.
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.FREQUENCYAIRCAL;
                 // This must match the parameter number that the direct read and write use, so the
                 // queued request targets the same sensor parameter.
@@ -104,7 +103,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.AMPLITUDEWATERCAL;
                 p.ParamNumber = 39;
                 taskqueue.Add(p);
@@ -165,7 +164,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.AMPLITUDEAIRCAL;
                 p.ParamNumber = 40;
                 taskqueue.Add(p);
@@ -213,6 +212,16 @@ namespace SensorClassCore
 
         #region Temperature Offsets
 
+        /// <summary>
+        /// The sensor keeps each temperature offset as an integer count of tenths, so a raw 25
+        /// reads as 2.5 and a raw -15 as -1.5; a failed read stays CommsError.
+        /// </summary>
+        private static double FromTenths(object Raw)
+        {
+            double raw = Convert.ToDouble(Raw);
+            return raw == CommsError ? CommsError : raw / 10;
+        }
+
         public double ReadElectronicsTemperatureOffset()
         {
             // UNSPECIFIED and four named configurations don't support this parameter. For them no
@@ -220,9 +229,7 @@ namespace SensorClassCore
             // callers must test for CommsError before using the value.
             if (customconfigs != SensorConfig.UNSPECIFIED && customconfigs != SensorConfig.HP02V2 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15 && customconfigs != SensorConfig.HM06)
             {
-                // The sensor stores this offset as an integer count of tenths. Dividing it as a
-                // double keeps the fraction, so a raw 25 reads as 2.5 and a raw -15 as -1.5.
-                electempoffset = Convert.ToDouble(ReadSensorInt(52)) / 10;
+                electempoffset = FromTenths(ReadSensorInt(52));
             }
             else { electempoffset = CommsError; }
             return electempoffset;
@@ -275,10 +282,10 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.WRITE;
-                p.ReturnValue = Number;
+                // Sent in tenths, as the direct write sends it.
+                p.ReturnValue = Convert.ToInt32(Number * 10);
                 p.SendParameter = Parameter.ELECTEMPOFFSET;
-                // This must stay 52 to match the direct read and write. ReturnValue holds Number
-                // as passed, not scaled to tenths.
+                // This must stay 52 to match the direct read and write.
                 p.ParamNumber =52;
                 taskqueue.Add(p);
                 return HS_STATUS.HS_SUCCESS;
@@ -292,7 +299,7 @@ namespace SensorClassCore
             if (customconfigs != SensorConfig.UNSPECIFIED && customconfigs != SensorConfig.HP02V2 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15 && customconfigs != SensorConfig.HM06)
             {
                 // The value is in integer tenths, scaled the same way as parameter 52.
-                restempoffset = Convert.ToDouble(ReadSensorInt(53)) / 10;
+                restempoffset = FromTenths(ReadSensorInt(53));
             }
             else { restempoffset = CommsError; }
             return restempoffset;
@@ -337,7 +344,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.WRITE;
-                p.ReturnValue = Number;
+                p.ReturnValue = Convert.ToInt32(Number * 10);
                 p.SendParameter = Parameter.RESTEMPOFFSET;
                 p.ParamNumber = 53;
                 taskqueue.Add(p);
@@ -352,7 +359,7 @@ namespace SensorClassCore
             if (customconfigs != SensorConfig.UNSPECIFIED && customconfigs != SensorConfig.HP02V2 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15 && customconfigs != SensorConfig.HM06)
             {
                 // The value is in integer tenths, so a raw 40 reads as 4.0.
-                materialtempoffset = Convert.ToDouble(ReadSensorInt(54)) / 10;
+                materialtempoffset = FromTenths(ReadSensorInt(54));
             }
             else { materialtempoffset = CommsError; }
             return materialtempoffset;
@@ -394,7 +401,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.WRITE;
-                p.ReturnValue = Number;
+                p.ReturnValue = Convert.ToInt32(Number * 10);
                 p.SendParameter = Parameter.MATERIALTEMPOFFSET;
                 p.ParamNumber = 54;
                 taskqueue.Add(p);
@@ -422,7 +429,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.ELECFREQCOEFF;
                 p.ParamNumber = 12;
                 taskqueue.Add(p);
@@ -481,7 +488,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.RESFREQCOEFF;
                 p.ParamNumber = 55;
                 taskqueue.Add(p);
@@ -544,7 +551,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.MATERIALFREQCOEFF;
                 p.ParamNumber = 56;
                 taskqueue.Add(p);
@@ -644,7 +651,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.ELECAMPCOEFF;
                 p.ParamNumber = 57;
                 taskqueue.Add(p);
@@ -769,7 +776,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.RESAMPCOEFF;
                 p.ParamNumber = 58;
                 taskqueue.Add(p);
@@ -892,7 +899,7 @@ namespace SensorClassCore
             {
                 SensorUpdate p;
                 p.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.READ;
-                p.ReturnValue = 0;
+                p.ReturnValue = 0d;
                 p.SendParameter = Parameter.MATAMPCOEFF;
                 p.ParamNumber = 59;
                 taskqueue.Add(p);

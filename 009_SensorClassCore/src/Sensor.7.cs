@@ -31,7 +31,7 @@ namespace SensorClassCore
                 // empty.
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.MIXERTRENDRAWMOISTURE;
                 temp.ParamNumber = (int)Parameter.MIXERTRENDRAWMOISTURE;
                 taskqueue.Add(temp);
@@ -54,7 +54,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDRAWUNSCALED;
                 temp.ParamNumber = (int)Parameter.FASTTRENDRAWUNSCALED;
                 taskqueue.Add(temp);
@@ -76,7 +76,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDRAWUNSCALED2;
                 temp.ParamNumber = (int)Parameter.FASTTRENDRAWUNSCALED2;
                 taskqueue.Add(temp);
@@ -98,7 +98,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDRAWMOISTURE;
                 temp.ParamNumber = (int)Parameter.FASTTRENDRAWMOISTURE;
                 taskqueue.Add(temp);
@@ -120,7 +120,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDSMOOTHUNSCALED;
                 temp.ParamNumber = (int)Parameter.FASTTRENDSMOOTHUNSCALED;
                 taskqueue.Add(temp);
@@ -150,7 +150,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDSMOOTHUNSCALED2;
                 temp.ParamNumber = (int)Parameter.FASTTRENDSMOOTHUNSCALED2;
                 taskqueue.Add(temp);
@@ -179,7 +179,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDSMOOTHMOISTURE;
                 temp.ParamNumber = (int)Parameter.FASTTRENDSMOOTHMOISTURE;
                 taskqueue.Add(temp);
@@ -208,7 +208,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDAVERAGEUNSCALED;
                 temp.ParamNumber = (int)Parameter.FASTTRENDAVERAGEUNSCALED;
                 taskqueue.Add(temp);
@@ -230,7 +230,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.FASTTRENDAVERAGEMOISTURE;
                 temp.ParamNumber = (int)Parameter.FASTTRENDAVERAGEMOISTURE;
                 taskqueue.Add(temp);
@@ -252,7 +252,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.SLOWTRENDRAWUNSCALED;
                 temp.ParamNumber = (int)Parameter.SLOWTRENDRAWUNSCALED;
                 taskqueue.Add(temp);
@@ -274,7 +274,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.SLOWTRENDRAWMOISTURE;
                 temp.ParamNumber = (int)Parameter.SLOWTRENDRAWMOISTURE;
                 taskqueue.Add(temp);
@@ -296,7 +296,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.SLOWTRENDSMOOTHUNSCALED;
                 temp.ParamNumber = (int)Parameter.SLOWTRENDSMOOTHUNSCALED;
                 taskqueue.Add(temp);
@@ -318,7 +318,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.SLOWTRENDSMOOTHMOISTURE;
                 temp.ParamNumber = (int)Parameter.SLOWTRENDSMOOTHMOISTURE;
                 taskqueue.Add(temp);
@@ -340,7 +340,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.SLOWTRENDAVERAGEUNSCALED;
                 temp.ParamNumber = (int)Parameter.SLOWTRENDAVERAGEUNSCALED;
                 taskqueue.Add(temp);
@@ -362,7 +362,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.SLOWTRENDAVERAGEMOISTURE;
                 temp.ParamNumber = (int)Parameter.SLOWTRENDAVERAGEMOISTURE;
                 taskqueue.Add(temp);
@@ -384,7 +384,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.DATALOG;
                 temp.ParamNumber = (int)Parameter.DATALOG;
                 taskqueue.Add(temp);
@@ -406,7 +406,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.DATALOGEXTENDED;
                 temp.ParamNumber = (int)Parameter.DATALOGEXTENDED;
                 taskqueue.Add(temp);
@@ -428,7 +428,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.DATALOGDOUBLEEXTENDED;
                 temp.ParamNumber = (int)Parameter.DATALOGDOUBLEEXTENDED;
                 taskqueue.Add(temp);
@@ -459,7 +459,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.DATALOGMULTIPLE;
                 temp.ParamNumber = (int)Parameter.DATALOGMULTIPLE;
                 taskqueue.Add(temp);
@@ -481,7 +481,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.READVARIABLE;
-                temp.ReturnValue = "";
+                temp.ReturnValue = new byte[0];
                 temp.SendParameter = Parameter.DATALOGMULTIPLE2;
                 temp.ParamNumber = (int)Parameter.DATALOGMULTIPLE2;
                 taskqueue.Add(temp);
@@ -589,9 +589,9 @@ namespace SensorClassCore
                 calibratestatus = ActionToSensor((int)Action.CALIBRATESTATUS);
                 int temp;
 
-                int.TryParse(calibratestatus, out temp);
+                bool number = int.TryParse(calibratestatus, out temp);
 
-                if (temp == 1 || temp == 0)
+                if (number && (temp == 1 || temp == 0))
                 {
                     // Calibration data is re-read before the event fires, so handlers see the
                     // refreshed air and water values.
@@ -949,8 +949,8 @@ namespace SensorClassCore
                         // fails to convert throws into the catch below.
                         outputlowmoisture = Convert.ToDouble(cmdata[3]);
                         outputhighmoisture = Convert.ToDouble(cmdata[4]);
-                        digitalinput = Convert.ToInt32(cmdata[5]);
-                        digitalio2 = Convert.ToInt32(cmdata[6]);
+                        inputuse = Convert.ToInt32(cmdata[5]);
+                        io2use = Convert.ToInt32(cmdata[6]);
 
                     }
                     catch
@@ -997,7 +997,7 @@ namespace SensorClassCore
 
                         dsptype = Convert.ToInt32(cmdata[4]);
                         autotracktime = Convert.ToInt32(cmdata[5]);
-                        autotrackdeviation = Convert.ToDouble(cmdata[6]);
+                        autotrackdeviationthreshold = Convert.ToDouble(cmdata[6]);
                         averageincludelow = Convert.ToDouble(cmdata[7]);
                         averageincludehigh = Convert.ToDouble(cmdata[8]);
 

@@ -380,7 +380,7 @@ namespace SensorClassCore
                 return (int)Sensor.LiveDataType.FilteredUnscaled;
             else if (LanguageStrings.GetString("AverageText", RequiredCulture) + " US" == TextOPVariable)
                 return (int)Sensor.LiveDataType.AverageUnscaled;
-            else if (LanguageStrings.GetString("RemValueText", RequiredCulture) == TextOPVariable)
+            else if (LanguageStrings.GetString("RemValueText", RequiredCulture) + " US" == TextOPVariable)
                 return 6;
             else if (("Brix") == TextOPVariable)
                 return 7;

@@ -721,6 +721,7 @@ namespace SensorClassCore
             {
                 if (WriteToSensor(6, Number) == HS_STATUS.HS_SUCCESS)
                     outputvariable = Number;
+                else { return HS_STATUS.HS_FAIL; }
                 return HS_STATUS.HS_SUCCESS;
             }
 
@@ -741,6 +742,7 @@ namespace SensorClassCore
                         outputvariable = Number;
                         configOutput1VariableMode = (int)MeasurementMode;
                     }
+                    else { return HS_STATUS.HS_FAIL; }
                     return HS_STATUS.HS_SUCCESS;
                 }
                 else
@@ -879,6 +881,7 @@ namespace SensorClassCore
                         output2variable = Number;
                         configOutput2VariableMode = (int)MeasurementMode;
                     }
+                    else { return HS_STATUS.HS_FAIL; }
                     return HS_STATUS.HS_SUCCESS;
                 }
                 else
@@ -1190,7 +1193,7 @@ namespace SensorClassCore
             {
                 SensorUpdate t = new SensorUpdate();
                 t.MessageTyperequired = 0;
-                t.ReturnValue = 0;
+                t.ReturnValue = 0d;
                 t.SendParameter = Parameter.FREQUENCYWATERCAL;
                 t.ParamNumber = 10;
                 taskqueue.Add(t);

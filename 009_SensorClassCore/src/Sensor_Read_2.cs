@@ -1466,7 +1466,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDRAWUNSCALED;
                 queueitem.ParamNumber = 80;
                 taskqueue.Add(queueitem);
@@ -1501,7 +1501,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDRAWUNSCALED2;
                 queueitem.ParamNumber = 96;
                 taskqueue.Add(queueitem);
@@ -1534,7 +1534,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDRAWMOISTURE;
                 queueitem.ParamNumber = 81;
                 taskqueue.Add(queueitem);
@@ -1567,7 +1567,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDSMOOTHUNSCALED;
                 queueitem.ParamNumber = 82;
                 taskqueue.Add(queueitem);
@@ -1600,7 +1600,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDSMOOTHUNSCALED2;
                 queueitem.ParamNumber = 97;
                 taskqueue.Add(queueitem);
@@ -1633,7 +1633,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDSMOOTHMOISTURE;
                 queueitem.ParamNumber = 83;
                 taskqueue.Add(queueitem);
@@ -1666,7 +1666,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDAVERAGEUNSCALED;
                 queueitem.ParamNumber = 84;
                 taskqueue.Add(queueitem);
@@ -1699,7 +1699,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.FASTTRENDAVERAGEMOISTURE;
                 queueitem.ParamNumber = 85;
                 taskqueue.Add(queueitem);
@@ -1732,7 +1732,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.SLOWTRENDRAWUNSCALED;
                 queueitem.ParamNumber = 86;
                 taskqueue.Add(queueitem);
@@ -1765,7 +1765,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.SLOWTRENDRAWMOISTURE;
                 queueitem.ParamNumber = 87;
                 taskqueue.Add(queueitem);
@@ -1801,7 +1801,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.SLOWTRENDSMOOTHUNSCALED;
                 queueitem.ParamNumber = 88;
                 taskqueue.Add(queueitem);
@@ -1837,7 +1837,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.SLOWTRENDSMOOTHMOISTURE;
                 queueitem.ParamNumber = 89;
                 taskqueue.Add(queueitem);
@@ -1873,7 +1873,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.SLOWTRENDAVERAGEUNSCALED;
                 queueitem.ParamNumber = 90;
                 taskqueue.Add(queueitem);
@@ -1909,7 +1909,7 @@ namespace SensorClassCore
             {
                 SensorUpdate queueitem=new SensorUpdate();
                 queueitem.MessageTyperequired = HydroLinkCore.HydroLink.MessageType.Read;
-                queueitem.ReturnValue = "";
+                queueitem.ReturnValue = new byte[0];
                 queueitem.SendParameter = Parameter.SLOWTRENDAVERAGEMOISTURE;
                 queueitem.ParamNumber = 91;
                 taskqueue.Add(queueitem);
