@@ -4,7 +4,6 @@
 // TCP) on the same host.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -20,7 +19,8 @@ namespace SensorBus
         public string Id = "";
         public string Name = "";
         public Dictionary<int, string> Parameters = new Dictionary<int, string>();
-        /// <summary>Values written under a calibration table and measurement mode, keyed "parameter table mode".</summary>
+        /// <summary>Values written under a calibration table, point or measurement mode (or seeded as the
+        /// reply to an argument), keyed "parameter table mode", the words a read names.</summary>
         public Dictionary<string, string> Qualified = new Dictionary<string, string>();
         /// <summary>The private commands' answers (seeded as "p" and the number).</summary>
         public Dictionary<int, string> Private = new Dictionary<int, string>();
@@ -213,7 +213,7 @@ namespace SensorBus
             }
         }
 
-        /// <summary>A read may name a table and mode ("0 F") or a mode alone; a value written under
+        /// <summary>A read may name a table, point or mode ("0 F", "2 4"); a value written under
         /// them answers, else the parameter's own value.</summary>
         private static string Read(Sensor sensor, int parameter, string rest)
         {
@@ -222,18 +222,22 @@ namespace SensorBus
             return Table(sensor.Parameters, parameter, null);
         }
 
-        /// <summary>A write of numbers beside a mode letter, "table mode value" or "value mode", keeps
-        /// the value under that table and mode; any other write replaces the parameter's value.</summary>
+        /// <summary>A write's leading whole numbers and mode letter (a table, a point, a mode: "0 F 0.5",
+        /// "2 4 8.0 60.0") keep the rest, its value, for a read that names them; a write with none (a value,
+        /// a mode letter after it travelling with it: "9 E") replaces the parameter's value.</summary>
         private static string Write(Sensor sensor, int parameter, string rest)
         {
             string[] words = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            int mode = Array.FindIndex(words, w => w.Length == 1 && "FAVEI".Contains(w));
-            if (mode < 0 || words.Length < 2 || !sensor.Parameters.ContainsKey(parameter)
-                || !words.Where((w, i) => i != mode).All(w => double.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
-                return Table(sensor.Parameters, parameter, rest);
-            int value = mode == words.Length - 1 ? 0 : words.Length - 1;
-            sensor.Qualified[parameter + " " + string.Join(" ", words.Where((w, i) => i != value))] = words[value];
-            return "!";
+            Func<string, bool> mode = w => w.Length == 1 && "FAVEI".Contains(w);
+            bool kept = false;
+            for (int i = 1; i < words.Length && sensor.Parameters.ContainsKey(parameter)
+                && (mode(words[i - 1]) || int.TryParse(words[i - 1], out _)); i++)
+            {
+                if (mode(words[i])) continue;       // a mode letter goes with the words before it
+                sensor.Qualified[parameter + " " + string.Join(" ", words.Take(i))] = string.Join(" ", words.Skip(i));
+                kept = true;
+            }
+            return kept ? "!" : Table(sensor.Parameters, parameter, string.Join(" ", words));
         }
 
         /// <summary>Flash write "&lt;page, five digits&gt;,&lt;128 bytes&gt;": the page is stored and "0" acknowledges it.</summary>
