@@ -17,7 +17,9 @@ namespace SensorBus
     {
         public int Address;
         public string Id = "";
-        public string Name = "";
+        /// <summary>The name: parameter 41, which the name write replaces, answered by Private 1 after the id.</summary>
+        public string Name { get => Parameters.TryGetValue(NameParameter, out string name) ? name : ""; set => Parameters[NameParameter] = value; }
+        public const int NameParameter = 41;
         public Dictionary<int, string> Parameters = new Dictionary<int, string>();
         /// <summary>Values written under a calibration table, point or measurement mode (or seeded as the
         /// reply to an argument), keyed "parameter table mode", the words a read names.</summary>
