@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -61,6 +62,27 @@ namespace Tests
             Assert.Equal(0.1, again.ReadCalibrationCoefficientA());
             Assert.Equal(2710.5, again.ReadCalibrationSSD(0));
             Assert.Equal(brix, new[] { again.ReadBRIXCoefficientA(), again.ReadBRIXCoefficientB(), again.ReadBRIXCoefficientC(), again.ReadBRIXCoefficientD() });
+        }
+
+        [Fact]
+        public void CalibrationTableOutputVariableAndNameReadBack()
+        {
+            Sensor s = fixture.Connect(2);
+            Guid calibration = Guid.NewGuid();
+            Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteConfigCalibrationType(0, 2));
+            Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteConfigCalibrationRules(0, 1));
+            Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteCurrentCalibrationInUse(calibration));
+            Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteConfigCalibrationName("Gravel"));
+            Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteCalibrationRecord(2, 4, "8.0 60.0"));
+            Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteConfigOutputVariable(9, Sensor.Mode.E));
+            Assert.Equal(Sensor.HS_STATUS.HS_SUCCESS, s.WriteSensorName("Gravel Bay"));
+
+            // A fresh search finds the new name, and its Sensor reads back each value from its table, point and mode.
+            Sensor again = fixture.Connect(2);
+            s.WriteSensorName("Mixer Bay 2");
+            Assert.Equal((2, 1, calibration.ToString(), "Gravel", "8.0 60.0"), (again.ReadConfigCalibrationType(), again.ReadConfigCalibrationRules(),
+                again.ReadCurrentCalibrationInUse(), again.ReadConfigCalibrationName(), again.ReadCalibrationRecord(2, 4)));
+            Assert.Equal((9, (int)Sensor.Mode.E, "Gravel Bay"), (again.ReadConfigOutputVariable(), again.ConfigOutput1VariableMode, again.SensorName));
         }
 
         [Fact]
