@@ -246,50 +246,38 @@ namespace Tests
         [Fact]
         public void QueuedItemsLandInTheirOwnFields()
         {
-            Sensor sensor = Probe();
+            SensorBus.Sensor device = fx.Bus.Sensors[Address];
+            device.Parameters[11] = "880.0";
+            device.Parameters[52] = "-12";
+            Sensor sensor = fx.Connect(Address);
             Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.ActionAverageOFF());
             int configOutputType = sensor.ReadConfigOutputType();
+            sensor.ReadFrequencyAirCalibration(true);
+            sensor.ReadElectronicsTemperatureOffset(true);
+            sensor.WriteResonatorTemperatureOffset(-0.5, true);
+            sensor.ReadFastTrendRawUnscaled(true);
+            sensor.ActionAverageOFF(true);
             sensor.ReadSensorStatus(true);
             sensor.WriteUnscaledType2(2, true);
             sensor.WriteConfigOrbArmType(16, true);
             sensor.WriteMixerMask("3", true);
             sensor.PrivateSetProductType(16, true);
             sensor.ActionAverageON(true);
-            int finished = 0;
-            sensor.ThisTaskFinished += (ref SensorUpdate update) => finished++;
+            List<Parameter> finished = new List<Parameter>();
+            sensor.ThisTaskFinished += (ref SensorUpdate update) => { lock (finished) finished.Add(update.SendParameter); };
             sensor.Running = true;
-            Assert.True(BusFixture.WaitFor(() => finished == 6));
+            Assert.True(BusFixture.WaitFor(() => { lock (finished) return finished.Count == 11; }));
             sensor.Running = false;
 
+            // Each item is reported as itself, and each read lands in its field as the direct read gives it.
+            Assert.Equal(new[] { Parameter.FREQUENCYAIRCAL, Parameter.ELECTEMPOFFSET, Parameter.RESTEMPOFFSET, Parameter.FASTTRENDRAWUNSCALED, Parameter.AVERAGEOFF,
+                Parameter.SENSORSTATUS, Parameter.UNSCALEDTYPE2, Parameter.CONFIGORBARMTYPE, Parameter.MIXERMASK, Parameter.SETPRODUCTTYPE, Parameter.AVERAGEON }, finished);
+            Assert.Equal((880.0, -1.2), (sensor.FrequencyAirCalibration, sensor.ElectronicsTemperatureOffset));
+            Assert.Equal(Bytes("ABCDEF"), sensor.FastTrendRawUnscaled);
             Assert.Equal("000000100000000", sensor.SensorStatus);
             Assert.Equal(new[] { 2, 16, configOutputType, 16 }, new[] { sensor.UnscaledType2, sensor.ConfigOrbArmType, sensor.ConfigOutputType, sensor.ProductType });
             Assert.Equal("3", sensor.MixerMask);
             Assert.Equal(1, sensor.ReadAveragingStatus());
-        }
-
-        [Fact]
-        public void QueuedReadsAndWritesKeepTheDirectFormsValues()
-        {
-            SensorBus.Sensor device = fx.Bus.Sensors[Address];
-            device.Parameters[11] = "880.0";
-            device.Parameters[52] = "-12";
-            Sensor sensor = fx.Connect(Address);
-            List<Parameter> finished = new List<Parameter>();
-            sensor.ThisTaskFinished += (ref SensorUpdate update) => { lock (finished) finished.Add(update.SendParameter); };
-            sensor.ReadFrequencyAirCalibration(true);
-            sensor.ReadElectronicsTemperatureOffset(true);
-            sensor.WriteResonatorTemperatureOffset(-0.5, true);
-            sensor.ReadFastTrendRawUnscaled(true);
-            sensor.ActionAverageOFF(true);
-            sensor.ActionAverageON(true);
-            sensor.Running = true;
-            Assert.True(BusFixture.WaitFor(() => { lock (finished) return finished.Count == 6; }));
-            sensor.Running = false;
-
-            // Each item is reported as itself, and each read lands in its field as the direct read gives it.
-            Assert.Equal(new[] { Parameter.FREQUENCYAIRCAL, Parameter.ELECTEMPOFFSET, Parameter.RESTEMPOFFSET, Parameter.FASTTRENDRAWUNSCALED, Parameter.AVERAGEOFF, Parameter.AVERAGEON }, finished);
-            Assert.Equal((880.0, -1.2), (sensor.FrequencyAirCalibration, sensor.ElectronicsTemperatureOffset));
-            Assert.Equal(Bytes("ABCDEF"), sensor.FastTrendRawUnscaled);
             // The offset goes out in tenths, as the direct write sends it.
             Assert.Equal("-5", device.Parameters[53]);
             Assert.Equal(-0.5, sensor.ReadResonatorTemperatureOffset());

@@ -72,9 +72,7 @@ namespace SensorClassCore
                                             taskqueue[0] = update;
                                             break;
                                         case "Byte[]":
-                                            returned = ReadSensorByteArray(taskqueue[0].ParamNumber);
-                                            update = taskqueue[0];
-                                            update.ReturnValue = returned;
+                                            update.ReturnValue = ReadSensorByteArray(taskqueue[0].ParamNumber);
                                             taskqueue[0] = update;
                                             break;
                                     }
