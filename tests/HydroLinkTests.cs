@@ -259,6 +259,22 @@ namespace Tests
         }
 
         [Fact]
+        public void RefusedCallsLeaveTheSearchBusy()
+        {
+            HydroLink link = Open();
+            List<bool> refused = new List<bool>();
+            link.SearchingNewAddress += found => refused.AddRange(new[]
+            {
+                link.SendMessage(1, 0, MessageType.Read, 50, out byte[] _, 100) == HLSTATUS.HL_CHANNEL_BUSY && link.ChannelBusy,
+                link.SendMessage(Frame(1, "R3"), out byte[] _, 100) == HLSTATUS.HL_CHANNEL_BUSY && link.ChannelBusy,
+                link.SendDiagnosticsMessage(1, 0, MessageType.Read, 50, 100).ErrorCode == 3 && link.ChannelBusy,
+                link.SendDiagnosticsMessage(Frame(1, "R3"), 100).ErrorCode == 3 && link.ChannelBusy,
+            });
+            Assert.Equal(HLSTATUS.HL_OK, link.SearchNetwork(300, true));
+            Assert.Equal(new[] { true, true, true, true }, refused);
+        }
+
+        [Fact]
         public void BadAddressIsRefused()
         {
             HydroLink link = Open();

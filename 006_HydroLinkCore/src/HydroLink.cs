@@ -1188,12 +1188,12 @@ namespace HydroLinkCore
             }
             catch
             {
+                // The catch clears channelbusy when an exception skipped the normal reset.
+                if (channelbusy) channelbusy = false;
                 SendStatus = HLSTATUS.HL_EXCEPTION;
             }
             finally
             {
-                // The finally clears channelbusy even when an exception skipped the normal reset.
-                if (channelbusy) channelbusy = false;
                 if (TCP.Client.Connected)
                     TCP.Client.Close();
             }
@@ -1302,11 +1302,11 @@ namespace HydroLinkCore
             }
             catch
             {
+                if (channelbusy) channelbusy = false;
                 SendStatus = HLSTATUS.HL_EXCEPTION;
             }
             finally
             {
-                if (channelbusy) channelbusy = false;
                 if (TCP.Client.Connected) TCP.Client.Close();
             }
             return SendStatus;
@@ -1404,12 +1404,12 @@ namespace HydroLinkCore
             }
             catch
             {
+                if (channelbusy) channelbusy = false;
                 returnObject.ErrorMessage = errortext;
                 SendStatus = HLSTATUS.HL_EXCEPTION;
             }
             finally
             {
-                if (channelbusy) channelbusy = false;
                 if (TCP.Client.Connected) TCP.Client.Close();
             }
 
@@ -1608,12 +1608,12 @@ namespace HydroLinkCore
             }
             catch
             {
+                if (channelbusy) channelbusy = false;
                 returnObject.ErrorMessage = errortext;
                 SendStatus = HLSTATUS.HL_EXCEPTION;
             }
             finally
             {
-                if (channelbusy) channelbusy = false;
                 if (TCP.Client.Connected) TCP.Client.Close();
             }
 
