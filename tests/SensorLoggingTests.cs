@@ -122,5 +122,29 @@ namespace Tests
                 (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = saved;
             }
         }
+
+        // Moisture -99, -99, 12.75 beside temperature 20, -99, 21: no earlier good moisture fills the
+        // second gap, so it stays -99, rows 1 and 2 are skipped and only row 3 is written.
+        [Fact]
+        public void GapWithNoEarlierValueOfItsParameterStaysMissing()
+        {
+            DateTime t1 = DateTime.Now.AddSeconds(1);
+            List<SensorLog> Logs()
+            {
+                var log = new SensorLog(Sensor("S1", 1, "Mixer 1", 0, 0, 0, 1), false);
+                log.AddRawTrendData("S1", Readings(t1, -99, -99, 12.75), CommonLiveParameterType.FilteredMoistureModeF);
+                log.AddRawTrendData("S1", Readings(t1, 20, -99, 21), CommonLiveParameterType.MaterialTemperature);
+                return new List<SensorLog> { log };
+            }
+            var logs = Logs();
+            string file = Path.Combine(folder.Path, "gaps", "log.txt");
+            new SensorLogToTextFile(file, logs, LogRate.OneSecond, "HydroLink 1.0", DateFormat).WriteLogEntries(ref logs, DateFormat);
+            var rows = File.ReadAllLines(file).SkipWhile(l => !l.StartsWith("Time")).Skip(1);
+            Assert.Equal(new[] { $"{12.75}\t21\t\t" }, rows.Select(r => string.Join("\t", r.Split('\t').Skip(2))));
+
+            logs = Logs();
+            new SensorLogToTextFile("", logs, LogRate.OneSecond, "", DateFormat).FormatSensorLogs(ref logs);
+            Assert.Equal(new[] { -99, -99, 12.75 }, logs[0].LogValues.Values.Select(v => v.FilteredMoistureModeF));
+        }
     }
 }

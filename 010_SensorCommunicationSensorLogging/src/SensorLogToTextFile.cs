@@ -269,6 +269,8 @@ namespace SensorCommunication.SensorLogging
                                     {
                                         CommonLiveParameters clp = new CommonLiveParameters();
                                         clp.SensorId = d.Sensor.Id;
+                                        // Parameters without a good value of their own yet hold -99.
+                                        foreach (CommonLiveParameterType q in Enum.GetValues(typeof(CommonLiveParameterType))) clp.GetType().GetProperty(q.ToString()).SetValue(clp, -99.0, null);
                                         clp.GetType().GetProperty(p.ToString()).SetValue(clp, TempReading, null);
                                         lastGoodValue.Add(d.Sensor.Id, clp);
                                     }
@@ -282,11 +284,6 @@ namespace SensorCommunication.SensorLogging
                                     }
                                     else
                                     {
-                                        // With no history yet, an empty record is stored, so later
-                                        // gaps read that record's default value rather than -99.
-                                        CommonLiveParameters clp = new CommonLiveParameters();
-                                        lastGoodValue.Add(d.Sensor.Id, clp);
-                                        clp.SensorId = d.Sensor.Id;
                                         TempReading = -99;
                                     }
                                 }
@@ -380,6 +377,7 @@ namespace SensorCommunication.SensorLogging
                             {
                                 CommonLiveParameters clp = new CommonLiveParameters();
                                 clp.SensorId = d.Sensor.Id;
+                                foreach (CommonLiveParameterType q in Enum.GetValues(typeof(CommonLiveParameterType))) clp.GetType().GetProperty(q.ToString())?.SetValue(clp, -99.0, null);
                                 clp.GetType().GetProperty(p.ToString())?.SetValue(clp, TempReading, null);
                                 lastGoodValue.Add(d.Sensor.Id, clp);
                             }
@@ -393,9 +391,6 @@ namespace SensorCommunication.SensorLogging
                             }
                             else
                             {
-                                CommonLiveParameters clp = new CommonLiveParameters();
-                                lastGoodValue.Add(d.Sensor.Id, clp);
-                                clp.SensorId = d.Sensor.Id;
                                 TempReading = -99;
                             }
                         }
