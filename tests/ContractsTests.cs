@@ -108,6 +108,23 @@ namespace Tests
         }
 
         [Fact]
+        public void BackupDiagnosticsHoldEachValueOnce()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                new FenveRiaSensorConfiguration().WriteBackupToFile(file, new DiagnosticsData { MinimumTemperature = 3, MaximumTemperature = 45 }, 600, null, new List<EventLogEventEntry>());
+                XElement d = XDocument.Load(file).Root.Element("DiagnosticsData");
+                Assert.Equal(new[] { "MinimumTemperature", "MaximumTemperature", "RunTime", "ResonatorGraphData" }, d.Elements().Select(e => e.Name.LocalName));
+                Assert.Equal(new[] { "3", "45", "600", "" }, d.Elements().Select(e => e.Value));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TrendItemCopiesLiveData()
         {
             var live = new SensorLiveData(new Sensor()) { RawUscaled2 = 12.5, Brix = 3.25, AutoTrackDeviation = 0.5 };

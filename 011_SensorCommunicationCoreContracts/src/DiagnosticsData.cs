@@ -9,10 +9,11 @@ namespace SensorCommunicationCore.Contracts
     [DataContract(Namespace = "http://schemas.dalvevio.com/sensorcommunicationservicelibrary")]
     public class DiagnosticsData
     {
+        // Fields, not properties: WriteBackupToFile writes these two by name and then loops over the properties.
         [DataMember]
-        public double MinimumTemperature { get; set; }
+        public double MinimumTemperature;
         [DataMember]
-        public double MaximumTemperature { get; set; }
+        public double MaximumTemperature;
         [DataMember]
         public List<DataPoint> ResonatorGraphData { get; set; } = new List<DataPoint>();
     }
