@@ -267,10 +267,7 @@ namespace SensorCommunication.SensorLogging
                                     }
                                     else
                                     {
-                                        CommonLiveParameters clp = new CommonLiveParameters();
-                                        clp.SensorId = d.Sensor.Id;
-                                        // Parameters without a good value of their own yet hold -99.
-                                        foreach (CommonLiveParameterType q in Enum.GetValues(typeof(CommonLiveParameterType))) clp.GetType().GetProperty(q.ToString()).SetValue(clp, -99.0, null);
+                                        CommonLiveParameters clp = NewLastGoodValue(d.Sensor.Id);
                                         clp.GetType().GetProperty(p.ToString()).SetValue(clp, TempReading, null);
                                         lastGoodValue.Add(d.Sensor.Id, clp);
                                     }
@@ -351,6 +348,18 @@ namespace SensorCommunication.SensorLogging
         }
 
         /// <summary>
+        /// The last-good-value record of a sensor's first good reading: parameters without a good
+        /// value of their own yet hold -99.
+        /// </summary>
+        private static CommonLiveParameters NewLastGoodValue(string SensorId)
+        {
+            CommonLiveParameters clp = new CommonLiveParameters();
+            clp.SensorId = SensorId;
+            foreach (CommonLiveParameterType q in Enum.GetValues(typeof(CommonLiveParameterType))) clp.GetType().GetProperty(q.ToString())?.SetValue(clp, -99.0, null);
+            return clp;
+        }
+
+        /// <summary>
         /// Runs the same last-good-value fill and trimming as WriteLogEntries without writing or
         /// moving LastWrittenToFile. The ?. calls skip parameters that have no matching property
         /// instead of throwing.
@@ -375,9 +384,7 @@ namespace SensorCommunication.SensorLogging
                             }
                             else
                             {
-                                CommonLiveParameters clp = new CommonLiveParameters();
-                                clp.SensorId = d.Sensor.Id;
-                                foreach (CommonLiveParameterType q in Enum.GetValues(typeof(CommonLiveParameterType))) clp.GetType().GetProperty(q.ToString())?.SetValue(clp, -99.0, null);
+                                CommonLiveParameters clp = NewLastGoodValue(d.Sensor.Id);
                                 clp.GetType().GetProperty(p.ToString())?.SetValue(clp, TempReading, null);
                                 lastGoodValue.Add(d.Sensor.Id, clp);
                             }
