@@ -6,9 +6,9 @@ namespace HelperClassesCore
     public static class Copy
     {
         /// <summary>
-        /// Copies each property of the target type that has a same-named property on the source,
-        /// using the runtime types of both objects, so a null CopyFrom or CopyTo throws at the
-        /// first GetType call.
+        /// Copies each writable property of the target type that has a same-named property on the
+        /// source, using the runtime types of both objects, so a null CopyFrom or CopyTo throws at
+        /// the first GetType call.
         /// </summary>
         public static void CopyCommonProperties<T, U>
         (T CopyFrom, ref U CopyTo)
@@ -17,7 +17,7 @@ namespace HelperClassesCore
 
             foreach (PropertyInfo prop in dtoProperties)
             {
-                if (CopyFrom.GetType().GetProperty(prop.Name) != null)
+                if (CopyFrom.GetType().GetProperty(prop.Name) != null && prop.CanWrite)
                 {
                     PropertyInfo modelProp = CopyFrom.GetType().GetProperty(prop.Name);
                     object value = CopyFrom.GetType().GetProperty(prop.Name).GetValue(CopyFrom, null);
@@ -62,9 +62,9 @@ namespace HelperClassesCore
             }
         }
         /// <summary>
-        /// Deep copy through properties only, which requires a public parameterless constructor on
-        /// every cloned type; fields without properties are not copied, and a reference cycle
-        /// recurses until the stack overflows.
+        /// Deep copy through properties only, a list's or dictionary's entries included, which
+        /// requires a public parameterless constructor on every cloned type; fields without
+        /// properties are not copied, and a reference cycle recurses until the stack overflows.
         /// </summary>
         public static object CloneObject(object opSource)
         {
@@ -79,8 +79,8 @@ namespace HelperClassesCore
 
             foreach (System.Reflection.PropertyInfo item in propertyInfo)
             {
-                //make sure we can write to this
-                if (item.CanWrite)
+                //make sure we can write to this; an indexer's entries are copied below
+                if (item.CanWrite && item.GetIndexParameters().Length == 0)
                 {
                     //check to see if this is a value and not a reference
                     if (item.PropertyType.IsValueType || item.PropertyType.IsEnum || item.PropertyType.Equals(typeof(System.String)))
@@ -106,7 +106,21 @@ namespace HelperClassesCore
                 }
             }
 
+            //a list or dictionary holds its entries behind its indexer, so copy them one by one
+            if (opSource is System.Collections.IDictionary dictionary)
+            {
+                foreach (System.Collections.DictionaryEntry entry in dictionary)
+                    ((System.Collections.IDictionary)objTarget).Add(entry.Key, CloneEntry(entry.Value));
+            }
+            else if (opSource is System.Collections.IList list)
+            {
+                foreach (object entry in list)
+                    ((System.Collections.IList)objTarget).Add(CloneEntry(entry));
+            }
+
             return objTarget;
+
+            static object CloneEntry(object entry) => entry == null || entry is string || entry.GetType().IsValueType ? entry : CloneObject(entry);
         }
     }
 }

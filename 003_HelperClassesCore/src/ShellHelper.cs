@@ -9,7 +9,7 @@ namespace HelperClassesCore
         {
             var escapedArgs = cmd.Replace("\"", "\\\"");
 
-            var process = new Process()
+            using var process = new Process()
             {
                 StartInfo = new ProcessStartInfo
                 {
@@ -24,14 +24,17 @@ namespace HelperClassesCore
             process.Start();
 
             
-            // Stdout is read fully before stderr, so a command that fills the stderr pipe can
+            // Stderr is read alongside stdout, so a command that fills the stderr pipe cannot
             // block here.
+            var errorRead = process.StandardError.ReadToEndAsync();
             string result = process.StandardOutput.ReadToEnd();
-            string error = process.StandardError.ReadToEnd();
+            string error = errorRead.Result;
 
-            // Runs after both streams are drained; only stdout is returned and the exit code is
-            // ignored.
+            // Runs after both streams are drained; stdout is returned, and a non-zero exit code
+            // throws with the stderr text.
             process.WaitForExit();
+            if (process.ExitCode != 0)
+                throw new InvalidOperationException(error);
 
             return result;
         }
