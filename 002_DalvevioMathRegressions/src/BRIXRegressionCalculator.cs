@@ -182,9 +182,9 @@ namespace Dalvevio.Math.Regressions
             }
             try
             {
-                // Double division does not throw, so when all Y are equal SST is 0 and the result
-                // can be NaN or infinity rather than reaching the catch.
-                if (dataPointsToCheck.Count == 0)
+                // Double division does not throw, so SST 0 (all Y equal) is scored 0 here rather
+                // than left to give NaN or infinity.
+                if (dataPointsToCheck.Count == 0 || varianceFromAverage == 0)
                 {
                     this.BestFitError = 0.0;
                 }

@@ -263,7 +263,7 @@ namespace Dalvevio.Math.Regressions
 
             try
             {
-                if (errorDataPoints.Count == 0)
+                if (errorDataPoints.Count == 0 || varianceFromAverage == 0)
                 {
                     this.BestFitError = 0.0;
                 }

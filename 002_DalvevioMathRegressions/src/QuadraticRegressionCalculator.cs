@@ -120,8 +120,9 @@ namespace Dalvevio.Math.Regressions
             {
                 this.BestFitError = 0.0;
             }
-            // Zero variance gives NaN (0/0) instead of an exception, so it is mapped to 0 here.
-            if (double.IsNaN(this.BestFitError))
+            // Zero variance gives NaN (0/0) or infinity instead of an exception, so it is mapped to
+            // 0 here.
+            if (double.IsNaN(this.BestFitError) || varianceFromAverage == 0)
                 this.BestFitError = 0.0;
 
             return this.BestFitError;
