@@ -208,6 +208,33 @@ namespace Tests
         }
 
         [Fact]
+        public void TransferObjectsWithoutIdGetAKeyAndUpdatesByNameKeepIt()
+        {
+            var name = "New " + NewId();
+            var sensorRow = AddSensor("N" + NewId());
+            using (var db = new FenveRiaDBContext())
+            {
+                new UserRepository(db).CreateFromDataTransferObject(new User { UserName = name, Password = "one" });
+                new CalibrationRepository(db).CreateFromDataTransferObject(sensorRow, new Calibration { Name = name, SensorIdentity = sensorRow });
+                db.SaveChanges();
+                var calId = new CalibrationRepository(db).SearchFor(x => x.Name == name).Single().Id;
+                new CalibrationPointRepository(db).CreateFromDataTransferObject(calId, new CalibrationPoint { CalibrationId = calId, Moisture = 5 });
+                db.SaveChanges();
+                Assert.True(Guid.TryParse(new CalibrationPointRepository(db).SearchFor(x => x.CalibrationId == calId).Single().Id, out _));
+            }
+            using (var db = new FenveRiaDBContext())
+            {
+                var users = new UserRepository(db);
+                var id = users.SearchFor(x => x.UserName == name).AsNoTracking().Single().Id;
+                users.UpdateFromDataTransferObject(new User { UserName = name, Password = "two" });
+                db.SaveChanges();
+                var stored = users.SearchFor(x => x.UserName == name).AsNoTracking().Single();
+                Assert.Equal((id, "two"), (stored.Id, stored.Password));
+                Assert.True(Guid.TryParse(id, out _));
+            }
+        }
+
+        [Fact]
         public void SensorCalibrationsKeepTheirPoints()
         {
             var sensorRow = AddSensor("P" + NewId());

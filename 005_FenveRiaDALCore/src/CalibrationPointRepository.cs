@@ -57,7 +57,7 @@ public class CalibrationPointRepository : Repository<CalibrationPointEntities>
         {
             point = new CalibrationPointEntities();
             // A new Id is set first, but the property loop copies the data object's Id over it, so
-            // a non-null Id there wins.
+            // a non-null Id there wins and a null one keeps the new Id.
             point.Id = System.Guid.NewGuid().ToString();
 
             var properties = ConfigurationObject.GetType().GetProperties();
@@ -69,7 +69,7 @@ public class CalibrationPointRepository : Repository<CalibrationPointEntities>
                 {
                     point.GetType().GetProperty(p.Name).SetValue(point, val.ToString(), null); 
                 }
-                else
+                else if (val != null || p.Name != "Id")
                     point.GetType().GetProperty(p.Name).SetValue(point, val, null);
             }
 

@@ -48,7 +48,7 @@ public class CalibrationRepository : Repository<CalibrationEntities>
         if (cal == null)
         {
             cal = new CalibrationEntities();
-            // Overwritten by the loop when the data object carries an Id property.
+            // Kept when the data object's Id is null; the loop copies any other Id over it.
             cal.Id = System.Guid.NewGuid().ToString();
 
             var properties = ConfigurationObject.GetType().GetProperties();
@@ -56,7 +56,8 @@ public class CalibrationRepository : Repository<CalibrationEntities>
             foreach (var p in properties)
             {
                 var val = ConfigurationObject.GetType().GetProperty(p.Name).GetValue(ConfigurationObject, null);
-                cal.GetType().GetProperty(p.Name).SetValue(cal, val, null);
+                if (val != null || p.Name != "Id")
+                    cal.GetType().GetProperty(p.Name).SetValue(cal, val, null);
             }
 
             Insert(cal);

@@ -42,8 +42,9 @@ namespace FenveRia.DALCore
                 {
                     var val = userObject.GetType().GetProperty(pi.Name).GetValue(userObject, null);
                     // Every public property of User must exist on UserEntities with an assignable
-                    // type, or this call throws.
-                    u.GetType().GetProperty(pi.Name).SetValue(u, val, null);
+                    // type, or this call throws; a null Id keeps the generated one.
+                    if (val != null || pi.Name != "Id")
+                        u.GetType().GetProperty(pi.Name).SetValue(u, val, null);
                 }
                 // Goes through the overriding Insert, so a taken UserName raises
                 // ArgumentException.
@@ -66,12 +67,12 @@ namespace FenveRia.DALCore
                 {
                     var val = userObject.GetType().GetProperty(pi.Name).GetValue(userObject, null);
                     // Booleans are stored as text, so true becomes "True"; null values are copied
-                    // as null.
+                    // as null. The stored Id stays, as the account is matched by name.
                     if (val != null && val.GetType() == typeof(Boolean))
                     {
                         u.GetType().GetProperty(pi.Name).SetValue(u, val.ToString(), null);
                     }
-                    else
+                    else if (pi.Name != "Id")
                     {
                         u.GetType().GetProperty(pi.Name).SetValue(u, val, null);
 
