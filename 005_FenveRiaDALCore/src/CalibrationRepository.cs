@@ -22,7 +22,7 @@ public class CalibrationRepository : Repository<CalibrationEntities>
             SearchFor(x => x.SensorIdentity == entity.SensorIdentity && x.Name == entity.Name)
             .FirstOrDefault();
         // UTC in ISO 8601 form with milliseconds, for example 2000-01-02T03:04:05.678Z.
-        entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+        entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
 
         // Adds to the set directly instead of calling base.Insert; nothing is saved until the
         // context saves.
@@ -33,7 +33,7 @@ public class CalibrationRepository : Repository<CalibrationEntities>
     {
         if (entity != null)
         {
-            entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
             base.Update(entity);
         }
     }

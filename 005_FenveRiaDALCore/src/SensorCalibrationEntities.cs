@@ -46,7 +46,7 @@ public class SensorCalibrationEntities
     public double? Dcoeff { get; set; }
 
     /// <summary>
-    /// Text in a datetime column; the repository writes local time in the current culture's format.
+    /// Text in a datetime column; the repository writes UTC in ISO 8601 form.
     /// </summary>
     [Column(TypeName = "datetime")]
     public string LastModified { get; set; }

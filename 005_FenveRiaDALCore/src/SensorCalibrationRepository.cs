@@ -18,9 +18,8 @@ public class SensorCalibrationRepository : Repository<SensorCalibrationEntities>
         var cal =
             SearchFor(x => x.SensorIdentity == entity.SensorIdentity && x.Name == entity.Name)
                 .FirstOrDefault();
-        // Local time in the current culture's format, unlike the UTC ISO form written for
-        // Calibration.
-        entity.LastModified = DateTime.Now.ToString();
+        // UTC in the same ISO 8601 form as written for Calibration.
+        entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
 
         DatabaseSet.Add(entity);
     }
@@ -29,8 +28,8 @@ public class SensorCalibrationRepository : Repository<SensorCalibrationEntities>
     {
         if (entity != null)
         {
-            // Applies the same local culture format as Insert, so the two stay consistent.
-            entity.LastModified = DateTime.Now.ToString();
+            // Applies the same form as Insert, so the two stay consistent.
+            entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
             base.Update(entity);
         }
     }

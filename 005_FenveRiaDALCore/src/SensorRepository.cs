@@ -181,7 +181,7 @@ namespace FenveRia.DALCore
 
         /// <summary>
         /// Returns Guid.Empty when the sensor is missing or its Id cannot be parsed, because both
-        /// failures are caught.
+        /// failures are caught; a failing query throws.
         /// </summary>
         public Guid  GetSensorEntityID(string SensorID)
         {
@@ -190,7 +190,7 @@ namespace FenveRia.DALCore
                 return Guid.Parse(SearchFor(x => x.SensorId == SensorID).FirstOrDefault().Id);
 
             }
-            catch
+            catch (Exception e) when (e is NullReferenceException or FormatException)
             {
                 return new Guid();
             }
