@@ -22,7 +22,7 @@ public class CalibrationRepository : Repository<CalibrationEntities>
             SearchFor(x => x.SensorIdentity == entity.SensorIdentity && x.Name == entity.Name)
             .FirstOrDefault();
         // UTC in ISO 8601 form with milliseconds, for example 2000-01-02T03:04:05.678Z.
-        entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+        entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
 
         // Adds to the set directly instead of calling base.Insert; nothing is saved until the
         // context saves.
@@ -33,7 +33,7 @@ public class CalibrationRepository : Repository<CalibrationEntities>
     {
         if (entity != null)
         {
-            entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            entity.LastModified = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
             base.Update(entity);
         }
     }
@@ -48,7 +48,7 @@ public class CalibrationRepository : Repository<CalibrationEntities>
         if (cal == null)
         {
             cal = new CalibrationEntities();
-            // Overwritten by the loop when the data object carries an Id property.
+            // Kept when the data object's Id is null; the loop copies any other Id over it.
             cal.Id = System.Guid.NewGuid().ToString();
 
             var properties = ConfigurationObject.GetType().GetProperties();
@@ -56,7 +56,8 @@ public class CalibrationRepository : Repository<CalibrationEntities>
             foreach (var p in properties)
             {
                 var val = ConfigurationObject.GetType().GetProperty(p.Name).GetValue(ConfigurationObject, null);
-                cal.GetType().GetProperty(p.Name).SetValue(cal, val, null);
+                if (val != null || p.Name != "Id")
+                    cal.GetType().GetProperty(p.Name).SetValue(cal, val, null);
             }
 
             Insert(cal);
