@@ -92,6 +92,31 @@ namespace Tests
             }
         }
 
+        // Runs a check on an open link while sensor 3 goes by the given name.
+        private void WithName(string name, Action<HydroLink> check)
+        {
+            fx.Bus.Sensors[3].Name = name;
+            try
+            {
+                check(Open());
+            }
+            finally
+            {
+                fx.Bus.Sensors[3].Name = "Hydro-Mix";
+            }
+        }
+
+        [Fact]
+        public void IdReplyWithoutNameIsAllId() => WithName("", link =>
+        {
+            Assert.Equal(HLSTATUS.HL_OK, link.SearchNetwork(300));
+            Assert.Equal("5E6F7A8B", link.Sensors.Single(s => s.Address == 3).SensorID);
+            Assert.False(link.ChannelBusy);
+            SensorInfo? sensor = link.GetSensorInfo(3, 500);
+            Assert.Equal(("5E6F7A8B", ""), (sensor.Value.SensorID, sensor.Value.Name));
+            Assert.Equal("5E6F7A8B", link.FastSearch(200).Single(s => s.Address == 3).SensorID);
+        });
+
         [Fact]
         public void GetSensorInfoReadsOneSensor()
         {

@@ -817,9 +817,9 @@ namespace HydroLinkCore
                             if (UserMessage != null)
                             {
                                 // The reply is split at its first space into sensor ID and name; a
-                                // reply with no space makes Substring throw, and this method has
-                                // no catch.
+                                // reply with no space is all ID, with an empty name.
                                 IndexOfSpace = UserMessage.IndexOf(' ');
+                                if (IndexOfSpace < 0) IndexOfSpace = UserMessage.Length;
 
                                 Sensor.Address = ReplyAddress;
                                 Sensor.SensorID = UserMessage.Substring(0, IndexOfSpace);
@@ -1016,9 +1016,9 @@ namespace HydroLinkCore
                     {
                         if (StopAtFirst) Stop = true;
                         // The ID reply is split at its first space: ID before, name after,
-                        // trimmed. A reply without a space makes IndexOf return -1 and Substring
-                        // throw.
+                        // trimmed. A reply without a space is all ID, with an empty name.
                         IndexOfSpace = UserMessage.IndexOf(' ');                                                                               // Splt the returned string into Message ID and isntrument description
+                        if (IndexOfSpace < 0) IndexOfSpace = UserMessage.Length;
 
                         Sensor.Address = count;
                         Sensor.SensorID = UserMessage.Substring(0, IndexOfSpace);
@@ -1720,6 +1720,7 @@ namespace HydroLinkCore
                 if (!String.IsNullOrEmpty(UserMessage))
                 {
                     int IndexOfSpace = UserMessage.IndexOf(' ');                                                                               // Splt the returned string into Message ID and isntrument description
+                    if (IndexOfSpace < 0) IndexOfSpace = UserMessage.Length;                                                                // no space: all ID, no name
                     sensor = new SensorInfo();
                     sensor.Address = sensorAddress;
                     sensor.SensorID = UserMessage.Substring(0, IndexOfSpace);

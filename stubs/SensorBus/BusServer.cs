@@ -192,7 +192,7 @@ namespace SensorBus
             {
                 // Private: the parameter is one character whose code is the number; data follows it.
                 if (body.Length == 0) return "?";
-                if (body[0] == 1) return sensor.Id + " " + sensor.Name;
+                if (body[0] == 1) return sensor.Name == "" ? sensor.Id : sensor.Id + " " + sensor.Name;     // a sensor with no name answers its id alone
                 string data = body.Length > 1 ? body.Substring(1) : null;
                 if (body[0] == WriteFlash) return StorePage(sensor, data);
                 if (body[0] == UpdateFlash)
