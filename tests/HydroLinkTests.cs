@@ -118,6 +118,16 @@ namespace Tests
         });
 
         [Fact]
+        public void PlusSignsInRepliesAreKept() => WithName("Hydro+Mix", link =>
+        {
+            Assert.Equal("Hydro+Mix", link.FastSearch(200).Single(s => s.Address == 3).Name);
+            Assert.Equal(HLSTATUS.HL_OK, link.SendMessage(3, 0, MessageType.Private, 1, out string reply, 500));
+            Assert.Equal("5E6F7A8B Hydro+Mix", reply);
+            Assert.Equal(HLSTATUS.HL_OK, link.SendMessage(3, 0, MessageType.Private, 1, "", out reply, 500));
+            Assert.Equal("5E6F7A8B Hydro+Mix", reply);
+        });
+
+        [Fact]
         public void GetSensorInfoReadsOneSensor()
         {
             HydroLink link = Open();

@@ -1646,9 +1646,8 @@ namespace HydroLinkCore
             HLSTATUS Status = SendMessage(Address, TXNum, Type, Message, out ByteData, TimeOut);
             int i = ByteData.Length;
 
-            // This overload decodes UTF7 without UTF7Pad, so a '+' in the reply can start a base64
-            // run and change the text.
-            RData = System.Text.Encoding.UTF7.GetString(ByteData);
+            // The reply is padded so literal '+' characters survive UTF7 decoding.
+            RData = System.Text.Encoding.UTF7.GetString(UTF7Pad(ByteData, ref i), 0, i);
             return Status;
         }
 
@@ -1905,8 +1904,8 @@ namespace HydroLinkCore
                 HLSTATUS Status = SendMessage(Address, TXNum, Type, Message, TData, out ByteData, Timeout);
                 if (ByteData == null) { RData = String.Empty; return Status; }     // an early failure leaves no reply
                 int i = ByteData.Length;
-                // Decoded without UTF7Pad, so '+' in the reply may be misread.
-                RData = System.Text.Encoding.UTF7.GetString(ByteData);     // Parity checking should not be required at this time
+                // Padded so a '+' in the reply survives UTF7 decoding.
+                RData = System.Text.Encoding.UTF7.GetString(UTF7Pad(ByteData, ref i), 0, i);     // Parity checking should not be required at this time
                 return Status;
             }
             catch (Exception e)
@@ -3558,7 +3557,8 @@ namespace HydroLinkCore
                 }
                 // If the first data byte was 0, it reads as empty, so a reply whose data starts
                 // with 0x00 is merged with the bytes that follow.
-                Reply = System.Text.Encoding.UTF7.GetString(ReceivedArray);
+                int i = ReceivedArray.Length;
+                Reply = System.Text.Encoding.UTF7.GetString(UTF7Pad(ReceivedArray, ref i), 0, i);     // padded so a '+' survives
                 return MessageStatus;
             }
             catch
