@@ -817,9 +817,9 @@ namespace HydroLinkCore
                             if (UserMessage != null)
                             {
                                 // The reply is split at its first space into sensor ID and name; a
-                                // reply with no space makes Substring throw, and this method has
-                                // no catch.
+                                // reply with no space is all ID, with an empty name.
                                 IndexOfSpace = UserMessage.IndexOf(' ');
+                                if (IndexOfSpace < 0) IndexOfSpace = UserMessage.Length;
 
                                 Sensor.Address = ReplyAddress;
                                 Sensor.SensorID = UserMessage.Substring(0, IndexOfSpace);
@@ -1016,9 +1016,9 @@ namespace HydroLinkCore
                     {
                         if (StopAtFirst) Stop = true;
                         // The ID reply is split at its first space: ID before, name after,
-                        // trimmed. A reply without a space makes IndexOf return -1 and Substring
-                        // throw.
+                        // trimmed. A reply without a space is all ID, with an empty name.
                         IndexOfSpace = UserMessage.IndexOf(' ');                                                                               // Splt the returned string into Message ID and isntrument description
+                        if (IndexOfSpace < 0) IndexOfSpace = UserMessage.Length;
 
                         Sensor.Address = count;
                         Sensor.SensorID = UserMessage.Substring(0, IndexOfSpace);
@@ -1646,9 +1646,8 @@ namespace HydroLinkCore
             HLSTATUS Status = SendMessage(Address, TXNum, Type, Message, out ByteData, TimeOut);
             int i = ByteData.Length;
 
-            // This overload decodes UTF7 without UTF7Pad, so a '+' in the reply can start a base64
-            // run and change the text.
-            RData = System.Text.Encoding.UTF7.GetString(ByteData);
+            // The reply is padded so literal '+' characters survive UTF7 decoding.
+            RData = System.Text.Encoding.UTF7.GetString(UTF7Pad(ByteData, ref i), 0, i);
             return Status;
         }
 
@@ -1720,6 +1719,7 @@ namespace HydroLinkCore
                 if (!String.IsNullOrEmpty(UserMessage))
                 {
                     int IndexOfSpace = UserMessage.IndexOf(' ');                                                                               // Splt the returned string into Message ID and isntrument description
+                    if (IndexOfSpace < 0) IndexOfSpace = UserMessage.Length;                                                                // no space: all ID, no name
                     sensor = new SensorInfo();
                     sensor.Address = sensorAddress;
                     sensor.SensorID = UserMessage.Substring(0, IndexOfSpace);
@@ -1904,8 +1904,8 @@ namespace HydroLinkCore
                 HLSTATUS Status = SendMessage(Address, TXNum, Type, Message, TData, out ByteData, Timeout);
                 if (ByteData == null) { RData = String.Empty; return Status; }     // an early failure leaves no reply
                 int i = ByteData.Length;
-                // Decoded without UTF7Pad, so '+' in the reply may be misread.
-                RData = System.Text.Encoding.UTF7.GetString(ByteData);     // Parity checking should not be required at this time
+                // Padded so a '+' in the reply survives UTF7 decoding.
+                RData = System.Text.Encoding.UTF7.GetString(UTF7Pad(ByteData, ref i), 0, i);     // Parity checking should not be required at this time
                 return Status;
             }
             catch (Exception e)
@@ -3557,7 +3557,8 @@ namespace HydroLinkCore
                 }
                 // If the first data byte was 0, it reads as empty, so a reply whose data starts
                 // with 0x00 is merged with the bytes that follow.
-                Reply = System.Text.Encoding.UTF7.GetString(ReceivedArray);
+                int i = ReceivedArray.Length;
+                Reply = System.Text.Encoding.UTF7.GetString(UTF7Pad(ReceivedArray, ref i), 0, i);     // padded so a '+' survives
                 return MessageStatus;
             }
             catch
