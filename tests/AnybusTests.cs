@@ -163,6 +163,7 @@ namespace Tests
             WaitFor(() => com.AbccHandlerState == APPL_AbccHandlerStateType.APPL_HALT);
             Thread.Sleep(100);
             Assert.Equal(APPL_AbccHandlerStateType.APPL_HALT, com.AbccHandlerState);
+            Assert.NotEqual(APPL_AbccHandlerStatusType.APPL_MODULE_NO_ERROR, com.AbccHandlerStatus);
             Assert.Equal(0, STUB_Starts());
         }
     }

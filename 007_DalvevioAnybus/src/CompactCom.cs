@@ -510,8 +510,8 @@ namespace Dalvevio.Anybus
                         Network = (NetworkType)ABCC_GetNetworkType();
                     }
 
-                    // AbccHandlerStatus is overwritten here with the returned value, replacing any
-                    // status set inside APPL_HandleAbcc during this tick.
+                    // APPL_HandleAbcc returns the status recorded by the states, so a failure
+                    // (and the HALT it leads to) stays shown until a reset clears it.
                     AbccHandlerStatus = APPL_HandleAbcc();
                     switch (AbccHandlerStatus)
                     {
@@ -763,8 +763,7 @@ namespace Dalvevio.Anybus
 
                     break;
             }
-            // Always returns APPL_MODULE_NO_ERROR, whatever status was set in the states above.
-            return APPL_AbccHandlerStatusType.APPL_MODULE_NO_ERROR;
+            return AbccHandlerStatus;
         }
 
         /// <summary>
