@@ -23,12 +23,13 @@ namespace Tests
         private const uint Serial = 0x5A17C0DE;
         private CompactCom com;
 
-        private void Start(NetworkType network, string address = null, bool present = true)
+        private void Start(NetworkType network, string address = null, bool present = true, Action<CompactCom> createMap = null)
         {
             STUB_Reset(present ? 1 : 0, (ushort)network, Serial);
             com = new CompactCom();
             if (address != null)
                 com.FieldbusAddress = address;
+            createMap?.Invoke(com);
             com.Start();
         }
 
@@ -125,6 +126,16 @@ namespace Tests
             WaitFor(() => STUB_NetRead(25) == 9 && com.Get_ADI_UInt16(4) == 3);
 
             SwitchMap(com.CreateDemoMap);
+            com.Set_ADI(1, (ushort)11);
+            STUB_NetWrite(2, 22);
+            WaitFor(() => STUB_NetRead(1) == 11 && com.Get_ADI_UInt16(2) == 22);
+        }
+
+        [Fact]
+        public void AMapChosenBeforeStartIsTheOneExchanged()
+        {
+            Start(NetworkType.PROFIBUS_DPV1, createMap: c => c.CreateDemoMap());
+            WaitForRun();
             com.Set_ADI(1, (ushort)11);
             STUB_NetWrite(2, 22);
             WaitFor(() => STUB_NetRead(1) == 11 && com.Get_ADI_UInt16(2) == 22);

@@ -610,8 +610,9 @@ namespace Dalvevio.Anybus
                             Console.WriteLine("Address invalid.  Address Set: 1");
                         }
                     }
-                    // Create ADIs
-                    CreateStandardMap();
+                    // Create ADIs: the standard map, unless a map was chosen before Start
+                    if (ADI_List.Count == 0)
+                        lock (updating_ADI_List) CreateStandardMap();
                     // The ADI map is handed to the driver only while no error has been recorded.
                     // The arrays are copies of the lists, made at this moment.
                     if (AbccHandlerStatus == APPL_AbccHandlerStatusType.APPL_MODULE_NO_ERROR)
