@@ -107,6 +107,17 @@ namespace Tests
             Assert.Equal(42, STUB_NodeAddress());
         }
 
+        // The constructor's "1" and "10.0.42" are not IP addresses: the module gets the fallback address.
+        [Theory]
+        [InlineData(NetworkType.PROFINET_IRT, null)]
+        [InlineData(NetworkType.ETHERNET_IP, "10.0.42")]
+        public void AnAddressOfFewerThanFourPartsFallsBackTo192_168_0_1(NetworkType network, string address)
+        {
+            Start(network, address);
+            WaitForRun();
+            Assert.Equal("192.168.0.1", com.GetIPAddressString());
+        }
+
         [Fact]
         public void ProcessDataFlowsBothWaysInEachMap()
         {

@@ -683,6 +683,8 @@ namespace Dalvevio.Anybus
                                     }
                                     APPL_SetDefaultIPAddress(ip);
                                 }
+                                else
+                                    throw new FormatException();
                                 APPL_SetAddress(ip[fields.Length - 1]);
                                 Console.WriteLine("PROFINET Address Set: " + FieldbusAddress);
                                 AbccHandlerState = APPL_AbccHandlerStateType.APPL_ABCCRESET;
@@ -709,6 +711,8 @@ namespace Dalvevio.Anybus
                                     }
                                     APPL_SetDefaultIPAddress(ip);
                                 }
+                                else
+                                    throw new FormatException();
                                 APPL_SetAddress(ip[fields.Length - 1]);
                                 Console.WriteLine("Ethernet/IP Address Set: " + FieldbusAddress);
                                 AbccHandlerState = APPL_AbccHandlerStateType.APPL_ABCCRESET;
