@@ -23,12 +23,13 @@ namespace Tests
         private const uint Serial = 0x5A17C0DE;
         private CompactCom com;
 
-        private void Start(NetworkType network, string address = null, bool present = true)
+        private void Start(NetworkType network, string address = null, bool present = true, Action<CompactCom> createMap = null)
         {
             STUB_Reset(present ? 1 : 0, (ushort)network, Serial);
             com = new CompactCom();
             if (address != null)
                 com.FieldbusAddress = address;
+            createMap?.Invoke(com);
             com.Start();
         }
 
@@ -106,6 +107,17 @@ namespace Tests
             Assert.Equal(42, STUB_NodeAddress());
         }
 
+        // The constructor's "1" and "10.0.42" are not IP addresses: the module gets the fallback address.
+        [Theory]
+        [InlineData(NetworkType.PROFINET_IRT, null)]
+        [InlineData(NetworkType.ETHERNET_IP, "10.0.42")]
+        public void AnAddressOfFewerThanFourPartsFallsBackTo192_168_0_1(NetworkType network, string address)
+        {
+            Start(network, address);
+            WaitForRun();
+            Assert.Equal("192.168.0.1", com.GetIPAddressString());
+        }
+
         [Fact]
         public void ProcessDataFlowsBothWaysInEachMap()
         {
@@ -125,6 +137,16 @@ namespace Tests
             WaitFor(() => STUB_NetRead(25) == 9 && com.Get_ADI_UInt16(4) == 3);
 
             SwitchMap(com.CreateDemoMap);
+            com.Set_ADI(1, (ushort)11);
+            STUB_NetWrite(2, 22);
+            WaitFor(() => STUB_NetRead(1) == 11 && com.Get_ADI_UInt16(2) == 22);
+        }
+
+        [Fact]
+        public void AMapChosenBeforeStartIsTheOneExchanged()
+        {
+            Start(NetworkType.PROFIBUS_DPV1, createMap: c => c.CreateDemoMap());
+            WaitForRun();
             com.Set_ADI(1, (ushort)11);
             STUB_NetWrite(2, 22);
             WaitFor(() => STUB_NetRead(1) == 11 && com.Get_ADI_UInt16(2) == 22);
@@ -163,6 +185,7 @@ namespace Tests
             WaitFor(() => com.AbccHandlerState == APPL_AbccHandlerStateType.APPL_HALT);
             Thread.Sleep(100);
             Assert.Equal(APPL_AbccHandlerStateType.APPL_HALT, com.AbccHandlerState);
+            Assert.NotEqual(APPL_AbccHandlerStatusType.APPL_MODULE_NO_ERROR, com.AbccHandlerStatus);
             Assert.Equal(0, STUB_Starts());
         }
     }

@@ -510,8 +510,8 @@ namespace Dalvevio.Anybus
                         Network = (NetworkType)ABCC_GetNetworkType();
                     }
 
-                    // AbccHandlerStatus is overwritten here with the returned value, replacing any
-                    // status set inside APPL_HandleAbcc during this tick.
+                    // APPL_HandleAbcc returns the status recorded by the states, so a failure
+                    // (and the HALT it leads to) stays shown until a reset clears it.
                     AbccHandlerStatus = APPL_HandleAbcc();
                     switch (AbccHandlerStatus)
                     {
@@ -610,8 +610,9 @@ namespace Dalvevio.Anybus
                             Console.WriteLine("Address invalid.  Address Set: 1");
                         }
                     }
-                    // Create ADIs
-                    CreateStandardMap();
+                    // Create ADIs: the standard map, unless a map was chosen before Start
+                    if (ADI_List.Count == 0)
+                        lock (updating_ADI_List) CreateStandardMap();
                     // The ADI map is handed to the driver only while no error has been recorded.
                     // The arrays are copies of the lists, made at this moment.
                     if (AbccHandlerStatus == APPL_AbccHandlerStatusType.APPL_MODULE_NO_ERROR)
@@ -682,6 +683,8 @@ namespace Dalvevio.Anybus
                                     }
                                     APPL_SetDefaultIPAddress(ip);
                                 }
+                                else
+                                    throw new FormatException();
                                 APPL_SetAddress(ip[fields.Length - 1]);
                                 Console.WriteLine("PROFINET Address Set: " + FieldbusAddress);
                                 AbccHandlerState = APPL_AbccHandlerStateType.APPL_ABCCRESET;
@@ -708,6 +711,8 @@ namespace Dalvevio.Anybus
                                     }
                                     APPL_SetDefaultIPAddress(ip);
                                 }
+                                else
+                                    throw new FormatException();
                                 APPL_SetAddress(ip[fields.Length - 1]);
                                 Console.WriteLine("Ethernet/IP Address Set: " + FieldbusAddress);
                                 AbccHandlerState = APPL_AbccHandlerStateType.APPL_ABCCRESET;
@@ -763,8 +768,7 @@ namespace Dalvevio.Anybus
 
                     break;
             }
-            // Always returns APPL_MODULE_NO_ERROR, whatever status was set in the states above.
-            return APPL_AbccHandlerStatusType.APPL_MODULE_NO_ERROR;
+            return AbccHandlerStatus;
         }
 
         /// <summary>
