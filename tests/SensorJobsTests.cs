@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using HydroLinkCore;
 using SensorClassCore;
 using Xunit;
@@ -25,11 +27,11 @@ namespace Tests
             fx = fixture;
         }
 
-        private Sensor Probe(int address = Address, string firmware = "HS0089 v1.03")
+        private Sensor Probe(int address = Address, string firmware = "HS0089 v1.03", ProductTypes product = ProductTypes.HP)
         {
             HydroLink link = new HydroLink(IfaceType.Socket, fx.Tcp);
             Assert.Equal(HLSTATUS.HL_OK, link.OpenChannel());
-            return new Sensor(link, address, firmware, 256, 300);
+            return new Sensor(link, address, firmware, (int)product, 300);
         }
 
         private static byte[] Bytes(string text) => Encoding.Latin1.GetBytes(text);
@@ -88,6 +90,9 @@ namespace Tests
             Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteOutputHighMoisture(18.5));
             Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteInputUse(1));
             Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.WriteIO2Use(2));
+            fx.Bus.Sensors[Address].Parameters[37] = "0";
+            sensor.DACLoop2 = 1234;
+            Assert.Equal("1234", fx.Bus.Sensors[Address].Parameters[37]);
 
             Sensor other = Probe();
             other.ReadConfigInterfaceConfiguration();
@@ -107,6 +112,40 @@ namespace Tests
             sensor.ReadConfigInterfaceConfiguration();
             Assert.Equal((0.5, 0.0), (sensor.AutotrackDeviationThreshold, sensor.AutotrackDeviation));
             Assert.Equal((1, 2, 0, 0), (sensor.ConfigInputUse, sensor.ConfigIo2use, sensor.DigitalInput, sensor.DigitalIO2));
+        }
+
+        [Fact]
+        public void ModelGatesAndCulture()
+        {
+            // An HT02 reads back the unscaled types it may write.
+            Sensor ht = Probe(Address, "HS0089 v1.03", ProductTypes.HT);
+            Assert.Equal(HS_STATUS.HS_SUCCESS, ht.WriteUnscaledType(2));
+            Assert.Equal(HS_STATUS.HS_SUCCESS, ht.WriteUnscaledType2(3));
+            Assert.Equal((2, 3), (ht.ReadUnscaledType(), ht.ReadUnscaledType2()));
+
+            // A queued DSP type is queued for the models the direct write takes, an HPSE2 among them, and fails for the rest.
+            Sensor se = Probe(Address, "HS0089 v1.03", ProductTypes.HPSE);
+            Assert.Equal(HS_STATUS.HS_SUCCESS, se.WriteDSPType(3, true));
+            Assert.Single(se.TaskQueue);
+            Sensor hp04 = Probe(Address, "HS0102 v1.20");
+            Assert.Equal(HS_STATUS.HS_FAIL, hp04.WriteDSPType(3, true));
+            Assert.Empty(hp04.TaskQueue);
+
+            // A queued average hold delay takes what the direct write takes.
+            Assert.Equal(HS_STATUS.HS_SUCCESS, se.WriteAverageHoldDelay(7, true));
+            Assert.Equal(7, se.TaskQueue.Last().ReturnValue);
+
+            // Under a comma culture a dotted firmware version keeps its value.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+                Assert.Equal((false, true), (Probe(Address, "HS0102 v1.05").HasModbus, Probe(Address, "HS0102 v1.12").HasModbus));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -263,17 +302,21 @@ namespace Tests
             sensor.WriteMixerMask("3", true);
             sensor.PrivateSetProductType(16, true);
             sensor.ActionAverageON(true);
+            sensor.WritePLLPower(2, true);
+            sensor.ResetSlowTrendSmoothUnscaled(true);
             List<Parameter> finished = new List<Parameter>();
             sensor.ThisTaskFinished += (ref SensorUpdate update) => { lock (finished) finished.Add(update.SendParameter); };
             sensor.Running = true;
-            Assert.True(BusFixture.WaitFor(() => { lock (finished) return finished.Count == 11; }));
+            Assert.True(BusFixture.WaitFor(() => { lock (finished) return finished.Count == 13; }));
             sensor.Running = false;
 
             // Each item is reported as itself, and each read lands in its field as the direct read gives it.
             Assert.Equal(new[] { Parameter.FREQUENCYAIRCAL, Parameter.ELECTEMPOFFSET, Parameter.RESTEMPOFFSET, Parameter.FASTTRENDRAWUNSCALED, Parameter.AVERAGEOFF,
-                Parameter.SENSORSTATUS, Parameter.UNSCALEDTYPE2, Parameter.CONFIGORBARMTYPE, Parameter.MIXERMASK, Parameter.SETPRODUCTTYPE, Parameter.AVERAGEON }, finished);
+                Parameter.SENSORSTATUS, Parameter.UNSCALEDTYPE2, Parameter.CONFIGORBARMTYPE, Parameter.MIXERMASK, Parameter.SETPRODUCTTYPE, Parameter.AVERAGEON,
+                Parameter.PLLPOWER, Parameter.SLOWTRENDSMOOTHUNSCALED }, finished);
             Assert.Equal((880.0, -1.2), (sensor.FrequencyAirCalibration, sensor.ElectronicsTemperatureOffset));
             Assert.Equal(Bytes("ABCDEF"), sensor.FastTrendRawUnscaled);
+            Assert.Equal(Bytes("KLMN"), sensor.SlowTrendSmoothUnscaled);
             Assert.Equal("000000100000000", sensor.SensorStatus);
             Assert.Equal(new[] { 2, 16, configOutputType, 16 }, new[] { sensor.UnscaledType2, sensor.ConfigOrbArmType, sensor.ConfigOutputType, sensor.ProductType });
             Assert.Equal("3", sensor.MixerMask);
@@ -281,6 +324,30 @@ namespace Tests
             // The offset goes out in tenths, as the direct write sends it.
             Assert.Equal("-5", device.Parameters[53]);
             Assert.Equal(-0.5, sensor.ReadResonatorTemperatureOffset());
+        }
+
+        [Fact]
+        public void QueueWaitsOutABusyChannelAndNeedsNoHandler()
+        {
+            fx.Bus.Sensors[Address].Parameters[11] = "880.0";
+            Sensor sensor = fx.Connect(Address);
+            sensor.ReadFrequencyAirCalibration();
+            sensor.ReadFrequencyAirCalibration(true);
+            sensor.ActionUpdateAddress(9, true);
+            Thread call = new Thread(() => sensor.Communications.SendMessage(Silent, 0, MessageType.Read, 50, out string _, 1000));
+            call.Start();
+            Assert.True(BusFixture.WaitFor(() => sensor.Communications.ChannelBusy));
+            sensor.Running = true;
+
+            // While the channel is busy nothing is sent, and the cached value stays.
+            Thread.Sleep(300);
+            Assert.Equal((880.0, 2), (sensor.FrequencyAirCalibration, sensor.TaskQueue.Count));
+
+            // Once it is free the queue runs out with no ThisTaskFinished handler, the address change with its address.
+            call.Join();
+            Assert.True(BusFixture.WaitFor(() => sensor.TaskQueue.Count == 0));
+            sensor.Running = false;
+            Assert.Equal((880.0, 9), (sensor.FrequencyAirCalibration, sensor.SensorAddress));
         }
     }
 }

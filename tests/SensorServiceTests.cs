@@ -76,6 +76,19 @@ namespace Tests
                 Assert.Equal(second, device.Flash);     // the image listed for HS0102, page by page
                 Assert.Equal(device.Parameters[51], sensor.FirmwareChecksum);     // read back after the update
 
+                // A sensor whose version never reads back after the update: the upgrade fails.
+                string version = device.Parameters[50];
+                device.Parameters.Remove(50);
+                try
+                {
+                    sensor.UpgradeSensorFirmware(file);
+                    Assert.False(complete);
+                }
+                finally
+                {
+                    device.Parameters[50] = version;
+                }
+
                 // A sensor that does not answer: each block is tried three times, then the upgrade fails.
                 SensorClassCore.Sensor silent = Connect(Absent, 100);
                 progress.Clear();

@@ -100,6 +100,8 @@ namespace Tests
             Assert.Equal(7.20, s.ReadFilteredMoisture(Sensor.Mode.Amplitude));
             Assert.Equal((7.25, 7.20), (s.RawMoistureModeA, s.FilteredMoistureModeA));
             Assert.Equal("000000100000000", s.ReadSensorStatus());
+            fixture.Bus.Sensors[4].Parameters[309] = "11.5";
+            Assert.Equal((11.5, 11.5, 41.0), (s.ReadMinimumResonatorTemperature(), s.MinimumTemperature, s.MaximumTemperature));
         }
 
         [Fact]

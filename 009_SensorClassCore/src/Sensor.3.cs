@@ -109,8 +109,12 @@ namespace SensorClassCore
                                 if (!hydrolinkcomms.ChannelBusy)
                                 {
                                     // The result of ActionToSensor is not kept, so the item's
-                                    // ReturnValue reaches the event unchanged.
-                                    returned = ActionToSensor(taskqueue[0].ParamNumber);
+                                    // ReturnValue reaches the event unchanged. An address change
+                                    // carries its new address there and goes out with the id.
+                                    if (taskqueue[0].SendParameter == Parameter.CHANGEADDRESS)
+                                        returned = ActionUpdateAddress((int)taskqueue[0].ReturnValue);
+                                    else
+                                        returned = ActionToSensor(taskqueue[0].ParamNumber);
                                     sensorcommandsent = true;
                                 }
                                 break;
@@ -150,6 +154,11 @@ namespace SensorClassCore
                         default:
                             break;
                     }
+
+                    // An item not sent (the channel was busy) keeps its placeholder, which must
+                    // not reach its cached field or the update; it is tried again on the next pass.
+                    if (!sensorcommandsent)
+                        return;
 
                     //Need to update info once it has been read from the sensor. Can't directly modify the queue,
                     //so need to use updatearguments and data is updated through sensorchanged event
@@ -602,24 +611,20 @@ namespace SensorClassCore
         {
             try
             {
-                if (ThisTaskFinished != null)
+                //called once sensorcommandsent sent
+                if (sensorcommandsent)
                 {
-                    //called once sensorcommandsent sent
-                    if (sensorcommandsent)
-                    {
-                        // The head item is removed only when a ThisTaskFinished handler is
-                        // attached and a command was sent. With no subscriber the item stays at
-                        // index 0, and each restart of the worker runs that same item again.
-                        // Removing it before raising the event means a handler that queues more
-                        // work adds it behind the items still waiting.
-                        taskqueue.RemoveAt(0);
-                        // SensorValueUpdated is passed by ref, so a handler that changes it
-                        // changes the field itself. If a handler throws, control jumps to the
-                        // catch below. The flag reset and the restart are both skipped, and the
-                        // worker stays stopped until RunWorkerAsync is called again.
-                        ThisTaskFinished(ref SensorValueUpdated);
-                        sensorcommandsent = false;
-                    }
+                    // The head item is removed once a command was sent, whether or not a
+                    // ThisTaskFinished handler is attached. Removing it before raising the
+                    // event means a handler that queues more work adds it behind the items
+                    // still waiting.
+                    taskqueue.RemoveAt(0);
+                    // SensorValueUpdated is passed by ref, so a handler that changes it
+                    // changes the field itself. If a handler throws, control jumps to the
+                    // catch below. The flag reset and the restart are both skipped, and the
+                    // worker stays stopped until RunWorkerAsync is called again.
+                    ThisTaskFinished?.Invoke(ref SensorValueUpdated);
+                    sensorcommandsent = false;
                 }
                 //If the subroutine is running then start the task again.
                 if (running)

@@ -125,7 +125,7 @@ namespace SensorClassCore
             }
             else
             {
-                if (Number >= 0 && Number < 6)
+                if (Number >= 0 && Number < 8)
                 {
                     SensorUpdate Packet;
                     Packet.MessageTyperequired = HydroLink.MessageType.SENSORWRITE;
@@ -1316,7 +1316,6 @@ namespace SensorClassCore
                 {
                     if (WriteToSensor(327, Number) == HS_STATUS.HS_SUCCESS)
                     {
-                        dacattenuator = Number;
                         return HS_STATUS.HS_SUCCESS;
                     }
                     else

@@ -142,7 +142,7 @@ namespace SensorClassCore
             // The read goes out only when the model is one of the listed configs, or in
             // multi-mode, or in restricted mode. Otherwise -99 is cached and returned without a
             // serial read.
-            if ((!((customconfigs != SensorConfig.HPORBPOST214) && (customconfigs != SensorConfig.HPORB2) &&
+            if ((!((customconfigs != SensorConfig.HPORBPOST214) && (customconfigs != SensorConfig.HPORB2) && (customconfigs != SensorConfig.HT02) &&
                 (customconfigs != SensorConfig.HL01) && (customconfigs != SensorConfig.HM07) && (customconfigs != SensorConfig.HP03) &&
                 (customconfigs != SensorConfig.HPSE2) && (IsMultiMode == false))) || (IsModeRestricted == true))
             {
@@ -177,8 +177,7 @@ namespace SensorClassCore
 
         public HS_STATUS WriteUnscaledType(int Number)
         {
-            // This write gate also lists HT02, which the read gate above leaves out. So HT02 can
-            // write this parameter, but on a single-mode unrestricted sensor the read returns -99.
+            // This write gate lists the same models as the read gate above.
             if ((!((customconfigs != SensorConfig.HPORBPOST214)
                 && (customconfigs != SensorConfig.HPORB2)
                 && (customconfigs != SensorConfig.HT02)
@@ -316,8 +315,7 @@ namespace SensorClassCore
 
         public int ReadDSPType()
         {
-            // The read is gated the same way as the unscaled type read, but this gate also
-            // includes HT02.
+            // The read is gated the same way as the unscaled type read.
             if ((!((customconfigs != SensorConfig.HPORBPOST214) && (customconfigs != SensorConfig.HPORB2) &&
                 (customconfigs != SensorConfig.HPSE2) && (customconfigs != SensorConfig.HT02) &&
                 (customconfigs != SensorConfig.HL01) && (customconfigs != SensorConfig.HM07) && (customconfigs != SensorConfig.HP03) &&
@@ -382,14 +380,15 @@ namespace SensorClassCore
 
         public HS_STATUS WriteDSPType(int Number, bool AddToQueue)
         {
-            // Unlike WriteDSPType(int), this gate does not list HPSE2. If the gate is false,
-            // nothing is written or queued, yet the method still returns HS_SUCCESS.
+            // The gate lists the same models as WriteDSPType(int). If it is false, nothing is
+            // written or queued and HS_FAIL is returned.
             if ((!((customconfigs != SensorConfig.HPORBPOST214)
             && (customconfigs != SensorConfig.HPORB2)
             && (customconfigs != SensorConfig.HT02)
             && (customconfigs != SensorConfig.HL01)
             && (customconfigs != SensorConfig.HM07)
             && (customconfigs != SensorConfig.HP03)
+            && (customconfigs != SensorConfig.HPSE2)
             && (IsMultiMode == false)))
             || (IsModeRestricted == true))
             {
@@ -411,6 +410,7 @@ namespace SensorClassCore
                             ParamNumber = 77
                         };
                         taskqueue.Add(data);
+                        return HS_STATUS.HS_SUCCESS;
                     }
                     else
                     {
@@ -419,9 +419,8 @@ namespace SensorClassCore
                 }
             }
 
-            // This line is reached both after a successful queue add and when the mode gate was
-            // false.
-            return HS_STATUS.HS_SUCCESS;
+            // This line is reached when the mode gate was false.
+            return HS_STATUS.HS_FAIL;
         }
 
         public int ReadHydroLabMeasurementTime()

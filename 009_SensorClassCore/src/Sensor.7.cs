@@ -720,7 +720,7 @@ namespace SensorClassCore
             {
                 SensorUpdate temp = new SensorUpdate();
                 temp.MessageTyperequired = HydroLink.MessageType.ACTION;
-                temp.ReturnValue = "";
+                temp.ReturnValue = NewAddress;
                 temp.SendParameter = Parameter.CHANGEADDRESS;
                 temp.ParamNumber = (int)Action.CHANGEADDRESS;
                 taskqueue.Add(temp);

@@ -336,15 +336,15 @@ namespace SensorClassCore
                 int attempts = 0;
                 // The sensor is polled once a second until both the version and the checksum read
                 // back as something other than "-99". The loop makes at most 11 reads. Once
-                // attempts reaches 10, it ends and the upgrade is reported complete whatever was
-                // read.
+                // attempts reaches 10, it ends, and the upgrade is reported complete only if the
+                // last reads succeeded.
                 do
                 {
                     this.ReadFirmwareDetails();
                     this.ReadFirmwareChecksum();
                     if (((this.FirmwareVersion != "-99") && (this.FirmwareChecksum != "-99")) || (attempts >= 10))
                     {
-                        success2 = true;
+                        success2 = (this.FirmwareVersion != "-99") && (this.FirmwareChecksum != "-99");
                         break;
                     } else {
                         attempts = attempts + 1;
@@ -352,7 +352,7 @@ namespace SensorClassCore
                     } 
                 } while (success2!=true);
                 if (SensorUpgradeComplete != null)
-                    SensorUpgradeComplete(true);
+                    SensorUpgradeComplete(success2);
             }
             catch
             {

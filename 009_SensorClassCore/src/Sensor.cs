@@ -1505,7 +1505,6 @@ namespace SensorClassCore
                     //Restricts values between 0-4096
                     if (value >= 0 && value < 4096)
                     {
-                        // The dacloop2 field is assigned only in demo mode.
                         WriteDACLoop2(value);
                     }
                 }

@@ -447,7 +447,7 @@ namespace SensorClassCore
             // Parameter 47 is read only for these configs, or when the sensor is in multi-mode or
             // mode-restricted use. Otherwise -99 is stored and returned as a not-applicable
             // marker, with no sensor traffic.
-            if ((customconfigs == SensorConfig.HPORBPOST214 || customconfigs == SensorConfig.HPORB2 || customconfigs == SensorConfig.HL01
+            if ((customconfigs == SensorConfig.HPORBPOST214 || customconfigs == SensorConfig.HPORB2 || customconfigs == SensorConfig.HT02 || customconfigs == SensorConfig.HL01
     || customconfigs == SensorConfig.HM07 || customconfigs == SensorConfig.HP03 || customconfigs == SensorConfig.HPSE2) || IsModeRestricted || IsMultiMode)
             { // touch sensors
                 unscaledtype2 = ReadSensorInt(47);
@@ -478,7 +478,7 @@ namespace SensorClassCore
 
         public HS_STATUS WriteUnscaledType2(int Number)//Number - Unscaled Reading #2
         {
-            // Writes are allowed for the same configs and modes as the read, plus HT02. Accepted
+            // Writes are allowed for the same configs and modes as the read. Accepted
             // values are 0 to 4. Anything else returns HS_FAIL without contacting the sensor.
             if ((customconfigs == SensorConfig.HPORBPOST214 || customconfigs == SensorConfig.HPORB2 || customconfigs == SensorConfig.HT02 || customconfigs == SensorConfig.HL01
          || customconfigs == SensorConfig.HM07 || customconfigs == SensorConfig.HP03 || customconfigs == SensorConfig.HPSE2) || IsModeRestricted || IsMultiMode)

@@ -374,9 +374,9 @@ namespace SensorClassCore
                         split = split[1].Split(Convert.ToChar("v"));
                         string[] vers = split[1].Split('.');
                         string dec = vers[0] + "." + vers[1];
-                        // Double.Parse uses the current culture, so a culture whose decimal
-                        // separator is a comma can fail to parse this and return false.
-                        ver = Double.Parse(dec);
+                        // The version is parsed with "." as the decimal separator, whatever the
+                        // current culture.
+                        ver = Double.Parse(dec, UKDecimalSeperator);
                         if (ver >= 1.11)
                             return true;
                         else
