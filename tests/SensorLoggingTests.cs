@@ -146,5 +146,27 @@ namespace Tests
             new SensorLogToTextFile("", logs, LogRate.OneSecond, "", DateFormat).FormatSensorLogs(ref logs);
             Assert.Equal(new[] { -99, -99, 12.75 }, logs[0].LogValues.Values.Select(v => v.FilteredMoistureModeF));
         }
+
+        // The mixer has 3 readings when the bin has 2: the third row waits (the marker goes on the second)
+        // and is written with the bin's third reading on the next write.
+        [Fact]
+        public void RowWaitsForTheSensorWithFewerReadings()
+        {
+            var mixer = new SensorLog(Sensor("S1", 1, "Mixer 1", 0, 0, 0, 1), false);
+            var bin = new SensorLog(Sensor("S2", 12, "Bin 2", 0, 0, 0, 1), false);
+            var logs = new List<SensorLog> { mixer, bin };
+            string file = Path.Combine(folder.Path, "waits", "log.txt");
+            var writer = new SensorLogToTextFile(file, logs, LogRate.OneSecond, "HydroLink 1.0", DateFormat);
+            DateTime t0 = writer.LogFileCreatedDate;
+            mixer.AddRawTrendData("S1", Readings(t0, 1, 2, 3), CommonLiveParameterType.FilteredMoistureModeF);
+            bin.AddRawTrendData("S2", Readings(t0.AddMilliseconds(10), 11, 12), CommonLiveParameterType.FilteredMoistureModeF);
+            Thread.Sleep(800);
+            writer.WriteLogEntries(ref logs, DateFormat, new DateTimeMarker { Text = "Batch 7", YValue = 5 });
+            bin.AddRawTrendData("S2", new Dictionary<DateTime, double> { [t0.AddMilliseconds(760)] = 13 }, CommonLiveParameterType.FilteredMoistureModeF);
+            writer.WriteLogEntries(ref logs, DateFormat);
+
+            var rows = File.ReadAllLines(file).SkipWhile(l => !l.StartsWith("Time")).Skip(1).Select(r => r.Split('\t'));
+            Assert.Equal(new[] { "1 11 ", "2 12 5", "3 13 " }, rows.Select(r => r[2] + " " + r[6] + " " + r[8]));
+        }
     }
 }

@@ -224,9 +224,9 @@ namespace SensorCommunication.SensorLogging
 
         /// <summary>
         /// Appends one line per timestamp index, joining the Nth new reading of each sensor. A line
-        /// is skipped if any sensor has too few readings or any value is still -99.
-        /// LastWrittenToFile moves to now, so readings that are not yet written but are older than
-        /// now are dropped.
+        /// is skipped if any value is still -99. Rows where a sensor has too few readings wait: when
+        /// there are such rows, LastWrittenToFile moves to just before their earliest reading, so
+        /// the next write joins them with the readings still to come; otherwise it moves to now.
         /// </summary>
         public void WriteLogEntries(ref List<SensorLog> LogDataToWrite, string dateFormat, DateTimeMarker marker = null)
         {
@@ -303,6 +303,7 @@ namespace SensorCommunication.SensorLogging
                     }
 
                     int SizeOfLargest = 0;
+                    int SizeOfSmallest = sensor_strLine.Count == 0 ? 0 : sensor_strLine.Values.Min(x => x.Count);
                     foreach (var pair in sensor_strLine)
                     {
                         if (pair.Value.Count() > SizeOfLargest)
@@ -324,9 +325,9 @@ namespace SensorCommunication.SensorLogging
                                 ShouldWriteLine = true;
                             }
                         }
-                        // The marker goes only on the final row; if that row is skipped, the
-                        // marker is lost.
-                        if (i == SizeOfLargest - 1 && marker != null)
+                        // The marker goes only on the last row that every sensor has a reading
+                        // for; if that row is skipped, the marker is lost.
+                        if (i == SizeOfSmallest - 1 && marker != null)
                         {
                             strLine = strLine + marker.YValue.ToString() + "\t"; // y-axis value
                             strLine = strLine + marker.Text + "\t"; // annotation Text
@@ -338,7 +339,8 @@ namespace SensorCommunication.SensorLogging
                             myFile.WriteLine(strLine);
                         }
                     }
-                    this.LastWrittenToFile = DateTime.Now;
+                    var Waiting = LogDataToWrite.SelectMany(d => d.LogValues.Keys.Where(k => k > this.LastWrittenToFile).Skip(SizeOfSmallest)).ToList();
+                    this.LastWrittenToFile = Waiting.Count == 0 ? DateTime.Now : Waiting.Min().AddTicks(-1);
                 }
             }
             else
