@@ -332,9 +332,9 @@ namespace SensorCommunication.SensorLogging
                             strLine = strLine + marker.YValue.ToString() + "\t"; // y-axis value
                             strLine = strLine + marker.Text + "\t"; // annotation Text
                         }
-                        // The check looks for the text -99 anywhere in the line, so any value
-                        // whose text contains it also hides the row.
-                        if (!ShouldWriteLine && !strLine.Contains("-99"))
+                        // The check looks for a whole value cell holding -99, so a value whose
+                        // text only contains it is still written.
+                        if (!ShouldWriteLine && !strLine.Contains("\t" + (-99).ToString() + "\t"))
                         {
                             myFile.WriteLine(strLine);
                         }
