@@ -171,6 +171,10 @@ namespace Tests
 
             LantronixEthernetDevice l = RoundTrip(new LantronixEthernetDevice("127.0.0.1:10001", false));
             Assert.Equal(("127.0.0.1", 10001L, false, 2), (l.Address, l.Port, l.DHCP, l.BaudRate));
+
+            // A serial channel has no "ip:port" address and no adapter to configure.
+            HydroLinkObject h = RoundTrip(new HydroLinkObject { ChannelType = HydroLinkObject.IfaceType.SerialPort, ChannelAddress = "/dev/ttyUSB0", ChannelOpen = true });
+            Assert.Equal((HydroLinkObject.IfaceType.SerialPort, "/dev/ttyUSB0", true, null), (h.ChannelType, h.ChannelAddress, h.ChannelOpen, h.EthernetDeviceConfig));
         }
 
         [Fact]

@@ -25,6 +25,8 @@ namespace SensorCommunicationCore.Contracts
 			NoInterface
 		}
 
+		// The field is the data member, so deserializing does not reconfigure the adapter.
+		[DataMember(Name = "EthernetDeviceConfig")]
 		private LantronixEthernetDevice ethernetdeviceconfig;
 
 		[DataMember]
@@ -48,15 +50,13 @@ namespace SensorCommunicationCore.Contracts
 			set;
 		}
 
-		[DataMember]
 		public LantronixEthernetDevice EthernetDeviceConfig
 		{
 			get
 			{
 				return ethernetdeviceconfig;
 			}
-			// This setter also runs when the object is deserialized, so ChannelAddress must
-			// already hold "ip:port" by then. Without a ':', Substring(0, -1) throws.
+			// ChannelAddress must already hold "ip:port". Without a ':', Substring(0, -1) throws.
 			set
 			{
 				ethernetdeviceconfig = value;
