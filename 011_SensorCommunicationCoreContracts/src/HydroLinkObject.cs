@@ -90,7 +90,7 @@ namespace SensorCommunicationCore.Contracts
 			array[3] = 248;
 			int num2 = ChannelAddress.IndexOf(":");
 			string s = ChannelAddress.Substring(0, num2);
-			TcpClient tcpClient = new TcpClient();
+			using TcpClient tcpClient = new TcpClient();
 			try
 			{
 				tcpClient.Connect(System.Net.IPAddress.Parse(s), 30718);
