@@ -241,6 +241,9 @@ namespace Tests
             Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.PrivateStoreFactoryConfiguration("00AB5E05"));
             Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.PrivateRestoreFactoryConfiguration("00AB5E05"));
             Assert.Equal(new[] { "00AB5E05", "00AB5E05" }, new[] { fx.Bus.Sensors[Address].Private[11], fx.Bus.Sensors[Address].Private[12] });
+            fx.Bus.Sensors[Address].Private[30] = "";
+            sensor.PrivateBinaryParameters("00AB5E05", false);
+            Assert.Equal("00AB5E05", fx.Bus.Sensors[Address].Private[30]);
         }
 
         [Fact]
@@ -280,6 +283,16 @@ namespace Tests
                 new[] { probe.WriteConfigOutputVariable(3), probe.WriteConfigOutputVariable(3, Mode.A), probe.WriteConfigOutput2Variable(3, Mode.A) });
             Assert.Equal("?", probe.ActionCalibrateStatus());
             Assert.Equal(new[] { HS_STATUS.HS_BUSY }, results);
+
+            // A queued write the sensor refuses is reported as refused, and its cached value stays.
+            int outputVariable = probe.ConfigOutputVariable;
+            object reported = null;
+            probe.ThisTaskFinished += (ref SensorUpdate update) => reported = update.ReturnValue;
+            probe.WriteConfigOutputVariable(3, true);
+            probe.Running = true;
+            Assert.True(BusFixture.WaitFor(() => reported != null));
+            probe.Running = false;
+            Assert.Equal((HS_STATUS.HS_FAIL, outputVariable), (reported, probe.ConfigOutputVariable));
         }
 
         [Fact]

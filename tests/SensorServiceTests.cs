@@ -146,6 +146,7 @@ namespace Tests
             {
                 SensorClassCore.Sensor sensor = Connect(Address);
                 device.Parameters[6] = "6";     // output variable 1 is the remote value
+                device.Parameters[29] = "3";    // output variable 2 is the raw unscaled value
                 sensor.ReadCalibrationCoefficients();
                 sensor.ReadIOConfiguration();
                 sensor.ReadSigProcConfiguration();

@@ -11,11 +11,11 @@ namespace SensorClassCore
         public string PrivateBinaryParameters(string Password, bool AddToQueue)
         {
 
-            // When AddToQueue is false the command is sent at once and the probe's reply is
-            // returned.
+            // When AddToQueue is false the password is sent at once, as the queued path sends it,
+            // and the probe's reply is returned.
             if (!AddToQueue)
             {
-                return this.PrivateBinaryParameters();
+                return this.PrivateSetPassword(Password);
             }
             else
             {

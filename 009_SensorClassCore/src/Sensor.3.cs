@@ -129,7 +129,7 @@ namespace SensorClassCore
                                     // ReturnValue holds the value to write, and its boxed type
                                     // picks the WriteToSensor overload. The value stays in the
                                     // item, so the cache switch below records the value that was
-                                    // sent.
+                                    // sent once the sensor accepts it.
                                     switch (type.Name)
                                     {
                                         case "Double":
@@ -164,6 +164,13 @@ namespace SensorClassCore
                     //so need to use updatearguments and data is updated through sensorchanged event
                     // Every item is reported as itself, whether or not it has a cached field below.
                     SensorValueUpdated = taskqueue[0];
+                    // A write the sensor refused is reported with its status in place of the
+                    // value, and its cached field keeps what it held.
+                    if (taskqueue[0].MessageTyperequired == MessageType.Write && !HS_STATUS.HS_SUCCESS.Equals(returned))
+                    {
+                        SensorValueUpdated.ReturnValue = returned;
+                        return;
+                    }
                     switch (taskqueue[0].SendParameter)
                     {
                         // Each cast in this switch must match the boxed type left in ReturnValue

@@ -381,15 +381,19 @@ namespace SensorClassCore
         }
 
         /// <summary>
-        /// This write has no configuration check, unlike the matching read, so it is sent for every
-        /// model. Tenths scaling and rounding match parameter 52.
+        /// This write has the same configuration check as the matching read. Tenths scaling and
+        /// rounding match parameter 52.
         /// </summary>
         public HS_STATUS WriteMaterialTemperatureOffset(double Number)
         {
-            if (WriteToSensor(54, Convert.ToInt32(Number * 10)) == HS_STATUS.HS_SUCCESS)
+            if (customconfigs != SensorConfig.UNSPECIFIED && customconfigs != SensorConfig.HP02V2 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15 && customconfigs != SensorConfig.HM06)
             {
-                materialtempoffset = Number;
-                return HS_STATUS.HS_SUCCESS;
+                if (WriteToSensor(54, Convert.ToInt32(Number * 10)) == HS_STATUS.HS_SUCCESS)
+                {
+                    materialtempoffset = Number;
+                    return HS_STATUS.HS_SUCCESS;
+                }
+                else { return HS_STATUS.HS_FAIL; }
             }
             else { return HS_STATUS.HS_FAIL; }
         }

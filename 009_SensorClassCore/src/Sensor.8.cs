@@ -272,7 +272,7 @@ namespace SensorClassCore
                         versionrequired = Convert.ToInt32(NextString.Substring(NextString.LastIndexOf("#") + 1));
                 }
                 SReader.Close();
-                FileStream fs = new FileStream(FileToOpen, FileMode.Open, FileAccess.Read);
+                using FileStream fs = new FileStream(FileToOpen, FileMode.Open, FileAccess.Read);
                 // The '@' marker and the two bytes after it are skipped only when a matching
                 // header was found. With versionrequired at 0, data is sent from the very start of
                 // the file.

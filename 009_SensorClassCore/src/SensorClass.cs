@@ -767,9 +767,11 @@ namespace SensorClassCore
         /// </summary>
         public Sensor()
         {
-            // The demo constructor does not attach the worker handlers or set an address, timeout
-            // or firmware version.
+            // The demo constructor attaches the worker handlers, for a link assigned later, but sets
+            // no address, timeout or firmware version.
             demo = true;           
+            TaskHandler.DoWork += new DoWorkEventHandler(TaskHandler_DoWork);
+            TaskHandler.RunWorkerCompleted += new RunWorkerCompletedEventHandler(TaskHandler_RunWorkerCompleted);
             LiveDataRequired = new List<LiveDataType>();
         }
         /// <summary>
