@@ -113,11 +113,9 @@ namespace DatabaseOperationsLinqCore
 
             foreach (var Entity in EntityList)
             {
-                // Declared as object so it can be passed by ref to the copy helper; the cast back
-                // to U follows.
-                object DataTransferObject = Activator.CreateInstance<U>();
+                var DataTransferObject = Activator.CreateInstance<U>();
                 Copy.CopyCommonProperties(Entity, ref DataTransferObject);
-                DataTransferObjectList.Add((U)DataTransferObject);
+                DataTransferObjectList.Add(DataTransferObject);
             }
 
             return DataTransferObjectList;
