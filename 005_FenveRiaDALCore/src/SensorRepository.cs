@@ -51,18 +51,18 @@ namespace FenveRia.DALCore
                 e.Id = Guid.NewGuid().ToString();
                 // Each property on the configuration is copied into the entity property with the
                 // same name, so every configuration property must also exist on SensorEntities.
-                PropertyInfo[] AppProps = ConfigurationObject.GetType().GetProperties();
-                foreach (var AppProp in AppProps)
+                PropertyInfo[] ConfigProps = ConfigurationObject.GetType().GetProperties();
+                foreach (var ConfigProp in ConfigProps)
                 {
-                    var val = ConfigurationObject.GetType().GetProperty(AppProp.Name).GetValue(ConfigurationObject, null);
+                    var val = ConfigurationObject.GetType().GetProperty(ConfigProp.Name).GetValue(ConfigurationObject, null);
                     // CustomConfigs is converted to int before it is set; a null value becomes 0.
-                    if (AppProp.Name == "CustomConfigs")
+                    if (ConfigProp.Name == "CustomConfigs")
                     {
-                        e.GetType().GetProperty(AppProp.Name).SetValue(e, Convert.ToInt32(val), null);
+                        e.GetType().GetProperty(ConfigProp.Name).SetValue(e, Convert.ToInt32(val), null);
                     }
-                    else if (val != null & AppProp.Name != "Id")
+                    else if (val != null & ConfigProp.Name != "Id")
                     {
-                        e.GetType().GetProperty(AppProp.Name).SetValue(e, val, null);
+                        e.GetType().GetProperty(ConfigProp.Name).SetValue(e, val, null);
                     }
                 }
 
@@ -92,17 +92,17 @@ namespace FenveRia.DALCore
             SensorEntities sensor = SearchFor(x => x.SensorId == ConfigurationObject.Id).FirstOrDefault();
             if (sensor != null)
             {
-                PropertyInfo[] AppProps = ConfigurationObject.GetType().GetProperties();
-                foreach (var AppProp in AppProps)
+                PropertyInfo[] ConfigProps = ConfigurationObject.GetType().GetProperties();
+                foreach (var ConfigProp in ConfigProps)
                 {
-                    var val = ConfigurationObject.GetType().GetProperty(AppProp.Name).GetValue(ConfigurationObject, null);
-                    if (AppProp.Name == "CustomConfigs")
+                    var val = ConfigurationObject.GetType().GetProperty(ConfigProp.Name).GetValue(ConfigurationObject, null);
+                    if (ConfigProp.Name == "CustomConfigs")
                     {
-                        sensor.GetType().GetProperty(AppProp.Name).SetValue(sensor, Convert.ToInt32(val), null);
+                        sensor.GetType().GetProperty(ConfigProp.Name).SetValue(sensor, Convert.ToInt32(val), null);
                     }
-                    else if (val != null & AppProp.Name != "Id")
+                    else if (val != null & ConfigProp.Name != "Id")
                     {
-                        sensor.GetType().GetProperty(AppProp.Name).SetValue(sensor, val, null);
+                        sensor.GetType().GetProperty(ConfigProp.Name).SetValue(sensor, val, null);
                     }
                 }
                 sensor.SiteId = SiteID.ToString();
