@@ -121,8 +121,8 @@ namespace FenveRia.DALCore
         /// </summary>
         public Guid GetSiteID(string SensorID)
         {
-            SensorEntities EntityMetadata = SearchFor(x => x.SensorId == SensorID).FirstOrDefault();
-            return Guid.Parse(EntityMetadata.SiteId);
+            SensorEntities sensor = SearchFor(x => x.SensorId == SensorID).FirstOrDefault();
+            return Guid.Parse(sensor.SiteId);
         }
 
         /// <summary>
