@@ -36,9 +36,8 @@ namespace Dalvevio.Math.Regressions
         /// </summary>
         private bool ApplyAggregateRules(double slope, double intercept, List<DataPoint> dataPoints, double defaultSlope)
         {
-            // Despite the names, min is the Y range and max is the X range.
-            var min = dataPoints.Max(point => point.Y) - dataPoints.Min(point => point.Y);
-            var max = dataPoints.Max(point => point.X) - dataPoints.Min(point => point.X);
+            var yRange = dataPoints.Max(point => point.Y) - dataPoints.Min(point => point.Y);
+            var xRange = dataPoints.Max(point => point.X) - dataPoints.Min(point => point.X);
             var averageOfData = dataPoints.Average(p => p.Y);
             var averageOfDryweight = dataPoints.Average(p => p.X);
             var rulePassed = true;
@@ -55,7 +54,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffB = 0.0;
                 this.CoeffC = 0.0;
             }
-            else if (dataPoints.Count == 1 || min < 1 || max < 2)
+            else if (dataPoints.Count == 1 || yRange < 1 || xRange < 2)
             {
                 CalibrationRuleFailure = CalibrationRuleError.TOO_LITTLE_SPREAD_AVERAGE_SLOPE_USED;
                 //If there is not much range of material then keep the last wetweight and use a typical slope
@@ -65,7 +64,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffC = dataPoints[0].Y - (this.CoeffB * dataPoints[0].X);
                 rulePassed = false;
             }
-            else if (min < 3 || max < 6)//If there is too little variation adjust slope/intecept to match tightest bound
+            else if (yRange < 3 || xRange < 6)//If there is too little variation adjust slope/intecept to match tightest bound
             {
                 // Slope is clamped to 0.1515..0.2857; the intercept is then refitted to the mean
                 // residual at that slope.
