@@ -120,14 +120,14 @@ namespace Dalvevio.Math.Regressions
             CalibrationRuleFailure = CalibrationRuleError.NONE;
             try
             {
-                double sum1 = 0;
+                double sumXY = 0;
                 double sumX2 = 0;
                 double sumX = 0;
                 double sumY = 0;
                 double denominator = 0;
 
                 var n = dataPointsToFit.Count();
-                sum1 = dataPointsToFit.Sum(r => r.X * r.Y);
+                sumXY = dataPointsToFit.Sum(r => r.X * r.Y);
                 sumX2 = dataPointsToFit.Sum(r => System.Math.Pow(r.X, 2));
                 sumX = dataPointsToFit.Sum(r => r.X);
                 sumY = dataPointsToFit.Sum(r => r.Y);
@@ -136,9 +136,9 @@ namespace Dalvevio.Math.Regressions
                 // defined.
                 if (denominator != 0)
                 {
-                    this.CoeffB = (((dataPointsToFit.Count * sum1) - (sumX * sumY)) / denominator);
+                    this.CoeffB = (((dataPointsToFit.Count * sumXY) - (sumX * sumY)) / denominator);
                     this.CoeffB = System.Math.Floor((1000 * this.CoeffB) + 0.5) / 1000;
-                    this.CoeffC = ((sumY * sumX2) - (sumX * sum1)) / denominator;
+                    this.CoeffC = ((sumY * sumX2) - (sumX * sumXY)) / denominator;
                     this.CoeffC = System.Math.Floor((1000 * this.CoeffC) + 0.5) / 1000;
                 }
                 else
