@@ -235,34 +235,34 @@ namespace Dalvevio.Math.Regressions
             return ErrorDataPoints;
         }
 
-        public override double GetBestFitTotalError(List<DataPoint> errorDataPoints)
+        public override double GetBestFitTotalError(List<DataPoint> dataPointsToCheck)
         {
             double sumOfErrorSquares = 0;
             double varianceFromAverage = 0;
             int pointCount = 0;
             double averageValue;
 
-            if(errorDataPoints.Count > 0)
+            if(dataPointsToCheck.Count > 0)
             {
-                averageValue = errorDataPoints.Average(r => r.Y);
+                averageValue = dataPointsToCheck.Average(r => r.Y);
             }
             else
             {
                 averageValue = 0.0;
             }
 
-            double actualValue;
-            foreach (DataPoint dp in errorDataPoints)
+            double modelValue;
+            foreach (DataPoint dp in dataPointsToCheck)
             {
-                actualValue = Convert.ToDouble(this.CoeffC + (this.CoeffB * errorDataPoints[pointCount].X));
-                sumOfErrorSquares = sumOfErrorSquares + ((errorDataPoints[pointCount].Y - actualValue) * (errorDataPoints[pointCount].Y - actualValue));
-                varianceFromAverage = varianceFromAverage + System.Math.Pow((errorDataPoints[pointCount].Y - averageValue), 2);
+                modelValue = Convert.ToDouble(this.CoeffC + (this.CoeffB * dataPointsToCheck[pointCount].X));
+                sumOfErrorSquares = sumOfErrorSquares + ((dataPointsToCheck[pointCount].Y - modelValue) * (dataPointsToCheck[pointCount].Y - modelValue));
+                varianceFromAverage = varianceFromAverage + System.Math.Pow((dataPointsToCheck[pointCount].Y - averageValue), 2);
                 pointCount += 1;
             }
 
             try
             {
-                if (errorDataPoints.Count == 0 || varianceFromAverage == 0)
+                if (dataPointsToCheck.Count == 0 || varianceFromAverage == 0)
                 {
                     this.BestFitError = 0.0;
                 }

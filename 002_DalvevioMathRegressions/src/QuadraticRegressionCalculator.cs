@@ -102,13 +102,13 @@ namespace Dalvevio.Math.Regressions
             double averageValue;
             // Throws on an empty list; the fit method guards against that.
             averageValue = dataPoints.Average(r => r.Y);
-            double actualValue;
+            double modelValue;
             double percentError;
             while (pointCount < dataPoints.Count)
             {
-                actualValue = this.CoeffC + (this.CoeffB * dataPoints[pointCount].X) + (this.CoeffA * dataPoints[pointCount].X * dataPoints[pointCount].X);
-                percentError = (dataPoints[pointCount].Y - actualValue) / actualValue;
-                sumOfErrorSquares = sumOfErrorSquares + ((dataPoints[pointCount].Y - actualValue) * (dataPoints[pointCount].Y - actualValue));
+                modelValue = this.CoeffC + (this.CoeffB * dataPoints[pointCount].X) + (this.CoeffA * dataPoints[pointCount].X * dataPoints[pointCount].X);
+                percentError = (dataPoints[pointCount].Y - modelValue) / modelValue;
+                sumOfErrorSquares = sumOfErrorSquares + ((dataPoints[pointCount].Y - modelValue) * (dataPoints[pointCount].Y - modelValue));
                 varianceFromAverage = varianceFromAverage + ((dataPoints[pointCount].Y - averageValue) * (dataPoints[pointCount].Y - averageValue));
                 pointCount += 1;
             }
