@@ -112,7 +112,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffD = ABest[3];
                 // Root of the least squared error divided by point count; for example ErrorMin 4
                 // over 8 points gives 0.25.
-                this.BestFitError = System.Math.Sqrt(ErrorMin) / Convert.ToDouble(dataPointsToFit.Count);
+                this.BestFitError = System.Math.Sqrt(ErrorMin) / dataPointsToFit.Count;
             }
             return this.GetBestFitPoints();
         }

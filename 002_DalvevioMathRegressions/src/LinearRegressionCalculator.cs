@@ -225,8 +225,8 @@ namespace Dalvevio.Math.Regressions
             var ErrorDataPoints = new List<double>();
             foreach (var d in data)
             {
-                var fitValue = Convert.ToDouble(this.CoeffC + (this.CoeffB * data[count].X));
-                var measured = Convert.ToDouble(data[count].Y);
+                var fitValue = this.CoeffC + (this.CoeffB * data[count].X);
+                var measured = data[count].Y;
                 // Error relative to the fitted value; a fitted value of 0 gives infinity or NaN.
                 ErrorDataPoints.Add((measured - fitValue) / fitValue);
                 ++count;
@@ -254,7 +254,7 @@ namespace Dalvevio.Math.Regressions
             double modelValue;
             foreach (DataPoint dp in dataPointsToCheck)
             {
-                modelValue = Convert.ToDouble(this.CoeffC + (this.CoeffB * dataPointsToCheck[pointCount].X));
+                modelValue = this.CoeffC + (this.CoeffB * dataPointsToCheck[pointCount].X);
                 sumOfErrorSquares = sumOfErrorSquares + ((dataPointsToCheck[pointCount].Y - modelValue) * (dataPointsToCheck[pointCount].Y - modelValue));
                 varianceFromAverage = varianceFromAverage + System.Math.Pow((dataPointsToCheck[pointCount].Y - averageValue), 2);
                 pointCount += 1;
