@@ -179,9 +179,8 @@ namespace Dalvevio.Math.Regressions
                 }
             }
 
-            List<DataPoint> bestFitPoints = new List<DataPoint>();
             // The curve is recomputed after the rules, so it reflects any overrides.
-            bestFitPoints = this.GetBestFitPoints();
+            List<DataPoint> bestFitPoints = this.GetBestFitPoints();
             this.BestFitError = GetBestFitTotalError(dataPointsToFit);
             return bestFitPoints;
         }

@@ -54,8 +54,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffC = 0.0;
             }
 
-            List<DataPoint> bestFitPoints = new List<DataPoint>();
-            bestFitPoints = this.GetBestFitPoints();
+            List<DataPoint> bestFitPoints = this.GetBestFitPoints();
             // Skipped when there are no points because Average would throw on an empty list.
             if (dataPointsToFit.Count > 0)
                 this.BestFitError = this.GetBestFitTotalError(dataPointsToFit);
@@ -103,11 +102,9 @@ namespace Dalvevio.Math.Regressions
             // Throws on an empty list; the fit method guards against that.
             averageValue = dataPoints.Average(r => r.Y);
             double modelValue;
-            double percentError;
             while (pointCount < dataPoints.Count)
             {
                 modelValue = this.CoeffC + (this.CoeffB * dataPoints[pointCount].X) + (this.CoeffA * dataPoints[pointCount].X * dataPoints[pointCount].X);
-                percentError = (dataPoints[pointCount].Y - modelValue) / modelValue;
                 sumOfErrorSquares = sumOfErrorSquares + ((dataPoints[pointCount].Y - modelValue) * (dataPoints[pointCount].Y - modelValue));
                 varianceFromAverage = varianceFromAverage + ((dataPoints[pointCount].Y - averageValue) * (dataPoints[pointCount].Y - averageValue));
                 pointCount += 1;
