@@ -8,27 +8,27 @@ namespace Dalvevio.Math.Regressions
 
         public static double CalculateSeedPoint(double CurrentSeedPoint, CalibrationCoefficients CurrentCoefficients, CalibrationCoefficients NewCoefficients)
         {
-            double CurrentScaledVal = 0.0;
+            double CurrentUnscaledValue = 0.0;
 
             //Apply offset transformation to new coefficents
             for (double i = 100.0; i >= 0.0; i -= 0.0001)
             {
-                var newModelValue = UnscaledToBrix(i, CurrentCoefficients);
-                if (newModelValue > CurrentSeedPoint)
+                var currentModelValue = UnscaledToBrix(i, CurrentCoefficients);
+                if (currentModelValue > CurrentSeedPoint)
                 {
-                    CurrentScaledVal = i;
+                    CurrentUnscaledValue = i;
                     break;
                 }
             }
-            return UnscaledToBrix(CurrentScaledVal, NewCoefficients);
+            return UnscaledToBrix(CurrentUnscaledValue, NewCoefficients);
         }
 
         /// <summary>
         /// Same BRIX model formula as BRIXRegressionCalculator.
         /// </summary>
-        public static double UnscaledToBrix(double UnscaledValue, CalibrationCoefficients Coefficents)
+        public static double UnscaledToBrix(double UnscaledValue, CalibrationCoefficients Coefficients)
         {
-            return Coefficents.ACoeff - Coefficents.BCoeff * System.Math.Exp(Coefficents.CCoeff * UnscaledValue) / 100000 + Coefficents.DCoeff * UnscaledValue * UnscaledValue / 1000;
+            return Coefficients.ACoeff - Coefficients.BCoeff * System.Math.Exp(Coefficients.CCoeff * UnscaledValue) / 100000 + Coefficients.DCoeff * UnscaledValue * UnscaledValue / 1000;
         }
     }
 }
