@@ -35,7 +35,7 @@ namespace Dalvevio.Math.Regressions
         #region Methods - Public
 
         /// <summary>
-        /// With three or fewer points the stored coefficients are left untouched and only the curve
+        /// With two or fewer points the stored coefficients are left untouched and only the curve
         /// is regenerated.
         /// </summary>
         public override List<DataPoint> CalculateBestFitCoefficients(List<DataPoint> dataPointsToFit, CalibrationRuleSet RuleSet = CalibrationRuleSet.NoRules)
