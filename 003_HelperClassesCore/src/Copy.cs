@@ -13,13 +13,12 @@ namespace HelperClassesCore
         public static void CopyCommonProperties<T, U>
         (T CopyFrom, ref U CopyTo)
         {
-            PropertyInfo[] dtoProperties = CopyTo.GetType().GetProperties();
+            PropertyInfo[] targetProperties = CopyTo.GetType().GetProperties();
 
-            foreach (PropertyInfo prop in dtoProperties)
+            foreach (PropertyInfo prop in targetProperties)
             {
                 if (CopyFrom.GetType().GetProperty(prop.Name) != null && prop.CanWrite)
                 {
-                    PropertyInfo modelProp = CopyFrom.GetType().GetProperty(prop.Name);
                     object value = CopyFrom.GetType().GetProperty(prop.Name).GetValue(CopyFrom, null);
 
                     // Only string sources are converted; any other source value is assigned as-is
