@@ -23,8 +23,8 @@ namespace SensorCommunication.SensorLogging
         {
             if (!String.IsNullOrEmpty(FileName))
             {
-                Assembly SCC_Contracts_ClassCoreAssembly = Assembly.Load("SensorClassCore");
-                rm = new ResourceManager("SensorClassCore.Languages.LanguageStrings", SCC_Contracts_ClassCoreAssembly);
+                Assembly SensorClassCoreAssembly = Assembly.Load("SensorClassCore");
+                rm = new ResourceManager("SensorClassCore.Languages.LanguageStrings", SensorClassCoreAssembly);
                 this.FileName = FileName;
                 FileInfo fi = new FileInfo(this.FileName);
                 if (!Directory.Exists(fi.DirectoryName))
@@ -313,7 +313,7 @@ namespace SensorCommunication.SensorLogging
                     for (int i = 0; i < SizeOfLargest; i++)
                     {
                         strLine = string.Empty;
-                        bool ShouldWriteLine = false;
+                        bool ReadingMissing = false;
                         foreach (var pair in sensor_strLine)
                         {
                             if (pair.Value.Count > i)
@@ -322,7 +322,7 @@ namespace SensorCommunication.SensorLogging
                             }
                             else
                             {
-                                ShouldWriteLine = true;
+                                ReadingMissing = true;
                             }
                         }
                         // The marker goes only on the last row that every sensor has a reading
@@ -334,7 +334,7 @@ namespace SensorCommunication.SensorLogging
                         }
                         // The check looks for a whole value cell holding -99, so a value whose
                         // text only contains it is still written.
-                        if (!ShouldWriteLine && !strLine.Contains("\t" + (-99).ToString() + "\t"))
+                        if (!ReadingMissing && !strLine.Contains("\t" + (-99).ToString() + "\t"))
                         {
                             myFile.WriteLine(strLine);
                         }
