@@ -237,7 +237,7 @@ namespace SensorCommunication.SensorLogging
                 {
                     myFile.NewLine = "\r\n";
 
-                    Dictionary<String, List<String>> sensor_strLine = new Dictionary<string, List<string>>();
+                    Dictionary<String, List<String>> SensorRows = new Dictionary<string, List<string>>();
                     String strLine = String.Empty;
 
                     foreach (var d in LogDataToWrite)
@@ -255,20 +255,20 @@ namespace SensorCommunication.SensorLogging
 
                             foreach (var p in d.LogParameters)
                             {
-                                double TempReading = Convert.ToDouble(pair.Value.GetType().GetProperty(p.ToString()).GetValue(pair.Value, null));
+                                double Reading = Convert.ToDouble(pair.Value.GetType().GetProperty(p.ToString()).GetValue(pair.Value, null));
                                 // -99 marks a missing reading. It is replaced with the sensor's
                                 // last good value for that parameter when one exists.
-                                if (TempReading != -99)
+                                if (Reading != -99)
                                 {
                                     // If last sensor reading was good add it to the Dictionary, otherwise add a new one
                                     if (lastGoodValue.ContainsKey(d.Sensor.Id))
                                     {
-                                        lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString()).SetValue(lastGoodValue[d.Sensor.Id], TempReading, null);
+                                        lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString()).SetValue(lastGoodValue[d.Sensor.Id], Reading, null);
                                     }
                                     else
                                     {
                                         CommonLiveParameters clp = NewLastGoodValue(d.Sensor.Id);
-                                        clp.GetType().GetProperty(p.ToString()).SetValue(clp, TempReading, null);
+                                        clp.GetType().GetProperty(p.ToString()).SetValue(clp, Reading, null);
                                         lastGoodValue.Add(d.Sensor.Id, clp);
                                     }
                                 }
@@ -276,15 +276,15 @@ namespace SensorCommunication.SensorLogging
                                 {
                                     if (lastGoodValue.ContainsKey(d.Sensor.Id))
                                     {
-                                        TempReading = Convert.ToDouble(lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString()).GetValue(lastGoodValue[d.Sensor.Id], null));
-                                        pair.Value.GetType().GetProperty(p.ToString()).SetValue(pair.Value, TempReading, null);
+                                        Reading = Convert.ToDouble(lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString()).GetValue(lastGoodValue[d.Sensor.Id], null));
+                                        pair.Value.GetType().GetProperty(p.ToString()).SetValue(pair.Value, Reading, null);
                                     }
                                     else
                                     {
-                                        TempReading = -99;
+                                        Reading = -99;
                                     }
                                 }
-                                strLine = strLine + TempReading.ToString() + "\t";
+                                strLine = strLine + Reading.ToString() + "\t";
                             }
                             strLine += "\t";
 
@@ -293,7 +293,7 @@ namespace SensorCommunication.SensorLogging
                         }
                         // Throws if two logs share a sensor Id, because the dictionary key must be
                         // unique.
-                        sensor_strLine.Add(d.Sensor.Id, strList);
+                        SensorRows.Add(d.Sensor.Id, strList);
                         // Remove anthing that is older than the last writing time in case we have another sensor that isn't done
                         var ToRemove = d.LogValues.Where(x => x.Key < this.LastWrittenToFile).Select(pair => pair.Key).ToList();
                         foreach (var x in ToRemove)
@@ -303,8 +303,8 @@ namespace SensorCommunication.SensorLogging
                     }
 
                     int SizeOfLargest = 0;
-                    int SizeOfSmallest = sensor_strLine.Count == 0 ? 0 : sensor_strLine.Values.Min(x => x.Count);
-                    foreach (var pair in sensor_strLine)
+                    int SizeOfSmallest = SensorRows.Count == 0 ? 0 : SensorRows.Values.Min(x => x.Count);
+                    foreach (var pair in SensorRows)
                     {
                         if (pair.Value.Count() > SizeOfLargest)
                             SizeOfLargest = pair.Value.Count();
@@ -314,7 +314,7 @@ namespace SensorCommunication.SensorLogging
                     {
                         strLine = string.Empty;
                         bool ReadingMissing = false;
-                        foreach (var pair in sensor_strLine)
+                        foreach (var pair in SensorRows)
                         {
                             if (pair.Value.Count > i)
                             {
@@ -376,18 +376,18 @@ namespace SensorCommunication.SensorLogging
                 {
                     foreach (var p in d.LogParameters)
                     {
-                        double TempReading = Convert.ToDouble(pair.Value.GetType().GetProperty(p.ToString()).GetValue(pair.Value, null));
-                        if (TempReading != -99)
+                        double Reading = Convert.ToDouble(pair.Value.GetType().GetProperty(p.ToString()).GetValue(pair.Value, null));
+                        if (Reading != -99)
                         {
                             // If last sensor reading was good add it to the Dictionary, otherwise add a new one
                             if (lastGoodValue.ContainsKey(d.Sensor.Id))
                             {
-                                lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString())?.SetValue(lastGoodValue[d.Sensor.Id], TempReading, null);
+                                lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString())?.SetValue(lastGoodValue[d.Sensor.Id], Reading, null);
                             }
                             else
                             {
                                 CommonLiveParameters clp = NewLastGoodValue(d.Sensor.Id);
-                                clp.GetType().GetProperty(p.ToString())?.SetValue(clp, TempReading, null);
+                                clp.GetType().GetProperty(p.ToString())?.SetValue(clp, Reading, null);
                                 lastGoodValue.Add(d.Sensor.Id, clp);
                             }
                         }
@@ -395,12 +395,12 @@ namespace SensorCommunication.SensorLogging
                         {
                             if (lastGoodValue.ContainsKey(d.Sensor.Id))
                             {
-                                TempReading = Convert.ToDouble(lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString())?.GetValue(lastGoodValue[d.Sensor.Id], null));
-                                pair.Value.GetType().GetProperty(p.ToString())?.SetValue(pair.Value, TempReading, null);
+                                Reading = Convert.ToDouble(lastGoodValue[d.Sensor.Id].GetType().GetProperty(p.ToString())?.GetValue(lastGoodValue[d.Sensor.Id], null));
+                                pair.Value.GetType().GetProperty(p.ToString())?.SetValue(pair.Value, Reading, null);
                             }
                             else
                             {
-                                TempReading = -99;
+                                Reading = -99;
                             }
                         }
                     }
