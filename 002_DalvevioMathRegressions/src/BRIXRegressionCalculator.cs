@@ -35,7 +35,7 @@ namespace Dalvevio.Math.Regressions
         #region Methods - Public
 
         /// <summary>
-        /// With three or fewer points the stored coefficients are left untouched and only the curve
+        /// With two or fewer points the stored coefficients are left untouched and only the curve
         /// is regenerated.
         /// </summary>
         public override List<DataPoint> CalculateBestFitCoefficients(List<DataPoint> dataPointsToFit, CalibrationRuleSet RuleSet = CalibrationRuleSet.NoRules)
@@ -112,7 +112,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffD = ABest[3];
                 // Root of the least squared error divided by point count; for example ErrorMin 4
                 // over 8 points gives 0.25.
-                this.BestFitError = System.Math.Sqrt(ErrorMin) / Convert.ToDouble(dataPointsToFit.Count);
+                this.BestFitError = System.Math.Sqrt(ErrorMin) / dataPointsToFit.Count;
             }
             return this.GetBestFitPoints();
         }

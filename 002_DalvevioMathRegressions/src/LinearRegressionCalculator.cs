@@ -36,9 +36,8 @@ namespace Dalvevio.Math.Regressions
         /// </summary>
         private bool ApplyAggregateRules(double slope, double intercept, List<DataPoint> dataPoints, double defaultSlope)
         {
-            // Despite the names, min is the Y range and max is the X range.
-            var min = dataPoints.Max(point => point.Y) - dataPoints.Min(point => point.Y);
-            var max = dataPoints.Max(point => point.X) - dataPoints.Min(point => point.X);
+            var yRange = dataPoints.Max(point => point.Y) - dataPoints.Min(point => point.Y);
+            var xRange = dataPoints.Max(point => point.X) - dataPoints.Min(point => point.X);
             var averageOfData = dataPoints.Average(p => p.Y);
             var averageOfDryweight = dataPoints.Average(p => p.X);
             var rulePassed = true;
@@ -55,7 +54,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffB = 0.0;
                 this.CoeffC = 0.0;
             }
-            else if (dataPoints.Count == 1 || min < 1 || max < 2)
+            else if (dataPoints.Count == 1 || yRange < 1 || xRange < 2)
             {
                 CalibrationRuleFailure = CalibrationRuleError.TOO_LITTLE_SPREAD_AVERAGE_SLOPE_USED;
                 //If there is not much range of material then keep the last wetweight and use a typical slope
@@ -65,7 +64,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffC = dataPoints[0].Y - (this.CoeffB * dataPoints[0].X);
                 rulePassed = false;
             }
-            else if (min < 3 || max < 6)//If there is too little variation adjust slope/intecept to match tightest bound
+            else if (yRange < 3 || xRange < 6)//If there is too little variation adjust slope/intecept to match tightest bound
             {
                 // Slope is clamped to 0.1515..0.2857; the intercept is then refitted to the mean
                 // residual at that slope.
@@ -121,14 +120,14 @@ namespace Dalvevio.Math.Regressions
             CalibrationRuleFailure = CalibrationRuleError.NONE;
             try
             {
-                double sum1 = 0;
+                double sumXY = 0;
                 double sumX2 = 0;
                 double sumX = 0;
                 double sumY = 0;
                 double denominator = 0;
 
                 var n = dataPointsToFit.Count();
-                sum1 = dataPointsToFit.Sum(r => r.X * r.Y);
+                sumXY = dataPointsToFit.Sum(r => r.X * r.Y);
                 sumX2 = dataPointsToFit.Sum(r => System.Math.Pow(r.X, 2));
                 sumX = dataPointsToFit.Sum(r => r.X);
                 sumY = dataPointsToFit.Sum(r => r.Y);
@@ -137,9 +136,9 @@ namespace Dalvevio.Math.Regressions
                 // defined.
                 if (denominator != 0)
                 {
-                    this.CoeffB = (((dataPointsToFit.Count * sum1) - (sumX * sumY)) / denominator);
+                    this.CoeffB = (((dataPointsToFit.Count * sumXY) - (sumX * sumY)) / denominator);
                     this.CoeffB = System.Math.Floor((1000 * this.CoeffB) + 0.5) / 1000;
-                    this.CoeffC = ((sumY * sumX2) - (sumX * sum1)) / denominator;
+                    this.CoeffC = ((sumY * sumX2) - (sumX * sumXY)) / denominator;
                     this.CoeffC = System.Math.Floor((1000 * this.CoeffC) + 0.5) / 1000;
                 }
                 else
@@ -180,9 +179,8 @@ namespace Dalvevio.Math.Regressions
                 }
             }
 
-            List<DataPoint> bestFitPoints = new List<DataPoint>();
             // The curve is recomputed after the rules, so it reflects any overrides.
-            bestFitPoints = this.GetBestFitPoints();
+            List<DataPoint> bestFitPoints = this.GetBestFitPoints();
             this.BestFitError = GetBestFitTotalError(dataPointsToFit);
             return bestFitPoints;
         }
@@ -226,8 +224,8 @@ namespace Dalvevio.Math.Regressions
             var ErrorDataPoints = new List<double>();
             foreach (var d in data)
             {
-                var fitValue = Convert.ToDouble(this.CoeffC + (this.CoeffB * data[count].X));
-                var measured = Convert.ToDouble(data[count].Y);
+                var fitValue = this.CoeffC + (this.CoeffB * data[count].X);
+                var measured = data[count].Y;
                 // Error relative to the fitted value; a fitted value of 0 gives infinity or NaN.
                 ErrorDataPoints.Add((measured - fitValue) / fitValue);
                 ++count;
@@ -236,34 +234,34 @@ namespace Dalvevio.Math.Regressions
             return ErrorDataPoints;
         }
 
-        public override double GetBestFitTotalError(List<DataPoint> errorDataPoints)
+        public override double GetBestFitTotalError(List<DataPoint> dataPointsToCheck)
         {
             double sumOfErrorSquares = 0;
             double varianceFromAverage = 0;
             int pointCount = 0;
             double averageValue;
 
-            if(errorDataPoints.Count > 0)
+            if(dataPointsToCheck.Count > 0)
             {
-                averageValue = errorDataPoints.Average(r => r.Y);
+                averageValue = dataPointsToCheck.Average(r => r.Y);
             }
             else
             {
                 averageValue = 0.0;
             }
 
-            double actualValue;
-            foreach (DataPoint dp in errorDataPoints)
+            double modelValue;
+            foreach (DataPoint dp in dataPointsToCheck)
             {
-                actualValue = Convert.ToDouble(this.CoeffC + (this.CoeffB * errorDataPoints[pointCount].X));
-                sumOfErrorSquares = sumOfErrorSquares + ((errorDataPoints[pointCount].Y - actualValue) * (errorDataPoints[pointCount].Y - actualValue));
-                varianceFromAverage = varianceFromAverage + System.Math.Pow((errorDataPoints[pointCount].Y - averageValue), 2);
+                modelValue = this.CoeffC + (this.CoeffB * dataPointsToCheck[pointCount].X);
+                sumOfErrorSquares = sumOfErrorSquares + ((dataPointsToCheck[pointCount].Y - modelValue) * (dataPointsToCheck[pointCount].Y - modelValue));
+                varianceFromAverage = varianceFromAverage + System.Math.Pow((dataPointsToCheck[pointCount].Y - averageValue), 2);
                 pointCount += 1;
             }
 
             try
             {
-                if (errorDataPoints.Count == 0 || varianceFromAverage == 0)
+                if (dataPointsToCheck.Count == 0 || varianceFromAverage == 0)
                 {
                     this.BestFitError = 0.0;
                 }

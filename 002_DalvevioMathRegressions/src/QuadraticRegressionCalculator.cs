@@ -54,8 +54,7 @@ namespace Dalvevio.Math.Regressions
                 this.CoeffC = 0.0;
             }
 
-            List<DataPoint> bestFitPoints = new List<DataPoint>();
-            bestFitPoints = this.GetBestFitPoints();
+            List<DataPoint> bestFitPoints = this.GetBestFitPoints();
             // Skipped when there are no points because Average would throw on an empty list.
             if (dataPointsToFit.Count > 0)
                 this.BestFitError = this.GetBestFitTotalError(dataPointsToFit);
@@ -102,13 +101,11 @@ namespace Dalvevio.Math.Regressions
             double averageValue;
             // Throws on an empty list; the fit method guards against that.
             averageValue = dataPoints.Average(r => r.Y);
-            double actualValue;
-            double percentError;
+            double modelValue;
             while (pointCount < dataPoints.Count)
             {
-                actualValue = this.CoeffC + (this.CoeffB * dataPoints[pointCount].X) + (this.CoeffA * dataPoints[pointCount].X * dataPoints[pointCount].X);
-                percentError = (dataPoints[pointCount].Y - actualValue) / actualValue;
-                sumOfErrorSquares = sumOfErrorSquares + ((dataPoints[pointCount].Y - actualValue) * (dataPoints[pointCount].Y - actualValue));
+                modelValue = this.CoeffC + (this.CoeffB * dataPoints[pointCount].X) + (this.CoeffA * dataPoints[pointCount].X * dataPoints[pointCount].X);
+                sumOfErrorSquares = sumOfErrorSquares + ((dataPoints[pointCount].Y - modelValue) * (dataPoints[pointCount].Y - modelValue));
                 varianceFromAverage = varianceFromAverage + ((dataPoints[pointCount].Y - averageValue) * (dataPoints[pointCount].Y - averageValue));
                 pointCount += 1;
             }
