@@ -2525,8 +2525,7 @@ namespace HydroLinkCore
             int i;
             int Trim = 0;
             Byte Num;
-            int PreByte = 0x10;
-            char DLEChar = Convert.ToChar(PreByte);
+            char DLEChar = Convert.ToChar(DLE);
             string TempStr = Convert.ToString(DLEChar);
 
             for (i = 0; i < Command.Length; i++)
@@ -2590,7 +2589,7 @@ namespace HydroLinkCore
             // STX, address, two message-number characters, the type letter, Parameter1, an
             // optional space and Parameter2, ETX, then two checksum characters. MessageLength is
             // the count of bytes actually written, so callers must send only that many.
-            int SMLength = 0;
+            int Checksum = 0;
             int i;
             int j;
 
@@ -2642,14 +2641,14 @@ namespace HydroLinkCore
             // number 0x40 0x41, type 0x52 and parameter "1": 0x41^0x40^0x41^0x52^0x31 = 0x23.
             for (j = 4; j < i - 1; j++)
             {
-                SMLength = SMLength ^ SensorMessage[j];     //To Calc Checksum
+                Checksum = Checksum ^ SensorMessage[j];     //To Calc Checksum
             }
 
             // The checksum is sent as two printable characters, each nibble offset by 0x40. For
             // 0x23 that gives 0x42 ('B') then 0x43 ('C'). An XOR of bytes is at most 0xFF, so both
             // characters stay within 0x40..0x4F.
-            Byte BHighByte = Convert.ToByte(SMLength / 16 + 64);
-            Byte BLowByte = Convert.ToByte(SMLength % 16 + 64);
+            Byte BHighByte = Convert.ToByte(Checksum / 16 + 64);
+            Byte BLowByte = Convert.ToByte(Checksum % 16 + 64);
 
             // The checksum pair is only written if both bytes fit; otherwise MessageLength ends at
             // ETX.
@@ -2795,7 +2794,7 @@ namespace HydroLinkCore
             int flagPosition = 0;
             for (int i = 0; i < Command.Length; i++)
             {
-                if (Command[i] == 0x02)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
+                if (Command[i] == STX)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
                 {
                     flagPosition = i;
                     break;
@@ -3052,7 +3051,7 @@ namespace HydroLinkCore
             // offsets.
             for (int i = 0; i < Command.Length; i++)
             {
-                if (Command[i] == 0x02)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
+                if (Command[i] == STX)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
                 {
                     flagPosition = i;
                     break;
