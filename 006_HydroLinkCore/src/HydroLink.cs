@@ -576,11 +576,7 @@ namespace HydroLinkCore
         /// <returns>Returns HL_OK if the connection is opened successfully otherwise returns HL_CHANNEL_NOT_SET or HL_CHANNEL_OPEN or HL_EXCEPTION on error</returns>
         public HLSTATUS OpenChannel()
         {
-            HLSTATUS OpenedOK;
-
-            OpenedOK = Open();
-
-            return OpenedOK;
+            return Open();
         }
 
         /// <summary>
@@ -607,11 +603,7 @@ namespace HydroLinkCore
             else if (ChannelAd != null)
             {
                 channeladdress = ChannelAd;
-                HLSTATUS OpenedOK;
-
-                OpenedOK = Open();
-
-                return OpenedOK;
+                return Open();
             }
             else
             {
@@ -1118,7 +1110,6 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new Byte[(150)];
             HLSTATUS SendStatus;
             TcpClient TCP = new TcpClient();
-            Guid temp = id;
 
             RData = new byte[1];
             try
@@ -2523,14 +2514,12 @@ namespace HydroLinkCore
         void DLEStuff(ref string Command)
         {
             int i;
-            int Trim = 0;
             Byte Num;
             char DLEChar = Convert.ToChar(DLE);
             string TempStr = Convert.ToString(DLEChar);
 
             for (i = 0; i < Command.Length; i++)
             {
-                Trim++;
                 // Convert.ToByte on a char throws OverflowException for characters above 255, so
                 // the string must hold only single-byte values.
                 Num = Convert.ToByte(Command[i]);
@@ -2544,21 +2533,18 @@ namespace HydroLinkCore
                             // escaped a second time.
                             Command = Command.Insert(i, TempStr);
                             i++;
-                            Trim++;
                             break;
                         }
                     case ETX:
                         {
                             Command = Command.Insert(i, TempStr);
                             i++;
-                            Trim++;
                             break;
                         }
                     case DLE:
                         {
                             Command = Command.Insert(i, TempStr);
                             i++;
-                            Trim++;
                             break;
                         }
                     default:
@@ -3596,9 +3582,7 @@ namespace HydroLinkCore
                                 {
                                     returnVal = true;
                                     UInt32 BytesRead = 0;
-                                    int Err = 0;
                                     FTStatus = USBDevice.Read(tempIncoming, RxByteCount, ref BytesRead);
-                                    Err = Convert.ToInt32(BytesRead);
                                     Array.Resize(ref tempIncoming, (int)BytesRead);
                                     if (Incoming[0] == 0x00)             // if the array is empty load it with the bytes currently received
                                     {
