@@ -1277,10 +1277,10 @@ namespace HydroLinkCore
 
                     SendStatus = SendData(message, TimeOut, TimeOut, message.Length, ref TCP);                                                //Send the device identification message
                     // GetFullReply's data-only output goes into this local and is discarded.
-                    Byte[] Geocom = new byte[1];
+                    Byte[] ReplyData = new byte[1];
                     if (SendStatus == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                     {
-                        SendStatus = GetFullReply(ref reply, ref Geocom, message, TimeOut, ref TCP);
+                        SendStatus = GetFullReply(ref reply, ref ReplyData, message, TimeOut, ref TCP);
                     }
                     else
                     {
@@ -1371,10 +1371,10 @@ namespace HydroLinkCore
                     returnObject.SendTransmissionTimeTicks = returnObject.BytesSent.Length * 10L * 10000000;
 
                     SendStatus = SendData(message, TimeOut, TimeOut, message.Length, ref TCP);                                                //Send the device identification message
-                    Byte[] Geocom = new byte[1];
+                    Byte[] ReplyData = new byte[1];
                     if (SendStatus == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                     {
-                        SendStatus = GetFullReply(ref TextReply, ref Geocom, message, TimeOut, ref TCP);
+                        SendStatus = GetFullReply(ref TextReply, ref ReplyData, message, TimeOut, ref TCP);
                         returnObject.Reply = TextReply;
 
                         // Currently arbitrarily transfer times this may be affected by a prescaler value but possibly not, doesn't matter anyway as we are only comparing transfer times
@@ -2032,9 +2032,9 @@ namespace HydroLinkCore
                     FTStatus = USBDebug.GetNumberOfDevices(ref DevCount);
                     // The array is sized from the device count; if a device appears between the
                     // two calls, GetDeviceList may not fill the list.
-                    FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] IList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the IList array
-                    FTStatus = USBDebug.GetDeviceList(IList);
-                    foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in IList)
+                    FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] DeviceList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the DeviceList array
+                    FTStatus = USBDebug.GetDeviceList(DeviceList);
+                    foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in DeviceList)
                     {
                         usbdevicelist.Add(SNum.SerialNumber); //  Gather the information about the serial numbers of all attached FDIxx chips
                     }
@@ -2075,9 +2075,9 @@ namespace HydroLinkCore
             try
             {
                 FTStatus = USBDebug.GetNumberOfDevices(ref DevCount);
-                FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] IList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the IList array
-                FTStatus = USBDebug.GetDeviceList(IList);
-                foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in IList)
+                FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] DeviceList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the DeviceList array
+                FTStatus = USBDebug.GetDeviceList(DeviceList);
+                foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in DeviceList)
                 {
                     serialNums.Add(SNum.SerialNumber); //  Gather the information about the serial numbers of all attached FDIxx chips
                 }
@@ -2127,7 +2127,7 @@ namespace HydroLinkCore
         HLSTATUS SearchEthernet()
         {
             // Broadcast ethernet test
-            EthernetDevice EthernetIP = new EthernetDevice();
+            EthernetDevice FoundAdapter = new EthernetDevice();
 
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             byte[] DiscoveryCommand = new byte[] { 0x00, 0x00, 0x00, 0xF8 };              // 0xF8 = Discovery message, Broadcast to all IPs on the current subnet
@@ -2173,10 +2173,10 @@ namespace HydroLinkCore
                         // port comes from the reply instead.
                         index = epstring.LastIndexOf(':');
 
-                        EthernetIP.IPAddress = epstring.Substring(0, index);
+                        FoundAdapter.IPAddress = epstring.Substring(0, index);
 
-                        EthernetIP.Port = ReplyData[25] * 256 + ReplyData[24];
-                        epstring = EthernetIP.IPAddress + ":" + EthernetIP.Port;
+                        FoundAdapter.Port = ReplyData[25] * 256 + ReplyData[24];
+                        epstring = FoundAdapter.IPAddress + ":" + FoundAdapter.Port;
                         ipaddresslist.Add(epstring);
 
                         endTicks = Environment.TickCount + 700;
@@ -2698,9 +2698,9 @@ namespace HydroLinkCore
                             USBDevice.GetRxBytesAvailable(ref AvailBytes);
                             if (AvailBytes != 0)
                             {
-                                string InThatBuffer;
-                                UInt32 BytesWrote = 0;
-                                USBDevice.Read(out InThatBuffer, AvailBytes, ref BytesWrote);
+                                string Flushed;
+                                UInt32 BytesRead = 0;
+                                USBDevice.Read(out Flushed, AvailBytes, ref BytesRead);
                             }
 
                             uint BytesWritten = 0;
@@ -3699,26 +3699,26 @@ namespace HydroLinkCore
         /// <returns></returns>
         private Byte[] UTF7Pad(Byte[] data, ref int length)
         {
-            Byte[] Data = new Byte[length * 2];
+            Byte[] Padded = new Byte[length * 2];
             try
             {
                 int i;
                 int PlusCount = 0;
                 for (i = 0; i < length; i++)
                 {
-                    Data[i + PlusCount] = data[i];
+                    Padded[i + PlusCount] = data[i];
                     if (data[i] == 0x2B)
                     {
                         PlusCount++;
-                        Data[i + PlusCount] = Convert.ToByte('-');
+                        Padded[i + PlusCount] = Convert.ToByte('-');
                     }
                 }
                 length = length + PlusCount;
-                return (Data);
+                return (Padded);
             }
             catch
             {
-                return (Data);
+                return (Padded);
             }
         }
 
