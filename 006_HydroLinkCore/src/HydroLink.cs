@@ -2773,7 +2773,7 @@ namespace HydroLinkCore
             bool ReplyProcessed = false;
             HLSTATUS MessageStatus = HLSTATUS.HL_TIMEOUT;
             errortext = "timeout occured";
-            TimeSpan receiveTimer = new TimeSpan();
+            TimeSpan elapsed = new TimeSpan();
             DateTime startTime = DateTime.Now;
 
             // Get the reply settings from the transferred message
@@ -2794,7 +2794,7 @@ namespace HydroLinkCore
             j = 0;																			//Copy the whole response including the command as well into a string
             try
             {
-                while ((!ReplyProcessed) && (receiveTimer.TotalMilliseconds < TimeOut))
+                while ((!ReplyProcessed) && (elapsed.TotalMilliseconds < TimeOut))
                 {
                     if (DataReceived(ref IncomingData, ref EthernetPort))
                     {
@@ -2978,7 +2978,7 @@ namespace HydroLinkCore
                             }
                         }
                     }
-                    receiveTimer = DateTime.Now - startTime;
+                    elapsed = DateTime.Now - startTime;
                 }
 
                 //Tell the calling function what else is is doing
@@ -3026,7 +3026,7 @@ namespace HydroLinkCore
             bool ReplyProcessed = false;                          // Start intially as not processed
             HLSTATUS MessageStatus = HLSTATUS.HL_TIMEOUT;        // If we don't get a reply in time then we'll send a timeout updtae to the debug
             errortext = "timeout occured";
-            TimeSpan receiveTimer = new TimeSpan();
+            TimeSpan elapsed = new TimeSpan();
 
             DateTime startTime = DateTime.Now;
 
@@ -3048,7 +3048,7 @@ namespace HydroLinkCore
             //Then just search for the reply
             try
             {
-                while ((!ReplyProcessed) && (receiveTimer.TotalMilliseconds < TimeOut))
+                while ((!ReplyProcessed) && (elapsed.TotalMilliseconds < TimeOut))
                 {
                     // DataReceived appends to IncomingData across calls, while ReplyPos keeps its
                     // place, so each pass only parses bytes not seen yet.
@@ -3247,7 +3247,7 @@ namespace HydroLinkCore
                             }
                         }
                     }
-                    receiveTimer = DateTime.Now - startTime;
+                    elapsed = DateTime.Now - startTime;
                 }
 
                 //Tell the calling function what else is is doing
@@ -3325,7 +3325,7 @@ namespace HydroLinkCore
             bool ReplyProcessed = false;                          // Start intially as not processed
             HLSTATUS MessageStatus = HLSTATUS.HL_TIMEOUT;        // If we don't get a reply in time then we'll send a timeout updtae to the debug
             errortext = "timeout occured";
-            TimeSpan receiveTimer = new TimeSpan();
+            TimeSpan elapsed = new TimeSpan();
 
             // Record the start time of the loop so we can compare as we move through it
             DateTime startTime = DateTime.Now;
@@ -3333,7 +3333,7 @@ namespace HydroLinkCore
             try
             {
                 Reply = null;                                                 // Clear the user reply
-                while ((!ReplyProcessed) && (receiveTimer.TotalMilliseconds < TimeOut))
+                while ((!ReplyProcessed) && (elapsed.TotalMilliseconds < TimeOut))
                 {
                     // The return value is ignored; the loop simply parses whatever
                     // BroadcastIncoming holds now.
@@ -3518,7 +3518,7 @@ namespace HydroLinkCore
                         }
                     }
                     Result++;						//Loop counter only used for debug purposes during development
-                    receiveTimer = DateTime.Now - startTime;
+                    elapsed = DateTime.Now - startTime;
                 }
 
                 // After a parse error the buffer and any unread bytes are dropped. After success
