@@ -747,7 +747,7 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new byte[64];
             Byte HighByte = 0x40;
             Byte LowByte = 0x40;
-            Byte SensorAdress = 0x40;
+            Byte SensorAddress = 0x40;
             Byte LetterType;
             string Parameter;
             int MessageLength;
@@ -786,9 +786,9 @@ namespace HydroLinkCore
                     sensors.Clear();
                     // Parameter checks are ignored; with fixed inputs of address 0, automatic
                     // number and Private 1 they always pass.
-                    SendMessageParamCheck(0, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
+                    SendMessageParamCheck(0, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
                     // Convert the message to an easy to use byte array
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     // Resize the byte array to eliminate any trailing zero values caused by character conversion and reduce the message length
                     Array.Resize<Byte>(ref ReplyByteArray, MessageLength);
                     // Send the message created
@@ -848,7 +848,7 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new byte[64];
             Byte HighByte = 0x40;
             Byte LowByte = 0x40;
-            Byte SensorAdress = 0x40;
+            Byte SensorAddress = 0x40;
             Byte LetterType;
             string Parameter;
             int MessageLength;
@@ -884,9 +884,9 @@ namespace HydroLinkCore
                 }
 
                 sensors.Clear();
-                SendMessageParamCheck(0, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 64, out Parameter);
+                SendMessageParamCheck(0, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 64, out Parameter);
                 // Convert the message to an easy to use byte array
-                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                 // Send the message created
                 HLSTATUS Status = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
 
@@ -949,7 +949,7 @@ namespace HydroLinkCore
                 Byte[] ReplyByteArray = new Byte[64];
                 Byte HighByte = 0x40;
                 Byte LowByte = 0x40;
-                Byte SensorAdress = 0x40;
+                Byte SensorAddress = 0x40;
                 Byte LetterType;
                 string Parameter;
                 int MessageLength;
@@ -997,8 +997,8 @@ namespace HydroLinkCore
                 for (count = 1; count < 17 && !Stop; count++)                                                                                  // Index < 17 because that is the limit HydroLink Addresses that are being searched.
                 {
                     SearchProgress = count;
-                    SendMessageParamCheck(count, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);    // Request the ID field from the sensor
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    SendMessageParamCheck(count, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);    // Request the ID field from the sensor
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     MessageResult = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
                     if (MessageResult == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                     {
@@ -1017,8 +1017,8 @@ namespace HydroLinkCore
                         Sensor.Name = UserMessage.Substring(IndexOfSpace, UserMessage.Length - IndexOfSpace);
                         Sensor.Name = Sensor.Name.Trim();                                                                                  // Load the sensor into the sensors list
 
-                        SendMessageParamCheck(count, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);    // Request the Firmware Version field from the sensor
-                        CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                        SendMessageParamCheck(count, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);    // Request the Firmware Version field from the sensor
+                        CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                         MessageResult = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
                         if (MessageResult == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                         {
@@ -1033,8 +1033,8 @@ namespace HydroLinkCore
                         {
                             if (Sensor.FirmwareVersion != null)
                             {
-                                SendMessageParamCheck(count, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);    // Request the Product Type field from the sensor
-                                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                                SendMessageParamCheck(count, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);    // Request the Product Type field from the sensor
+                                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                                 MessageResult = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
                                 if (MessageResult == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                                 {
@@ -1100,7 +1100,7 @@ namespace HydroLinkCore
         /// <returns>Returns HL_OK if everything goes to plan, otherwise various error codes</returns>
         public HLSTATUS SendMessage(int Address, int TXNum, MessageType Type, int Message, out Byte[] RData, uint TimeOut)
         {
-            Byte SensorAdress = 0x00;
+            Byte SensorAddress = 0x00;
             Byte HighByte = 0x00;
             Byte LowByte = 0x00;
             Byte LetterType;
@@ -1129,7 +1129,7 @@ namespace HydroLinkCore
                         return HLSTATUS.HL_CHANNEL_BUSY;
                     }
 
-                    SendStatus = SendMessageParamCheck(Address, out SensorAdress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
+                    SendStatus = SendMessageParamCheck(Address, out SensorAddress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
                     if (SendStatus != HLSTATUS.HL_OK)
                     {
                         return SendStatus;
@@ -1160,7 +1160,7 @@ namespace HydroLinkCore
                     }
 
                     // Convert the message to an easy to use byte array
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
                     // Send the message created
                     SendStatus = SendData(ReplyByteArray, TimeOut, TimeOut, MessageLength, ref TCP);
                     if (SendStatus == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
@@ -1433,7 +1433,7 @@ namespace HydroLinkCore
             Stopwatch sendTimer = new Stopwatch();
             MessageDiagnosticsObject returnObject = new MessageDiagnosticsObject();
 
-            Byte SensorAdress = 0x00;
+            Byte SensorAddress = 0x00;
             Byte HighByte = 0x00;
             Byte LowByte = 0x00;
             Byte LetterType;
@@ -1463,7 +1463,7 @@ namespace HydroLinkCore
                         returnObject.ErrorCode = 3;
                         return returnObject;
                     }
-                    SendStatus = SendMessageParamCheck(Address, out SensorAdress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
+                    SendStatus = SendMessageParamCheck(Address, out SensorAddress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
                     if (SendStatus != HLSTATUS.HL_OK)
                     {
                         returnObject.ErrorMessage = errortext;
@@ -1496,7 +1496,7 @@ namespace HydroLinkCore
                     }
 
                     // Convert the message to an easy to use byte array
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
                     // Resize the byte array to eliminate any trailing zero values caused by character conversion and reduce the message length
                     Array.Resize<Byte>(ref ReplyByteArray, MessageLength);
 
@@ -1656,7 +1656,7 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new Byte[64];
             Byte HighByte = 0x40;
             Byte LowByte = 0x40;
-            Byte SensorAdress = 0x40;
+            Byte SensorAddress = 0x40;
             Byte LetterType;
             string Parameter;
             String UserMessage = null;
@@ -1695,8 +1695,8 @@ namespace HydroLinkCore
                 }
 
                 // get the name and sensor ID
-                SendMessageParamCheck(sensorAddress, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
-                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                SendMessageParamCheck(sensorAddress, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
+                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                 // The buffer is trimmed to one byte past the frame. The later CreateMessage calls
                 // reuse this shorter buffer, so longer frames are truncated.
                 Array.Resize<byte>(ref ReplyByteArray, MessageLength + 1);
@@ -1718,8 +1718,8 @@ namespace HydroLinkCore
                     sensor.Name = sensor.Name.Trim();
 
                     // get the firmware version
-                    SendMessageParamCheck(sensorAddress, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    SendMessageParamCheck(sensorAddress, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     MessageResult = SendData(ReplyByteArray, (uint)Timeout, (uint)Timeout, MessageLength, ref TCP);
                     if (MessageResult == HLSTATUS.HL_OK) 
                     {
@@ -1728,8 +1728,8 @@ namespace HydroLinkCore
                     sensor.FirmwareVersion = UserMessage;
 
                     // get the product type
-                    SendMessageParamCheck(sensorAddress, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    SendMessageParamCheck(sensorAddress, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     MessageResult = SendData(ReplyByteArray, (uint)Timeout, (uint)Timeout, MessageLength, ref TCP);
                     if (MessageResult == HLSTATUS.HL_OK) 
                     {
@@ -1793,7 +1793,7 @@ namespace HydroLinkCore
         /// <returns></returns>
         public HLSTATUS SendMessage(int Address, int TXNum, MessageType Type, int Message, string TData, out Byte[] RData, uint Timeout)
         {
-            Byte SensorAdress, HighByte, LowByte, LetterType;
+            Byte SensorAddress, HighByte, LowByte, LetterType;
             string Parameter;         
             byte[] ReplyByteArray = new Byte[270];
 
@@ -1823,7 +1823,7 @@ namespace HydroLinkCore
                     return HLSTATUS.HL_CHANNEL_BUSY;
                 }
                 // convert the instructions into bytes and prepare to sent - break if there is an issue.
-                SendStatus = SendMessageParamCheck(Address, out SensorAdress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
+                SendStatus = SendMessageParamCheck(Address, out SensorAddress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
                 if (SendStatus != HLSTATUS.HL_OK)
                 {
                     return SendStatus;
@@ -1838,7 +1838,7 @@ namespace HydroLinkCore
                 }
 
                 // convert the message to an easy to use byte array
-                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
+                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
 
                 //send the message - if in socket mode use the ethernet device rather than the USB device
                 channelbusy = true;
