@@ -383,7 +383,7 @@ namespace HydroLinkCore
                 // Reported as a percentage of errors to sends, rounded to two places; 0 when no
                 // errors. For 3 errors in 200 sends this gives 1.5. Errors counts failed replies,
                 // so it can exceed MessagesSent if one send has several reply attempts.
-                return (Errors > 0 ? Math.Round((double)Errors / (double)MessagesSent * 100.0, 2) : 0.0);
+                return (Errors > 0 ? Math.Round((double)Errors / MessagesSent * 100.0, 2) : 0.0);
             } }
 
         private String errortext = null;            // Where to store text specifying a problem encountered, useful for displaying to a user
@@ -2133,7 +2133,7 @@ namespace HydroLinkCore
             byte[] DiscoveryCommand = new byte[] { 0x00, 0x00, 0x00, 0xF8 };              // 0xF8 = Discovery message, Broadcast to all IPs on the current subnet
             byte[] ReplyData = new byte[256];                                            // Define a byte array to store our received data in
             IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);                            // Initialise the EndPoint class ready to store received data
-            EndPoint ServerEP = (EndPoint)ep;                                            // Initialise the EndPoint class used for sending and receiving data
+            EndPoint ServerEP = ep;                                            // Initialise the EndPoint class used for sending and receiving data
 
             try
             {
@@ -3384,7 +3384,7 @@ namespace HydroLinkCore
                                     }
                                 case MessageState.DATA_PROCESSING:					//Everything is in place, just log the ByteStream
                                     {
-                                        IByte = Convert.ToByte(BroadcastIncoming[ReplyPos]);
+                                        IByte = BroadcastIncoming[ReplyPos];
                                         switch (IByte)
                                         {
                                             case STX:
