@@ -1360,7 +1360,7 @@ namespace HydroLinkCore
                             errortext = "Error connecting to Ethernet Device: " + e.Message;
                             channelbusy = false;
                             returnObject.ErrorMessage = ErrorText;
-                            returnObject.ErrorCode = 1;
+                            returnObject.ErrorCode = (int)HLSTATUS.HL_FAIL;
                             return returnObject;
                         }
                     }
@@ -1490,7 +1490,7 @@ namespace HydroLinkCore
                             errortext = "Error connecting to Ethernet Device: " + e.Message;
                             channelbusy = false;
                             returnObject.ErrorMessage = ErrorText;
-                            returnObject.ErrorCode = 1;
+                            returnObject.ErrorCode = (int)HLSTATUS.HL_FAIL;
                             return returnObject;
                         }
                     }
