@@ -383,7 +383,7 @@ namespace HydroLinkCore
                 // Reported as a percentage of errors to sends, rounded to two places; 0 when no
                 // errors. For 3 errors in 200 sends this gives 1.5. Errors counts failed replies,
                 // so it can exceed MessagesSent if one send has several reply attempts.
-                return (Errors > 0 ? Math.Round((double)Errors / (double)MessagesSent * 100.0, 2) : 0.0);
+                return (Errors > 0 ? Math.Round((double)Errors / MessagesSent * 100.0, 2) : 0.0);
             } }
 
         private String errortext = null;            // Where to store text specifying a problem encountered, useful for displaying to a user
@@ -576,11 +576,7 @@ namespace HydroLinkCore
         /// <returns>Returns HL_OK if the connection is opened successfully otherwise returns HL_CHANNEL_NOT_SET or HL_CHANNEL_OPEN or HL_EXCEPTION on error</returns>
         public HLSTATUS OpenChannel()
         {
-            HLSTATUS OpenedOK;
-
-            OpenedOK = Open();
-
-            return OpenedOK;
+            return Open();
         }
 
         /// <summary>
@@ -607,11 +603,7 @@ namespace HydroLinkCore
             else if (ChannelAd != null)
             {
                 channeladdress = ChannelAd;
-                HLSTATUS OpenedOK;
-
-                OpenedOK = Open();
-
-                return OpenedOK;
+                return Open();
             }
             else
             {
@@ -755,7 +747,7 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new byte[64];
             Byte HighByte = 0x40;
             Byte LowByte = 0x40;
-            Byte SensorAdress = 0x40;
+            Byte SensorAddress = 0x40;
             Byte LetterType;
             string Parameter;
             int MessageLength;
@@ -794,9 +786,9 @@ namespace HydroLinkCore
                     sensors.Clear();
                     // Parameter checks are ignored; with fixed inputs of address 0, automatic
                     // number and Private 1 they always pass.
-                    SendMessageParamCheck(0, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
+                    SendMessageParamCheck(0, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
                     // Convert the message to an easy to use byte array
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     // Resize the byte array to eliminate any trailing zero values caused by character conversion and reduce the message length
                     Array.Resize<Byte>(ref ReplyByteArray, MessageLength);
                     // Send the message created
@@ -856,7 +848,7 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new byte[64];
             Byte HighByte = 0x40;
             Byte LowByte = 0x40;
-            Byte SensorAdress = 0x40;
+            Byte SensorAddress = 0x40;
             Byte LetterType;
             string Parameter;
             int MessageLength;
@@ -892,9 +884,9 @@ namespace HydroLinkCore
                 }
 
                 sensors.Clear();
-                SendMessageParamCheck(0, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 64, out Parameter);
+                SendMessageParamCheck(0, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 64, out Parameter);
                 // Convert the message to an easy to use byte array
-                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                 // Send the message created
                 HLSTATUS Status = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
 
@@ -957,7 +949,7 @@ namespace HydroLinkCore
                 Byte[] ReplyByteArray = new Byte[64];
                 Byte HighByte = 0x40;
                 Byte LowByte = 0x40;
-                Byte SensorAdress = 0x40;
+                Byte SensorAddress = 0x40;
                 Byte LetterType;
                 string Parameter;
                 int MessageLength;
@@ -1005,8 +997,8 @@ namespace HydroLinkCore
                 for (count = 1; count < 17 && !Stop; count++)                                                                                  // Index < 17 because that is the limit HydroLink Addresses that are being searched.
                 {
                     SearchProgress = count;
-                    SendMessageParamCheck(count, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);    // Request the ID field from the sensor
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    SendMessageParamCheck(count, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);    // Request the ID field from the sensor
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     MessageResult = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
                     if (MessageResult == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                     {
@@ -1025,8 +1017,8 @@ namespace HydroLinkCore
                         Sensor.Name = UserMessage.Substring(IndexOfSpace, UserMessage.Length - IndexOfSpace);
                         Sensor.Name = Sensor.Name.Trim();                                                                                  // Load the sensor into the sensors list
 
-                        SendMessageParamCheck(count, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);    // Request the Firmware Version field from the sensor
-                        CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                        SendMessageParamCheck(count, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);    // Request the Firmware Version field from the sensor
+                        CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                         MessageResult = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
                         if (MessageResult == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                         {
@@ -1041,8 +1033,8 @@ namespace HydroLinkCore
                         {
                             if (Sensor.FirmwareVersion != null)
                             {
-                                SendMessageParamCheck(count, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);    // Request the Product Type field from the sensor
-                                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                                SendMessageParamCheck(count, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);    // Request the Product Type field from the sensor
+                                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                                 MessageResult = SendData(ReplyByteArray, Convert.ToUInt32(TimeOut), Convert.ToUInt32(TimeOut), MessageLength, ref TCP);
                                 if (MessageResult == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                                 {
@@ -1108,7 +1100,7 @@ namespace HydroLinkCore
         /// <returns>Returns HL_OK if everything goes to plan, otherwise various error codes</returns>
         public HLSTATUS SendMessage(int Address, int TXNum, MessageType Type, int Message, out Byte[] RData, uint TimeOut)
         {
-            Byte SensorAdress = 0x00;
+            Byte SensorAddress = 0x00;
             Byte HighByte = 0x00;
             Byte LowByte = 0x00;
             Byte LetterType;
@@ -1118,7 +1110,6 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new Byte[(150)];
             HLSTATUS SendStatus;
             TcpClient TCP = new TcpClient();
-            Guid temp = id;
 
             RData = new byte[1];
             try
@@ -1138,7 +1129,7 @@ namespace HydroLinkCore
                         return HLSTATUS.HL_CHANNEL_BUSY;
                     }
 
-                    SendStatus = SendMessageParamCheck(Address, out SensorAdress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
+                    SendStatus = SendMessageParamCheck(Address, out SensorAddress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
                     if (SendStatus != HLSTATUS.HL_OK)
                     {
                         return SendStatus;
@@ -1169,7 +1160,7 @@ namespace HydroLinkCore
                     }
 
                     // Convert the message to an easy to use byte array
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
                     // Send the message created
                     SendStatus = SendData(ReplyByteArray, TimeOut, TimeOut, MessageLength, ref TCP);
                     if (SendStatus == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
@@ -1286,10 +1277,10 @@ namespace HydroLinkCore
 
                     SendStatus = SendData(message, TimeOut, TimeOut, message.Length, ref TCP);                                                //Send the device identification message
                     // GetFullReply's data-only output goes into this local and is discarded.
-                    Byte[] Geocom = new byte[1];
+                    Byte[] ReplyData = new byte[1];
                     if (SendStatus == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                     {
-                        SendStatus = GetFullReply(ref reply, ref Geocom, message, TimeOut, ref TCP);
+                        SendStatus = GetFullReply(ref reply, ref ReplyData, message, TimeOut, ref TCP);
                     }
                     else
                     {
@@ -1369,7 +1360,7 @@ namespace HydroLinkCore
                             errortext = "Error connecting to Ethernet Device: " + e.Message;
                             channelbusy = false;
                             returnObject.ErrorMessage = ErrorText;
-                            returnObject.ErrorCode = 1;
+                            returnObject.ErrorCode = (int)HLSTATUS.HL_FAIL;
                             return returnObject;
                         }
                     }
@@ -1380,10 +1371,10 @@ namespace HydroLinkCore
                     returnObject.SendTransmissionTimeTicks = returnObject.BytesSent.Length * 10L * 10000000;
 
                     SendStatus = SendData(message, TimeOut, TimeOut, message.Length, ref TCP);                                                //Send the device identification message
-                    Byte[] Geocom = new byte[1];
+                    Byte[] ReplyData = new byte[1];
                     if (SendStatus == HLSTATUS.HL_OK)                                                                                       // If the message is sent OK
                     {
-                        SendStatus = GetFullReply(ref TextReply, ref Geocom, message, TimeOut, ref TCP);
+                        SendStatus = GetFullReply(ref TextReply, ref ReplyData, message, TimeOut, ref TCP);
                         returnObject.Reply = TextReply;
 
                         // Currently arbitrarily transfer times this may be affected by a prescaler value but possibly not, doesn't matter anyway as we are only comparing transfer times
@@ -1442,7 +1433,7 @@ namespace HydroLinkCore
             Stopwatch sendTimer = new Stopwatch();
             MessageDiagnosticsObject returnObject = new MessageDiagnosticsObject();
 
-            Byte SensorAdress = 0x00;
+            Byte SensorAddress = 0x00;
             Byte HighByte = 0x00;
             Byte LowByte = 0x00;
             Byte LetterType;
@@ -1472,7 +1463,7 @@ namespace HydroLinkCore
                         returnObject.ErrorCode = 3;
                         return returnObject;
                     }
-                    SendStatus = SendMessageParamCheck(Address, out SensorAdress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
+                    SendStatus = SendMessageParamCheck(Address, out SensorAddress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
                     if (SendStatus != HLSTATUS.HL_OK)
                     {
                         returnObject.ErrorMessage = errortext;
@@ -1499,13 +1490,13 @@ namespace HydroLinkCore
                             errortext = "Error connecting to Ethernet Device: " + e.Message;
                             channelbusy = false;
                             returnObject.ErrorMessage = ErrorText;
-                            returnObject.ErrorCode = 1;
+                            returnObject.ErrorCode = (int)HLSTATUS.HL_FAIL;
                             return returnObject;
                         }
                     }
 
                     // Convert the message to an easy to use byte array
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
                     // Resize the byte array to eliminate any trailing zero values caused by character conversion and reduce the message length
                     Array.Resize<Byte>(ref ReplyByteArray, MessageLength);
 
@@ -1665,7 +1656,7 @@ namespace HydroLinkCore
             Byte[] ReplyByteArray = new Byte[64];
             Byte HighByte = 0x40;
             Byte LowByte = 0x40;
-            Byte SensorAdress = 0x40;
+            Byte SensorAddress = 0x40;
             Byte LetterType;
             string Parameter;
             String UserMessage = null;
@@ -1704,8 +1695,8 @@ namespace HydroLinkCore
                 }
 
                 // get the name and sensor ID
-                SendMessageParamCheck(sensorAddress, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
-                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                SendMessageParamCheck(sensorAddress, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Private, out LetterType, 1, out Parameter);
+                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                 // The buffer is trimmed to one byte past the frame. The later CreateMessage calls
                 // reuse this shorter buffer, so longer frames are truncated.
                 Array.Resize<byte>(ref ReplyByteArray, MessageLength + 1);
@@ -1727,8 +1718,8 @@ namespace HydroLinkCore
                     sensor.Name = sensor.Name.Trim();
 
                     // get the firmware version
-                    SendMessageParamCheck(sensorAddress, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    SendMessageParamCheck(sensorAddress, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 50, out Parameter);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     MessageResult = SendData(ReplyByteArray, (uint)Timeout, (uint)Timeout, MessageLength, ref TCP);
                     if (MessageResult == HLSTATUS.HL_OK) 
                     {
@@ -1737,8 +1728,8 @@ namespace HydroLinkCore
                     sensor.FirmwareVersion = UserMessage;
 
                     // get the product type
-                    SendMessageParamCheck(sensorAddress, out SensorAdress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);
-                    CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
+                    SendMessageParamCheck(sensorAddress, out SensorAddress, 0, out HighByte, out LowByte, MessageType.Read, out LetterType, 78, out Parameter);
+                    CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, null, out MessageLength);
                     MessageResult = SendData(ReplyByteArray, (uint)Timeout, (uint)Timeout, MessageLength, ref TCP);
                     if (MessageResult == HLSTATUS.HL_OK) 
                     {
@@ -1802,7 +1793,7 @@ namespace HydroLinkCore
         /// <returns></returns>
         public HLSTATUS SendMessage(int Address, int TXNum, MessageType Type, int Message, string TData, out Byte[] RData, uint Timeout)
         {
-            Byte SensorAdress, HighByte, LowByte, LetterType;
+            Byte SensorAddress, HighByte, LowByte, LetterType;
             string Parameter;         
             byte[] ReplyByteArray = new Byte[270];
 
@@ -1832,7 +1823,7 @@ namespace HydroLinkCore
                     return HLSTATUS.HL_CHANNEL_BUSY;
                 }
                 // convert the instructions into bytes and prepare to sent - break if there is an issue.
-                SendStatus = SendMessageParamCheck(Address, out SensorAdress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
+                SendStatus = SendMessageParamCheck(Address, out SensorAddress, TXNum, out HighByte, out LowByte, Type, out LetterType, Message, out Parameter);
                 if (SendStatus != HLSTATUS.HL_OK)
                 {
                     return SendStatus;
@@ -1847,7 +1838,7 @@ namespace HydroLinkCore
                 }
 
                 // convert the message to an easy to use byte array
-                CreateMessage(ref ReplyByteArray, SensorAdress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
+                CreateMessage(ref ReplyByteArray, SensorAddress, HighByte, LowByte, LetterType, Parameter, TData, out MessageLength);
 
                 //send the message - if in socket mode use the ethernet device rather than the USB device
                 channelbusy = true;
@@ -2041,9 +2032,9 @@ namespace HydroLinkCore
                     FTStatus = USBDebug.GetNumberOfDevices(ref DevCount);
                     // The array is sized from the device count; if a device appears between the
                     // two calls, GetDeviceList may not fill the list.
-                    FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] IList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the IList array
-                    FTStatus = USBDebug.GetDeviceList(IList);
-                    foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in IList)
+                    FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] DeviceList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the DeviceList array
+                    FTStatus = USBDebug.GetDeviceList(DeviceList);
+                    foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in DeviceList)
                     {
                         usbdevicelist.Add(SNum.SerialNumber); //  Gather the information about the serial numbers of all attached FDIxx chips
                     }
@@ -2084,9 +2075,9 @@ namespace HydroLinkCore
             try
             {
                 FTStatus = USBDebug.GetNumberOfDevices(ref DevCount);
-                FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] IList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the IList array
-                FTStatus = USBDebug.GetDeviceList(IList);
-                foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in IList)
+                FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[] DeviceList = new FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE[DevCount];	//Initialise the size of the DeviceList array
+                FTStatus = USBDebug.GetDeviceList(DeviceList);
+                foreach (FTD2XX_NET.FTDI.FT_DEVICE_INFO_NODE SNum in DeviceList)
                 {
                     serialNums.Add(SNum.SerialNumber); //  Gather the information about the serial numbers of all attached FDIxx chips
                 }
@@ -2136,13 +2127,13 @@ namespace HydroLinkCore
         HLSTATUS SearchEthernet()
         {
             // Broadcast ethernet test
-            EthernetDevice EthernetIP = new EthernetDevice();
+            EthernetDevice FoundAdapter = new EthernetDevice();
 
             Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             byte[] DiscoveryCommand = new byte[] { 0x00, 0x00, 0x00, 0xF8 };              // 0xF8 = Discovery message, Broadcast to all IPs on the current subnet
             byte[] ReplyData = new byte[256];                                            // Define a byte array to store our received data in
             IPEndPoint ep = new IPEndPoint(IPAddress.Any, 0);                            // Initialise the EndPoint class ready to store received data
-            EndPoint ServerEP = (EndPoint)ep;                                            // Initialise the EndPoint class used for sending and receiving data
+            EndPoint ServerEP = ep;                                            // Initialise the EndPoint class used for sending and receiving data
 
             try
             {
@@ -2182,10 +2173,10 @@ namespace HydroLinkCore
                         // port comes from the reply instead.
                         index = epstring.LastIndexOf(':');
 
-                        EthernetIP.IPAddress = epstring.Substring(0, index);
+                        FoundAdapter.IPAddress = epstring.Substring(0, index);
 
-                        EthernetIP.Port = ReplyData[25] * 256 + ReplyData[24];
-                        epstring = EthernetIP.IPAddress + ":" + EthernetIP.Port;
+                        FoundAdapter.Port = ReplyData[25] * 256 + ReplyData[24];
+                        epstring = FoundAdapter.IPAddress + ":" + FoundAdapter.Port;
                         ipaddresslist.Add(epstring);
 
                         endTicks = Environment.TickCount + 700;
@@ -2523,15 +2514,12 @@ namespace HydroLinkCore
         void DLEStuff(ref string Command)
         {
             int i;
-            int Trim = 0;
             Byte Num;
-            int PreByte = 0x10;
-            char DLEChar = Convert.ToChar(PreByte);
+            char DLEChar = Convert.ToChar(DLE);
             string TempStr = Convert.ToString(DLEChar);
 
             for (i = 0; i < Command.Length; i++)
             {
-                Trim++;
                 // Convert.ToByte on a char throws OverflowException for characters above 255, so
                 // the string must hold only single-byte values.
                 Num = Convert.ToByte(Command[i]);
@@ -2545,21 +2533,18 @@ namespace HydroLinkCore
                             // escaped a second time.
                             Command = Command.Insert(i, TempStr);
                             i++;
-                            Trim++;
                             break;
                         }
                     case ETX:
                         {
                             Command = Command.Insert(i, TempStr);
                             i++;
-                            Trim++;
                             break;
                         }
                     case DLE:
                         {
                             Command = Command.Insert(i, TempStr);
                             i++;
-                            Trim++;
                             break;
                         }
                     default:
@@ -2590,7 +2575,7 @@ namespace HydroLinkCore
             // STX, address, two message-number characters, the type letter, Parameter1, an
             // optional space and Parameter2, ETX, then two checksum characters. MessageLength is
             // the count of bytes actually written, so callers must send only that many.
-            int SMLength = 0;
+            int Checksum = 0;
             int i;
             int j;
 
@@ -2642,14 +2627,14 @@ namespace HydroLinkCore
             // number 0x40 0x41, type 0x52 and parameter "1": 0x41^0x40^0x41^0x52^0x31 = 0x23.
             for (j = 4; j < i - 1; j++)
             {
-                SMLength = SMLength ^ SensorMessage[j];     //To Calc Checksum
+                Checksum = Checksum ^ SensorMessage[j];     //To Calc Checksum
             }
 
             // The checksum is sent as two printable characters, each nibble offset by 0x40. For
             // 0x23 that gives 0x42 ('B') then 0x43 ('C'). An XOR of bytes is at most 0xFF, so both
             // characters stay within 0x40..0x4F.
-            Byte BHighByte = Convert.ToByte(SMLength / 16 + 64);
-            Byte BLowByte = Convert.ToByte(SMLength % 16 + 64);
+            Byte BHighByte = Convert.ToByte(Checksum / 16 + 64);
+            Byte BLowByte = Convert.ToByte(Checksum % 16 + 64);
 
             // The checksum pair is only written if both bytes fit; otherwise MessageLength ends at
             // ETX.
@@ -2713,9 +2698,9 @@ namespace HydroLinkCore
                             USBDevice.GetRxBytesAvailable(ref AvailBytes);
                             if (AvailBytes != 0)
                             {
-                                string InThatBuffer;
-                                UInt32 BytesWrote = 0;
-                                USBDevice.Read(out InThatBuffer, AvailBytes, ref BytesWrote);
+                                string Flushed;
+                                UInt32 BytesRead = 0;
+                                USBDevice.Read(out Flushed, AvailBytes, ref BytesRead);
                             }
 
                             uint BytesWritten = 0;
@@ -2788,14 +2773,14 @@ namespace HydroLinkCore
             bool ReplyProcessed = false;
             HLSTATUS MessageStatus = HLSTATUS.HL_TIMEOUT;
             errortext = "timeout occured";
-            TimeSpan receiveTimer = new TimeSpan();
+            TimeSpan elapsed = new TimeSpan();
             DateTime startTime = DateTime.Now;
 
             // Get the reply settings from the transferred message
             int flagPosition = 0;
             for (int i = 0; i < Command.Length; i++)
             {
-                if (Command[i] == 0x02)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
+                if (Command[i] == STX)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
                 {
                     flagPosition = i;
                     break;
@@ -2809,7 +2794,7 @@ namespace HydroLinkCore
             j = 0;																			//Copy the whole response including the command as well into a string
             try
             {
-                while ((!ReplyProcessed) && (receiveTimer.TotalMilliseconds < TimeOut))
+                while ((!ReplyProcessed) && (elapsed.TotalMilliseconds < TimeOut))
                 {
                     if (DataReceived(ref IncomingData, ref EthernetPort))
                     {
@@ -2993,7 +2978,7 @@ namespace HydroLinkCore
                             }
                         }
                     }
-                    receiveTimer = DateTime.Now - startTime;
+                    elapsed = DateTime.Now - startTime;
                 }
 
                 //Tell the calling function what else is is doing
@@ -3041,7 +3026,7 @@ namespace HydroLinkCore
             bool ReplyProcessed = false;                          // Start intially as not processed
             HLSTATUS MessageStatus = HLSTATUS.HL_TIMEOUT;        // If we don't get a reply in time then we'll send a timeout updtae to the debug
             errortext = "timeout occured";
-            TimeSpan receiveTimer = new TimeSpan();
+            TimeSpan elapsed = new TimeSpan();
 
             DateTime startTime = DateTime.Now;
 
@@ -3052,7 +3037,7 @@ namespace HydroLinkCore
             // offsets.
             for (int i = 0; i < Command.Length; i++)
             {
-                if (Command[i] == 0x02)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
+                if (Command[i] == STX)        // 0x02 is always the flag character that will be needed to tell us which character position to look at. This may cause issues.
                 {
                     flagPosition = i;
                     break;
@@ -3063,7 +3048,7 @@ namespace HydroLinkCore
             //Then just search for the reply
             try
             {
-                while ((!ReplyProcessed) && (receiveTimer.TotalMilliseconds < TimeOut))
+                while ((!ReplyProcessed) && (elapsed.TotalMilliseconds < TimeOut))
                 {
                     // DataReceived appends to IncomingData across calls, while ReplyPos keeps its
                     // place, so each pass only parses bytes not seen yet.
@@ -3262,7 +3247,7 @@ namespace HydroLinkCore
                             }
                         }
                     }
-                    receiveTimer = DateTime.Now - startTime;
+                    elapsed = DateTime.Now - startTime;
                 }
 
                 //Tell the calling function what else is is doing
@@ -3340,7 +3325,7 @@ namespace HydroLinkCore
             bool ReplyProcessed = false;                          // Start intially as not processed
             HLSTATUS MessageStatus = HLSTATUS.HL_TIMEOUT;        // If we don't get a reply in time then we'll send a timeout updtae to the debug
             errortext = "timeout occured";
-            TimeSpan receiveTimer = new TimeSpan();
+            TimeSpan elapsed = new TimeSpan();
 
             // Record the start time of the loop so we can compare as we move through it
             DateTime startTime = DateTime.Now;
@@ -3348,7 +3333,7 @@ namespace HydroLinkCore
             try
             {
                 Reply = null;                                                 // Clear the user reply
-                while ((!ReplyProcessed) && (receiveTimer.TotalMilliseconds < TimeOut))
+                while ((!ReplyProcessed) && (elapsed.TotalMilliseconds < TimeOut))
                 {
                     // The return value is ignored; the loop simply parses whatever
                     // BroadcastIncoming holds now.
@@ -3399,7 +3384,7 @@ namespace HydroLinkCore
                                     }
                                 case MessageState.DATA_PROCESSING:					//Everything is in place, just log the ByteStream
                                     {
-                                        IByte = Convert.ToByte(BroadcastIncoming[ReplyPos]);
+                                        IByte = BroadcastIncoming[ReplyPos];
                                         switch (IByte)
                                         {
                                             case STX:
@@ -3533,7 +3518,7 @@ namespace HydroLinkCore
                         }
                     }
                     Result++;						//Loop counter only used for debug purposes during development
-                    receiveTimer = DateTime.Now - startTime;
+                    elapsed = DateTime.Now - startTime;
                 }
 
                 // After a parse error the buffer and any unread bytes are dropped. After success
@@ -3597,9 +3582,7 @@ namespace HydroLinkCore
                                 {
                                     returnVal = true;
                                     UInt32 BytesRead = 0;
-                                    int Err = 0;
                                     FTStatus = USBDevice.Read(tempIncoming, RxByteCount, ref BytesRead);
-                                    Err = Convert.ToInt32(BytesRead);
                                     Array.Resize(ref tempIncoming, (int)BytesRead);
                                     if (Incoming[0] == 0x00)             // if the array is empty load it with the bytes currently received
                                     {
@@ -3716,26 +3699,26 @@ namespace HydroLinkCore
         /// <returns></returns>
         private Byte[] UTF7Pad(Byte[] data, ref int length)
         {
-            Byte[] Data = new Byte[length * 2];
+            Byte[] Padded = new Byte[length * 2];
             try
             {
                 int i;
                 int PlusCount = 0;
                 for (i = 0; i < length; i++)
                 {
-                    Data[i + PlusCount] = data[i];
+                    Padded[i + PlusCount] = data[i];
                     if (data[i] == 0x2B)
                     {
                         PlusCount++;
-                        Data[i + PlusCount] = Convert.ToByte('-');
+                        Padded[i + PlusCount] = Convert.ToByte('-');
                     }
                 }
                 length = length + PlusCount;
-                return (Data);
+                return (Padded);
             }
             catch
             {
-                return (Data);
+                return (Padded);
             }
         }
 
