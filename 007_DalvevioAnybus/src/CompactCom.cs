@@ -131,7 +131,7 @@ namespace Dalvevio.Anybus
         {
             get 
             {
-                return (ABCC_SYS_ModuleDetect() > 0) ? true : false;
+                return ABCC_SYS_ModuleDetect() > 0;
             }
         }
 
@@ -468,9 +468,7 @@ namespace Dalvevio.Anybus
         /// </summary>
         public NetworkType GetNetworkType()
         {
-            var t = Environment.OSVersion;
-            var pid = t.Platform;
-            if (pid == PlatformID.Unix)
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
             {
                 var networkType = (NetworkType)ABCC_GetNetworkType();
                 Network = networkType;
@@ -520,8 +518,7 @@ namespace Dalvevio.Anybus
                             lastAnbState = anbState;
                             // The previous value is kept in lastAnbState before this read.
                             anbState = APPL_Get_AnbStateType();
-                            byte e1 = APPL_Get_AnbStateExceptionCode();
-                            anbExceptionCode = Convert.ToInt32(e1);
+                            anbExceptionCode = APPL_Get_AnbStateExceptionCode();
                             // Anybus state 7 combined with exception code 5 is treated as a module
                             // reset. The handler then goes through APPL_ABCCRESET back to
                             // APPL_INIT on the next tick.
@@ -606,7 +603,7 @@ namespace Dalvevio.Anybus
                         }
                         catch
                         {
-                            APPL_SetAddress(Convert.ToByte(1));
+                            APPL_SetAddress(1);
                             Console.WriteLine("Address invalid.  Address Set: 1");
                         }
                     }
