@@ -503,7 +503,7 @@ namespace Dalvevio.Anybus
                     // Re-queried until the module reports a concrete network type. The INIT and
                     // RUN states branch on Network, so it must be known before address handling
                     // can apply.
-                    if (Network == 0 || Network == NetworkType.INITIALIZING)
+                    if (Network == NetworkType.UNSPECIFIED || Network == NetworkType.INITIALIZING)
                     {
                         Network = (NetworkType)ABCC_GetNetworkType();
                     }
