@@ -597,8 +597,8 @@ namespace Dalvevio.Anybus
                         // instead.
                         try
                         {
-                            var answer = Convert.ToInt16(FieldbusAddress);
-                            APPL_SetAddress(Convert.ToByte(answer));
+                            var nodeAddress = Convert.ToInt16(FieldbusAddress);
+                            APPL_SetAddress(Convert.ToByte(nodeAddress));
                             Console.WriteLine("Profibus Address Set: " + FieldbusAddress.ToString());
                         }
                         catch
