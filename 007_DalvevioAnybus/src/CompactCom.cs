@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Collections.Generic;
-using System.Numerics;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Runtime.CompilerServices;
 using System.Timers;
 
 namespace Dalvevio.Anybus
