@@ -10,7 +10,7 @@ namespace Dalvevio.ExpansionBoards
         /// <summary>
         /// Presence pin: the board pulls it Low when fitted, which IsConnected reports as true.
         /// </summary>
-        int isConnected = 16;
+        int presencePin = 16;
         /// <summary>
         /// These are controller pin numbers in the controller's default numbering scheme; DI0 is
         /// the trigger, DI1..DI4 form the sensor number and DI8..DI15 the calibration number.
@@ -65,7 +65,7 @@ namespace Dalvevio.ExpansionBoards
             {
                 // All seventeen pins use the internal pull-up, so an unconnected input reads High
                 // and is reported as false by the getters.
-                this.controller.OpenPin(isConnected, PinMode.InputPullUp); // setDir Input
+                this.controller.OpenPin(presencePin, PinMode.InputPullUp); // setDir Input
                 this.controller.OpenPin(di0, PinMode.InputPullUp);
                 this.controller.OpenPin(di1, PinMode.InputPullUp);
                 this.controller.OpenPin(di2, PinMode.InputPullUp);
@@ -90,7 +90,7 @@ namespace Dalvevio.ExpansionBoards
             get
             {
                 // Active-low: Low means the board is present, High (pulled up) means it is absent.
-                PinValue pinValue = this.controller.Read(this.isConnected);
+                PinValue pinValue = this.controller.Read(this.presencePin);
                 if (pinValue == PinValue.Low)
                     return true;
                 else
