@@ -343,8 +343,8 @@ namespace Dalvevio.ExpansionBoards
             }
         }
 
-        /// <summary>Returns the digInExpandsionBoard in a "SensorCommunicationCore.Contracts.DigInExpansionBoard" format for GRPC</summary>
-        public static SensorCommunicationCore.Contracts.DigInExpansionBoard GetSerializedHHUb16DigIn(HHUB16DigIn digInExpandsionBoard)
+        /// <summary>Returns the digInExpansionBoard in a "SensorCommunicationCore.Contracts.DigInExpansionBoard" format for GRPC</summary>
+        public static SensorCommunicationCore.Contracts.DigInExpansionBoard GetSerializedHHUB16DigIn(HHUB16DigIn digInExpansionBoard)
         {
             // The contract object is filled only through the reflection loop below, so any
             // property that is not copied keeps its default value.
@@ -366,7 +366,7 @@ namespace Dalvevio.ExpansionBoards
                     // Reading each property goes to the GPIO controller, so the copy needs a
                     // controller with all pins opened; otherwise the read can throw before
                     // anything is written.
-                    var value = digInExpandsionBoard.GetType().GetProperty(prop.Name).GetValue(digInExpandsionBoard, null);
+                    var value = digInExpansionBoard.GetType().GetProperty(prop.Name).GetValue(digInExpansionBoard, null);
 
                     convertedExpBoard.GetType().GetProperty(prop.Name).SetValue(convertedExpBoard, value, null);
                 }
