@@ -356,9 +356,6 @@ namespace Dalvevio.ExpansionBoards
             // and ends up in the catch below.
             PropertyInfo[] props = typeof(HHUB16DigIn).GetProperties();
 
-            // i is counted up but never read.
-            int i = 0;
-            
             foreach (var prop in props)
             {
                 try
@@ -377,8 +374,6 @@ namespace Dalvevio.ExpansionBoards
                     // property that exists on the contract ends up set to null.
                     convertedExpBoard.GetType().GetProperty(prop.Name).SetValue(convertedExpBoard, null, null);
                 }
-
-                i++;
             }
 
             return convertedExpBoard;
