@@ -40,12 +40,9 @@ namespace Dalvevio.ExpansionBoards
         /// </summary>
         public HHUB16DigIn()
         {
-            OperatingSystem os = Environment.OSVersion;
-            PlatformID pid = os.Platform;
-
             // Off Unix the controller stays null, and every property getter throws when it is
             // read.
-            if (pid == PlatformID.Unix)
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
                 this.controller = new GpioController();
         }
 
