@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Collections.Generic;
-using System.Numerics;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Runtime.CompilerServices;
 using System.Timers;
 
 namespace Dalvevio.Anybus
@@ -131,7 +129,7 @@ namespace Dalvevio.Anybus
         {
             get 
             {
-                return (ABCC_SYS_ModuleDetect() > 0) ? true : false;
+                return ABCC_SYS_ModuleDetect() > 0;
             }
         }
 
@@ -263,7 +261,7 @@ namespace Dalvevio.Anybus
         /// Variant of the standard map padded with RESERVED instances 26 to 41 as read data.
         /// Instance 25 is written here, while the standard map reads it.
         /// </summary>
-        public void CreateStandardMapEqaulLength()
+        public void CreateStandardMapEqualLength()
         {
             ADI_List.Clear();
             ADI_List.Add(new ADI_Entry { iInstance = 1, pacName = "SENSOR_ADDRESS", bDataType = 5, bNumOfElements = 1, bDesc = 19, dataTypeStructure = 6 }); // Instance 1
@@ -468,9 +466,7 @@ namespace Dalvevio.Anybus
         /// </summary>
         public NetworkType GetNetworkType()
         {
-            var t = Environment.OSVersion;
-            var pid = t.Platform;
-            if (pid == PlatformID.Unix)
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
             {
                 var networkType = (NetworkType)ABCC_GetNetworkType();
                 Network = networkType;
@@ -505,7 +501,7 @@ namespace Dalvevio.Anybus
                     // Re-queried until the module reports a concrete network type. The INIT and
                     // RUN states branch on Network, so it must be known before address handling
                     // can apply.
-                    if (Network == 0 || Network == NetworkType.INITIALIZING)
+                    if (Network == NetworkType.UNSPECIFIED || Network == NetworkType.INITIALIZING)
                     {
                         Network = (NetworkType)ABCC_GetNetworkType();
                     }
@@ -520,8 +516,7 @@ namespace Dalvevio.Anybus
                             lastAnbState = anbState;
                             // The previous value is kept in lastAnbState before this read.
                             anbState = APPL_Get_AnbStateType();
-                            byte e1 = APPL_Get_AnbStateExceptionCode();
-                            anbExceptionCode = Convert.ToInt32(e1);
+                            anbExceptionCode = APPL_Get_AnbStateExceptionCode();
                             // Anybus state 7 combined with exception code 5 is treated as a module
                             // reset. The handler then goes through APPL_ABCCRESET back to
                             // APPL_INIT on the next tick.
@@ -600,13 +595,13 @@ namespace Dalvevio.Anybus
                         // instead.
                         try
                         {
-                            var answer = Convert.ToInt16(FieldbusAddress);
-                            APPL_SetAddress(Convert.ToByte(answer));
+                            var nodeAddress = Convert.ToInt16(FieldbusAddress);
+                            APPL_SetAddress(Convert.ToByte(nodeAddress));
                             Console.WriteLine("Profibus Address Set: " + FieldbusAddress.ToString());
                         }
                         catch
                         {
-                            APPL_SetAddress(Convert.ToByte(1));
+                            APPL_SetAddress(1);
                             Console.WriteLine("Address invalid.  Address Set: 1");
                         }
                     }

@@ -10,7 +10,7 @@ namespace Dalvevio.ExpansionBoards
         /// <summary>
         /// Presence pin: the board pulls it Low when fitted, which IsConnected reports as true.
         /// </summary>
-        int isConnected = 16;
+        int presencePin = 16;
         /// <summary>
         /// These are controller pin numbers in the controller's default numbering scheme; DI0 is
         /// the trigger, DI1..DI4 form the sensor number and DI8..DI15 the calibration number.
@@ -40,12 +40,9 @@ namespace Dalvevio.ExpansionBoards
         /// </summary>
         public HHUB16DigIn()
         {
-            OperatingSystem os = Environment.OSVersion;
-            PlatformID pid = os.Platform;
-
             // Off Unix the controller stays null, and every property getter throws when it is
             // read.
-            if (pid == PlatformID.Unix)
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
                 this.controller = new GpioController();
         }
 
@@ -65,7 +62,7 @@ namespace Dalvevio.ExpansionBoards
             {
                 // All seventeen pins use the internal pull-up, so an unconnected input reads High
                 // and is reported as false by the getters.
-                this.controller.OpenPin(isConnected, PinMode.InputPullUp); // setDir Input
+                this.controller.OpenPin(presencePin, PinMode.InputPullUp); // setDir Input
                 this.controller.OpenPin(di0, PinMode.InputPullUp);
                 this.controller.OpenPin(di1, PinMode.InputPullUp);
                 this.controller.OpenPin(di2, PinMode.InputPullUp);
@@ -90,7 +87,7 @@ namespace Dalvevio.ExpansionBoards
             get
             {
                 // Active-low: Low means the board is present, High (pulled up) means it is absent.
-                PinValue pinValue = this.controller.Read(this.isConnected);
+                PinValue pinValue = this.controller.Read(this.presencePin);
                 if (pinValue == PinValue.Low)
                     return true;
                 else
@@ -343,8 +340,8 @@ namespace Dalvevio.ExpansionBoards
             }
         }
 
-        /// <summary>Returns the digInExpandsionBoard in a "SensorCommunicationCore.Contracts.DigInExpansionBoard" format for GRPC</summary>
-        public static SensorCommunicationCore.Contracts.DigInExpansionBoard GetSerializedHHUb16DigIn(HHUB16DigIn digInExpandsionBoard)
+        /// <summary>Returns the digInExpansionBoard in a "SensorCommunicationCore.Contracts.DigInExpansionBoard" format for GRPC</summary>
+        public static SensorCommunicationCore.Contracts.DigInExpansionBoard GetSerializedHHUB16DigIn(HHUB16DigIn digInExpansionBoard)
         {
             // The contract object is filled only through the reflection loop below, so any
             // property that is not copied keeps its default value.
@@ -356,9 +353,6 @@ namespace Dalvevio.ExpansionBoards
             // and ends up in the catch below.
             PropertyInfo[] props = typeof(HHUB16DigIn).GetProperties();
 
-            // i is counted up but never read.
-            int i = 0;
-            
             foreach (var prop in props)
             {
                 try
@@ -366,7 +360,7 @@ namespace Dalvevio.ExpansionBoards
                     // Reading each property goes to the GPIO controller, so the copy needs a
                     // controller with all pins opened; otherwise the read can throw before
                     // anything is written.
-                    var value = digInExpandsionBoard.GetType().GetProperty(prop.Name).GetValue(digInExpandsionBoard, null);
+                    var value = digInExpansionBoard.GetType().GetProperty(prop.Name).GetValue(digInExpansionBoard, null);
 
                     convertedExpBoard.GetType().GetProperty(prop.Name).SetValue(convertedExpBoard, value, null);
                 }
@@ -377,8 +371,6 @@ namespace Dalvevio.ExpansionBoards
                     // property that exists on the contract ends up set to null.
                     convertedExpBoard.GetType().GetProperty(prop.Name).SetValue(convertedExpBoard, null, null);
                 }
-
-                i++;
             }
 
             return convertedExpBoard;
