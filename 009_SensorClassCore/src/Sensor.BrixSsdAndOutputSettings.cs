@@ -44,10 +44,10 @@ namespace SensorClassCore
         {
             if (AddToQueue)
             {
-                // A queued read leaves the message type at 0, where queued writes use
+                // A queued read uses HydroLink.MessageType.READ, where queued writes use
                 // HydroLink.MessageType.WRITE. ReturnValue is only a placeholder here.
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.CALIBSSD;
                 t.ParamNumber = 4;
@@ -143,7 +143,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFA;
                 t.ParamNumber = 25;
@@ -200,7 +200,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFB;
                 t.ParamNumber = 26;
@@ -255,7 +255,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFC;
                 t.ParamNumber = 27;
@@ -310,7 +310,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFD;
                 t.ParamNumber = 28;
@@ -381,7 +381,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGOUTPUTTYPE;
                 t.ParamNumber = 5;
@@ -463,7 +463,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.UNSCALEDTYPE2;
                 t.ParamNumber = 47;
@@ -564,7 +564,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGORBARMTYPE;
                 t.ParamNumber = 79;
@@ -695,7 +695,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGOUTPUTVARIABLE;
                 t.ParamNumber = 6;
@@ -820,7 +820,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGOUTPUTVARIABLE2;
                 t.ParamNumber = 29;
@@ -933,7 +933,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.OUTPUTLOWMOISTURE;
                 t.ParamNumber = 7;
@@ -991,7 +991,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.OUTPUTHIGHMOISTURE;
                 t.ParamNumber = 8;
@@ -1054,7 +1054,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.INPUTUSE;
                 t.ParamNumber = 9;
@@ -1110,8 +1110,8 @@ namespace SensorClassCore
 
         public int ReadIO2Use()
         {
-            // Config 0 and both HM05V1 configs skip the read and store -99.
-            if (customconfigs != 0 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
+            // HP02V1 and both HM05V1 configs skip the read and store -99.
+            if (customconfigs != SensorConfig.HP02V1 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
             {
                 io2use = ReadSensorInt(24);
             }
@@ -1126,7 +1126,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.IO2USE;
                 t.ParamNumber = 24;
@@ -1143,7 +1143,7 @@ namespace SensorClassCore
         {
             // The config gate is the same as in ReadIO2Use. Accepted values are 0 to 9; anything
             // else returns HS_FAIL before any write.
-            if (customconfigs != 0 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
+            if (customconfigs != SensorConfig.HP02V1 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
             {
                 if (Number >= 0 && Number < 10)
                 {
@@ -1192,7 +1192,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0d;
                 t.SendParameter = Parameter.FREQUENCYWATERCAL;
                 t.ParamNumber = 10;

@@ -981,10 +981,10 @@ namespace SensorClassCore
         /// <returns></returns>
         public Double ReadMaterialTemperature()
         {
-            // A config of 0 and the four listed older models get CommsError at once, without a
+            // The five listed older models get CommsError at once, without a
             // sensor read, so the result cannot be told apart from a failed read. The queued
             // overload below does not apply this check and queues parameter 75 for any config.
-            if ((customconfigs == 0) || (customconfigs == SensorConfig.HP02V2) || (customconfigs == SensorConfig.HM05V1PRE15) || (customconfigs == SensorConfig.HM05V1POST15) || (customconfigs == SensorConfig.HM06))
+            if ((customconfigs == SensorConfig.HP02V1) || (customconfigs == SensorConfig.HP02V2) || (customconfigs == SensorConfig.HM05V1PRE15) || (customconfigs == SensorConfig.HM05V1POST15) || (customconfigs == SensorConfig.HM06))
             {
                 // error
                 return CommsError;

@@ -26,7 +26,7 @@ namespace SensorClassCore
                 temp.MessageTyperequired = HydroLink.MessageType.PRIVATE;
                 temp.ReturnValue = Password;
                 temp.SendParameter = Parameter.SETPASSWORD;
-                temp.ParamNumber = 30;
+                temp.ParamNumber = IDSetPassword;
                 // On the queued path the returned value only means the request was queued. The
                 // probe's reply is not known yet.
                 taskqueue.Add(temp);

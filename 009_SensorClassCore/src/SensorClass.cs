@@ -910,15 +910,15 @@ namespace SensorClassCore
         {
             try //[-a] need to try catch serial port errors in general
             {
-                // Parameters 18 and 19 always go out on channel 1 rather than txnum, so flash
-                // writes ignore the TXNum setting.
-                if (ParameterNumber == 18 || ParameterNumber == 19)     //18 is write flash which is most often sent to addr (1)  
+                // Write flash (18) and parameter 19 always go out on channel 1 rather than txnum,
+                // so flash writes ignore the TXNum setting.
+                if (ParameterNumber == IDWriteflash || ParameterNumber == 19)     //write flash is most often sent to addr (1)  
                     HLStatus = hydrolinkcomms.SendMessage(sensoraddress, 1, HydroLink.MessageType.READ_PARAM, ParameterNumber, Parameter, out data, sensortimeout);
                 else
                     HLStatus = hydrolinkcomms.SendMessage(sensoraddress, txnum, HydroLink.MessageType.READ_PARAM, ParameterNumber, Parameter, out data, sensortimeout);//[+a] need to pass on txnum
-                // Product types 64 and 264 are treated as success whatever HLStatus says, and
-                // parameter 17 also accepts HL_DAMAGED as success.
-                if ((ProductType == 64 || ProductType == 264) || (HLStatus == HydroLink.HLSTATUS.HL_SUCCESS) || (ParameterNumber == 17 && HLStatus == HydroLink.HLSTATUS.HL_DAMAGED))
+                // The HPM and HPXT product types (64 and 264) are treated as success whatever
+                // HLStatus says, and update flash (17) also accepts HL_DAMAGED as success.
+                if ((ProductType == (int)ProductTypes.HPM || ProductType == (int)ProductTypes.HPXT) || (HLStatus == HydroLink.HLSTATUS.HL_SUCCESS) || (ParameterNumber == IDUpdateflash && HLStatus == HydroLink.HLSTATUS.HL_DAMAGED))
                 {
                     // An empty reply on an accepted write is turned into "!" so callers comparing
                     // against "!" see it as acknowledged.
@@ -929,9 +929,9 @@ namespace SensorClassCore
                 }
                 else
                 {
-                    // Parameter 17 with an empty reply counts as acknowledged even when the status
-                    // was a failure.
-                    if (ParameterNumber == 17 && string.IsNullOrEmpty(data))
+                    // Update flash (17) with an empty reply counts as acknowledged even when the
+                    // status was a failure.
+                    if (ParameterNumber == IDUpdateflash && string.IsNullOrEmpty(data))
                     {
                         data = "!";
                         errortext = "";
@@ -960,12 +960,12 @@ namespace SensorClassCore
         {
             try//[-a] need to try catch serial port errors in general
             {
-                if (ParameterNumber == 18 || ParameterNumber == 19)     //18 is write flash which is most often sent to addr (1)  
+                if (ParameterNumber == IDWriteflash || ParameterNumber == 19)     //write flash is most often sent to addr (1)  
                     HLStatus = hydrolinkcomms.SendMessage(sensoraddress, 1, HydroLink.MessageType.READ_PARAM, ParameterNumber, Parameter, out byteArrayData, sensortimeout);
                 else
                     HLStatus = hydrolinkcomms.SendMessage(sensoraddress, txnum, HydroLink.MessageType.READ_PARAM, ParameterNumber, Parameter, out byteArrayData, sensortimeout); //[+a] need to pass on txnum
-                // Parameter 17 also accepts HL_DAMAGED here, matching the string variant.
-                if (HLStatus == HydroLink.HLSTATUS.HL_SUCCESS || (ParameterNumber == 17 && HLStatus == HydroLink.HLSTATUS.HL_DAMAGED))
+                // Update flash (17) also accepts HL_DAMAGED here, matching the string variant.
+                if (HLStatus == HydroLink.HLSTATUS.HL_SUCCESS || (ParameterNumber == IDUpdateflash && HLStatus == HydroLink.HLSTATUS.HL_DAMAGED))
                 {
                     errortext = "";
                     return byteArrayData;
