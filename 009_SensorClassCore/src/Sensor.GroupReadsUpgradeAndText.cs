@@ -326,7 +326,7 @@ namespace SensorClassCore
                     // after block 5 it is 0, after block 256 it is 50, and after block 512 it is
                     // 100.
                     if (FirmwareUpdateProgress != null)
-                        FirmwareUpdateProgress(Convert.ToInt32((i * 100) / (512)));
+                        FirmwareUpdateProgress((i * 100) / 512);
                 }
                 // This is sent only after all 512 blocks were accepted, so the sensor is never
                 // told to update from a partial image.

@@ -1160,7 +1160,6 @@ namespace SensorClassCore
         /// <returns></returns>
         public String ReadEventLogEntry(Int32 EventEntryNumber)
         {
-            Double dummy;
             // Event log entries are read only from a multi-mode or mode-restricted sensor. Any
             // other sensor gets CommsError as text, and errortext says the firmware lacks support;
             // no message is sent.
@@ -1178,11 +1177,10 @@ namespace SensorClassCore
 		            if ((HLStatus != HydroLinkCore.HydroLink.HLSTATUS.Success) || (data == null))
 		            {
                         errortext = hydrolinkcomms.ErrorText;
-                        dummy = CommsError;
                         // Failures come back as CommsError converted to a string, so callers must
                         // compare the result with CommsError.ToString() rather than test for an
                         // empty string.
-                        return dummy.ToString();   // badbad
+                        return CommsError.ToString();
                     }
                     else
 		            {
@@ -1195,15 +1193,13 @@ namespace SensorClassCore
                     // Any exception from the send ends here and becomes the same CommsError
                     // string, so no exception leaves this method.
                     errortext = "Parameter " + Convert.ToString(EventEntryNumber) + " Read Exception";
-                    dummy = CommsError;
-                    return dummy.ToString();   // Exception thrown!
+                    return CommsError.ToString();   // Exception thrown!
                 }
             }
             else
             {
                 errortext =  "Not supported In this firmware version";
-                dummy = CommsError;
-                return dummy.ToString();   // Not multimode sensor!
+                return CommsError.ToString();   // Not multimode sensor!
             }
         }
 

@@ -890,7 +890,7 @@ namespace SensorClassCore
                 // The per-mode field is set by name only after the write reports HS_SUCCESS. If no
                 // field matches the mode, SetValue throws even though the sensor was written. Any
                 // status other than success is returned as HS_FAIL.
-                this.GetType().GetField("calibcoeffAMode" + GetModeString(ModeToWrite).Trim().Trim(), BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).SetValue(this, Number);
+                this.GetType().GetField("calibcoeffAMode" + GetModeString(ModeToWrite).Trim(), BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).SetValue(this, Number);
 
                 return HS_STATUS.HS_SUCCESS;
             }

@@ -364,7 +364,6 @@ namespace SensorClassCore
                 if (FirmwareVersion.Contains("HS0102"))
                 {
                     var split = FirmwareVersion.Split(Convert.ToChar(" "));
-                    string s = split[0];
                     double ver = 0;
 
                     // Any malformed version string, such as one with no space, no "v" or no minor
