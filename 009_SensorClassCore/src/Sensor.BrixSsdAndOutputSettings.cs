@@ -656,10 +656,10 @@ namespace SensorClassCore
             // attached. Outside these modes configOutput1VariableMode is left as it was.
             if (IsMultiMode || IsModeRestricted)
             {
-                string data = ReadSensorString(6);
-                if (data.Contains(" "))
+                string reply = ReadSensorString(6);
+                if (reply.Contains(" "))
                 {
-                    string[] significantdata = data.Split(' ');
+                    string[] significantdata = reply.Split(' ');
                     // Split(' ') keeps empty tokens. A reply with a leading space therefore puts
                     // an empty string here, and Convert.ToInt32 throws FormatException. Any
                     // non-numeric first token throws as well.
@@ -680,7 +680,7 @@ namespace SensorClassCore
                 }
                 else
                 {
-                    outputvariable = Convert.ToInt32(data);
+                    outputvariable = Convert.ToInt32(reply);
                     configOutput1VariableMode = -1;
                 }
             }
@@ -783,10 +783,10 @@ namespace SensorClassCore
                     // This uses the same reply format and parsing rules as
                     // ReadConfigOutputVariable. The results go into output2variable and
                     // configOutput2VariableMode, and -1 again means no mode.
-                    string data = ReadSensorString(29);
-                    if (data.Contains(" "))
+                    string reply = ReadSensorString(29);
+                    if (reply.Contains(" "))
                     {
-                        string[] significantdata = data.Split(' ');
+                        string[] significantdata = reply.Split(' ');
                         output2variable = Convert.ToInt32(significantdata[0]);
 
                         if (significantdata.Length > 1 && !string.IsNullOrEmpty(significantdata[1]))
@@ -800,7 +800,7 @@ namespace SensorClassCore
                     }
                     else
                     {
-                        output2variable = Convert.ToInt32(data);
+                        output2variable = Convert.ToInt32(reply);
                         configOutput2VariableMode = -1;
                     }
                 }

@@ -19,14 +19,14 @@ namespace SensorClassCore
             {
                 // Queued reads return 0 straight away. The real value arrives only when the queue
                 // runs, so callers must not treat this 0 as a reading.
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0,
                     SendParameter = Parameter.DIGITALIO2,
                     ParamNumber = 35
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -65,14 +65,14 @@ namespace SensorClassCore
                 // failing later when the queue is processed.
                 if ((Number == 0) || (Number == 1))
                 {
-                    SensorUpdate data = new SensorUpdate
+                    SensorUpdate queueitem = new SensorUpdate
                     {
                         MessageTyperequired = MessageType.WriteSensor,
                         ReturnValue = Number,
                         SendParameter = Parameter.DIGITALIO2,
                         ParamNumber = 35
                     };
-                    taskqueue.Add(data);
+                    taskqueue.Add(queueitem);
                 }
                 else
                 {
@@ -99,14 +99,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0,
                     SendParameter = Parameter.CORRUPTCOUNT,
                     ParamNumber = 36
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -125,14 +125,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0,
                     SendParameter = Parameter.FLASHWRITES,
                     ParamNumber = 34
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -163,14 +163,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0,
                     SendParameter = Parameter.UNSCALEDTYPE,
                     ParamNumber = 38
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -216,14 +216,14 @@ namespace SensorClassCore
                 // may therefore be refused later by a model that does not support it.
                 if ((Number >= 0) && (Number < 5))
                 {
-                    SensorUpdate data = new SensorUpdate
+                    SensorUpdate queueitem = new SensorUpdate
                     {
                         MessageTyperequired = MessageType.WriteSensor,
                         ReturnValue = Number,
                         SendParameter = Parameter.UNSCALEDTYPE,
                         ParamNumber = 38
                     };
-                    taskqueue.Add(data);
+                    taskqueue.Add(queueitem);
                 }
                 else
                 {
@@ -249,14 +249,14 @@ namespace SensorClassCore
             else
             {
                 // Queued string reads return an empty string as a placeholder, not the checksum.
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = "",
                     SendParameter = Parameter.FIRMWARECHECKSUM,
                     ParamNumber = 51
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return "";
             }
         }
@@ -295,14 +295,14 @@ namespace SensorClassCore
                 // the queue.
                 if ((Number >= 0) && (Number <= 100))
                 {
-                    SensorUpdate data = new SensorUpdate
+                    SensorUpdate queueitem = new SensorUpdate
                     {
                         MessageTyperequired = MessageType.WriteSensor,
                         ReturnValue = Number,
                         SendParameter = Parameter.REMOTELOOP,
                         ParamNumber = 70
                     };
-                    taskqueue.Add(data);
+                    taskqueue.Add(queueitem);
                 }
                 else
                 {
@@ -338,14 +338,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0,
                     SendParameter = Parameter.DSPTYPE,
                     ParamNumber = 77
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -402,14 +402,14 @@ namespace SensorClassCore
                 {
                     if ((Number >= 0) && (Number < 6))
                     {
-                        SensorUpdate data = new SensorUpdate
+                        SensorUpdate queueitem = new SensorUpdate
                         {
                             MessageTyperequired = MessageType.WriteSensor,
                             ReturnValue = Number,
                             SendParameter = Parameter.DSPTYPE,
                             ParamNumber = 77
                         };
-                        taskqueue.Add(data);
+                        taskqueue.Add(queueitem);
                         return HS_STATUS.HS_SUCCESS;
                     }
                     else
@@ -445,14 +445,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0,
                     SendParameter = Parameter.CONFIGHYDROLABMEASUREMENTTIME,
                     ParamNumber = 300
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -492,14 +492,14 @@ namespace SensorClassCore
                 // The queued path checks the 0..6 range but not the HL01/HL02 model rule.
                 if ((Number >= 0) && (Number < 7))
                 {
-                    SensorUpdate data = new SensorUpdate
+                    SensorUpdate queueitem = new SensorUpdate
                     {
                         MessageTyperequired = MessageType.WriteSensor,
                         ReturnValue = Number,
                         SendParameter = Parameter.CONFIGHYDROLABMEASUREMENTTIME,
                         ParamNumber = 300
                     };
-                    taskqueue.Add(data);
+                    taskqueue.Add(queueitem);
                 }
                 else
                 {
@@ -908,14 +908,14 @@ namespace SensorClassCore
             {
                 // The queued placeholder ReturnValue here is a double (0d), while the direct read
                 // returns an int.
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0d,
                     SendParameter = Parameter.CONFIGSECONDARYPROTOCOL,
                     ParamNumber = 328
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -969,14 +969,14 @@ namespace SensorClassCore
             {
                 // The queued path checks neither the model list nor the 0/2 protocol rule, so this
                 // returns HS_SUCCESS for values that the direct write would refuse.
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.WriteSensor,
                     ReturnValue = newProtocol,
                     SendParameter = Parameter.CONFIGSECONDARYPROTOCOL,
                     ParamNumber = 328
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return HS_STATUS.HS_SUCCESS;
             }
         }
@@ -1021,14 +1021,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0d,
                     SendParameter = Parameter.CONFIGSECONDARYBAUDRATE,
                     ParamNumber = 329
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -1075,14 +1075,14 @@ namespace SensorClassCore
             {
                 // The queued path does not check the 0..6 range or the model list. Those checks
                 // happen only when the direct write runs.
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.WriteSensor,
                     ReturnValue = newBaudRate,
                     SendParameter = Parameter.CONFIGSECONDARYBAUDRATE,
                     ParamNumber = 329
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return HS_STATUS.HS_SUCCESS;
             }
         }
@@ -1127,14 +1127,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0d,
                     SendParameter = Parameter.CONFIGSECONDARYPARITY,
                     ParamNumber = 330
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -1181,14 +1181,14 @@ namespace SensorClassCore
 
             {
                 // The queued path does not check the 0..3 range or the model list.
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.WriteSensor,
                     ReturnValue = newParity,
                     SendParameter = Parameter.CONFIGSECONDARYPARITY,
                     ParamNumber = 330
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return HS_STATUS.HS_SUCCESS;
             }
         }
@@ -1233,14 +1233,14 @@ namespace SensorClassCore
             }
             else
             {
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.ReadSensor,
                     ReturnValue = 0d,
                     SendParameter = Parameter.CONFIGSECONDARYADDRESS,
                     ParamNumber = 331
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return 0;
             }
         }
@@ -1286,14 +1286,14 @@ namespace SensorClassCore
             else
             {
                 // The queued path does not check the 1..247 range or the model list.
-                SensorUpdate data = new SensorUpdate
+                SensorUpdate queueitem = new SensorUpdate
                 {
                     MessageTyperequired = MessageType.WriteSensor,
                     ReturnValue = newAddress,
                     SendParameter = Parameter.CONFIGSECONDARYADDRESS,
                     ParamNumber = 331
                 };
-                taskqueue.Add(data);
+                taskqueue.Add(queueitem);
                 return HS_STATUS.HS_SUCCESS;
             }
         }
