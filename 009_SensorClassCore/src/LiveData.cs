@@ -48,21 +48,21 @@ namespace SensorClassCore
         {
             // The reads run over a snapshot copy, so changes to DataValues during the loop do not
             // affect this pass.
-            Sensor.LiveDataType[] LList = new Sensor.LiveDataType[this.DataValues.Count];
-            this.DataValues.CopyTo(LList);
+            Sensor.LiveDataType[] Snapshot = new Sensor.LiveDataType[this.DataValues.Count];
+            this.DataValues.CopyTo(Snapshot);
 
-            if (LList != null)
+            if (Snapshot != null)
             {
                 // The type is resolved by name from the string SensorToRead.ToString() returns.
                 System.Type type = System.Type.GetType(SensorToRead.ToString());
 
-                foreach (Sensor.LiveDataType TempLiveData in LList)
+                foreach (Sensor.LiveDataType DataType in Snapshot)
                 {
                     string outMethodName;
                     MethodInfo InfoMethod;
 
                     // A type with no entry leaves outMethodName null.
-                    CommandList.TryGetValue(TempLiveData, out outMethodName);
+                    CommandList.TryGetValue(DataType, out outMethodName);
 
                     if ((FastTrend) && (outMethodName != "ReadElectronicsTemperature") && (outMethodName != "ReadResonatorTemperature") && (outMethodName != "ReadMaterialTemperature") && (outMethodName != "ReadBRIX") && (outMethodName != "ReadStrain"))
                         InfoMethod = type.GetMethod("ResetFastTrend" + outMethodName.Substring(4), Type.EmptyTypes);

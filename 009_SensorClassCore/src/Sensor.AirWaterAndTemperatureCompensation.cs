@@ -216,10 +216,10 @@ namespace SensorClassCore
         /// The sensor keeps each temperature offset as an integer count of tenths, so a raw 25
         /// reads as 2.5 and a raw -15 as -1.5; a failed read stays CommsError.
         /// </summary>
-        private static double FromTenths(object Raw)
+        private static double FromTenths(object Reply)
         {
-            double raw = Convert.ToDouble(Raw);
-            return raw == CommsError ? CommsError : raw / 10;
+            double tenths = Convert.ToDouble(Reply);
+            return tenths == CommsError ? CommsError : tenths / 10;
         }
 
         public double ReadElectronicsTemperatureOffset()

@@ -253,7 +253,7 @@ namespace SensorClassCore
                 // the header lines. It is then reopened as raw bytes so the image data can be
                 // reached by exact byte offsets.
                 string FileToOpen = (string)FileName;
-                byte[] temp = new byte[1];
+                byte[] oneByte = new byte[1];
                 UTF8Encoding UTF8 = new UTF8Encoding(true);
                 StreamReader SReader = new StreamReader(FileToOpen, UTF8);
                 string NextString = "";
@@ -279,8 +279,8 @@ namespace SensorClassCore
                 if (versionrequired > 0)
                 {
                     //Seek first '@' then go forward two spots, then start reading in the 65538 from there
-                    while (temp[0] != '@')
-                        fs.Read(temp, 0, 1);
+                    while (oneByte[0] != '@')
+                        fs.Read(oneByte, 0, 1);
                     // These two bytes after '@' are discarded, so the first image starts right
                     // after them.
                     fs.ReadByte(); fs.ReadByte();
@@ -297,7 +297,7 @@ namespace SensorClassCore
                 byte[] bDataArray = new byte[128];
                 string datastring = "";
                 int i = 0;
-                int success = 0;
+                int failures = 0;
                 // The image is sent as 512 blocks of 128 bytes, which is 65536 bytes. The block
                 // index i is passed to the sensor as the block number.
                 while (i < 512)
@@ -310,7 +310,7 @@ namespace SensorClassCore
                     {
                             datastring = datastring + Convert.ToChar(bDataArray[j]);
                     }
-                    success = 0;
+                    failures = 0;
                     // A block gets up to three write attempts. Only a return of 0 counts as
                     // accepted. A third failure throws, and the catch below turns that into a
                     // false completion report.
@@ -318,9 +318,9 @@ namespace SensorClassCore
                     {
                         if (PrivateWriteFlash(i, datastring) == 0)
                             break;
-                        success = success + 1;
-                    } while (success < 3);
-                    if (success >= 3) throw new SystemException("Upgrade Failed.  Data could not be sent");
+                        failures = failures + 1;
+                    } while (failures < 3);
+                    if (failures >= 3) throw new SystemException("Upgrade Failed.  Data could not be sent");
                     i++;
                     // Progress uses integer division, so it rises in whole percent. For example,
                     // after block 5 it is 0, after block 256 it is 50, and after block 512 it is
@@ -332,7 +332,7 @@ namespace SensorClassCore
                 // told to update from a partial image.
                 this.PrivateUpdateFlash("HANG ON EVERYBODY");
                 //Check Upgrade Successful by reading back the version and checksum - give up waiting after 10 attempts
-                bool success2 = false;
+                bool upgraded = false;
                 int attempts = 0;
                 // The sensor is polled once a second until both the version and the checksum read
                 // back as something other than "-99". The loop makes at most 11 reads. Once
@@ -344,15 +344,15 @@ namespace SensorClassCore
                     this.ReadFirmwareChecksum();
                     if (((this.FirmwareVersion != "-99") && (this.FirmwareChecksum != "-99")) || (attempts >= 10))
                     {
-                        success2 = (this.FirmwareVersion != "-99") && (this.FirmwareChecksum != "-99");
+                        upgraded = (this.FirmwareVersion != "-99") && (this.FirmwareChecksum != "-99");
                         break;
                     } else {
                         attempts = attempts + 1;
                         System.Threading.Thread.Sleep(1000);
                     } 
-                } while (success2!=true);
+                } while (upgraded!=true);
                 if (SensorUpgradeComplete != null)
-                    SensorUpgradeComplete(success2);
+                    SensorUpgradeComplete(upgraded);
             }
             catch
             {

@@ -119,17 +119,17 @@ namespace SensorClassCore
         //convert binary string to a numeric,
         public static int ConvertBinaryStringToInt(string Data)
         {
-            char[] tempString = new char[Data.Length];
+            char[] characters = new char[Data.Length];
             int retVal = 0;
 
-            tempString = Data.ToCharArray();
-            for (int index = 0; index < tempString.Length; index++)
+            characters = Data.ToCharArray();
+            for (int index = 0; index < characters.Length; index++)
             {
                 // Characters fold in big-endian order, and the byte cast keeps only the low 8 bits
                 // of each one. For example, "\x01\x02" gives 1*256 + 2 = 258. An empty string
                 // gives 0, and more than four characters go past the int range.
                 retVal *= 256;
-                retVal += (byte)tempString[index];
+                retVal += (byte)characters[index];
             }
             return retVal;
         }
@@ -207,12 +207,12 @@ namespace SensorClassCore
 
                         double divideby = 1;
                         double digitPosition = 0;
-                        double numTemp = 0;
+                        double groupValue = 0;
 
                         foreach (string digit in split)
                         {
 
-                            if (double.TryParse(digit, out numTemp))
+                            if (double.TryParse(digit, out groupValue))
                             {
 
                                 digitPosition = digitPosition + digit.Length;
@@ -224,7 +224,7 @@ namespace SensorClassCore
                                 // adding 0.14 for a total of 2.14.
                                 divideby = Math.Pow(divideby, digitPosition);
 
-                                fwversion = fwversion + (numTemp / divideby);
+                                fwversion = fwversion + (groupValue / divideby);
                                 // Only after the integer part is added does the divisor switch to
                                 // base 10, so later groups count as fractional digits.
                                 if (divideby == 1)

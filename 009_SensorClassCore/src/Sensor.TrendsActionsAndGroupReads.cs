@@ -587,11 +587,11 @@ namespace SensorClassCore
             try
             {
                 calibratestatus = ActionToSensor((int)Action.CALIBRATESTATUS);
-                int temp;
+                int status;
 
-                bool number = int.TryParse(calibratestatus, out temp);
+                bool isNumber = int.TryParse(calibratestatus, out status);
 
-                if (number && (temp == 1 || temp == 0))
+                if (isNumber && (status == 1 || status == 0))
                 {
                     // Calibration data is re-read before the event fires, so handlers see the
                     // refreshed air and water values.
@@ -599,7 +599,7 @@ namespace SensorClassCore
                     if (AirWaterCalWritten != null)
                         AirWaterCalWritten(this, HS_STATUS.HS_SUCCESS);
                 }
-                else if (temp == 2)
+                else if (status == 2)
                 {
                     // The data is also re-read on failure, before HS_FAIL is raised.
                     ReadCalibrationData();
@@ -653,10 +653,10 @@ namespace SensorClassCore
             // with HS_FAIL without contacting the sensor.
             if (!((customconfigs != SensorConfig.HPORBPRE214) && (customconfigs != SensorConfig.HPORBPOST214) && (customconfigs != SensorConfig.HPORB2) && (customconfigs != SensorConfig.HM07) && (customconfigs != SensorConfig.HT02) && (customconfigs != SensorConfig.HL01) && (customconfigs != SensorConfig.HP03) && (!IsMultiMode)) || IsModeRestricted)
             {
-                string ModeStr = ActionToSensor((int)Action.CALIBRATE);
+                string reply = ActionToSensor((int)Action.CALIBRATE);
                 // The sensor has accepted calibration when it answers either "0" or "!". Any other
                 // reply returns HS_FAIL and raises no event here.
-                if ((String.Compare(ModeStr, "0") == 0) || (String.Compare(ModeStr, "!") == 0))
+                if ((String.Compare(reply, "0") == 0) || (String.Compare(reply, "!") == 0))
                 {
                     return HS_STATUS.HS_SUCCESS;
                 }
@@ -742,35 +742,35 @@ namespace SensorClassCore
         {
             if (IsMultiMode || IsModeRestricted)
             {
-                string[] temp = Regex.Split(ReadSensorString((int)Parameter.MODECAL), @"\s+");
+                string[] coefficients = Regex.Split(ReadSensorString((int)Parameter.MODECAL), @"\s+");
 
                 // A reply with fewer than 18 tokens leaves every mode coefficient as it was. A
                 // token that fails double.TryParse sets its coefficient to 0.
-                if (temp.Length >= 18)
+                if (coefficients.Length >= 18)
                 {
-                    double.TryParse(temp[0], out calibcoeffAModeF);
-                    double.TryParse(temp[1], out calibcoeffBModeF);
-                    double.TryParse(temp[2], out calibcoeffCModeF);
+                    double.TryParse(coefficients[0], out calibcoeffAModeF);
+                    double.TryParse(coefficients[1], out calibcoeffBModeF);
+                    double.TryParse(coefficients[2], out calibcoeffCModeF);
 
-                    double.TryParse(temp[3], out calibcoeffAModeA);
-                    double.TryParse(temp[4], out calibcoeffBModeA);
-                    double.TryParse(temp[5], out calibcoeffCModeA);
+                    double.TryParse(coefficients[3], out calibcoeffAModeA);
+                    double.TryParse(coefficients[4], out calibcoeffBModeA);
+                    double.TryParse(coefficients[5], out calibcoeffCModeA);
 
-                    double.TryParse(temp[6], out calibcoeffAModeV);
-                    double.TryParse(temp[7], out calibcoeffBModeV);
-                    double.TryParse(temp[8], out calibcoeffCModeV);
+                    double.TryParse(coefficients[6], out calibcoeffAModeV);
+                    double.TryParse(coefficients[7], out calibcoeffBModeV);
+                    double.TryParse(coefficients[8], out calibcoeffCModeV);
 
-                    double.TryParse(temp[9], out calibcoeffAModeE);
-                    double.TryParse(temp[10], out calibcoeffBModeE);
-                    double.TryParse(temp[11], out calibcoeffCModeE);
+                    double.TryParse(coefficients[9], out calibcoeffAModeE);
+                    double.TryParse(coefficients[10], out calibcoeffBModeE);
+                    double.TryParse(coefficients[11], out calibcoeffCModeE);
 
-                    double.TryParse(temp[12], out calibcoeffAModeI);
-                    double.TryParse(temp[13], out calibcoeffBModeI);
-                    double.TryParse(temp[14], out calibcoeffCModeI);
+                    double.TryParse(coefficients[12], out calibcoeffAModeI);
+                    double.TryParse(coefficients[13], out calibcoeffBModeI);
+                    double.TryParse(coefficients[14], out calibcoeffCModeI);
 
-                    double.TryParse(temp[15], out calibcoeffAMode);
-                    double.TryParse(temp[16], out calibcoeffBMode);
-                    double.TryParse(temp[17], out calibcoeffCMode);
+                    double.TryParse(coefficients[15], out calibcoeffAMode);
+                    double.TryParse(coefficients[16], out calibcoeffBMode);
+                    double.TryParse(coefficients[17], out calibcoeffCMode);
                 }
             }
             // The single-set coefficients and SSD are read in every mode, after the MODECAL
@@ -879,11 +879,11 @@ namespace SensorClassCore
         {
             if (IsHS0102())
             {
-                string data = ReadSensorString((int)Parameter.CONFIGINTERFACECONFIG);
+                string reply = ReadSensorString((int)Parameter.CONFIGINTERFACECONFIG);
                 // Splitting on single spaces and dropping empty entries lets fields be separated
                 // by any number of spaces. The packed form is used only when exactly 9 fields come
                 // back, and only the first 7 are read.
-                string[] cmdata = data.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string[] cmdata = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
                 if (cmdata.Length == 9)
                 {
@@ -981,8 +981,8 @@ namespace SensorClassCore
         {
             if (IsHS0102())
             {
-                string data = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
-                string[] cmdata = data.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string reply = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
+                string[] cmdata = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
                 // The packed form needs exactly 18 fields. Field 13 is not read, and the alarms
                 // come high at 14, then low at 15.
@@ -1043,8 +1043,8 @@ namespace SensorClassCore
         {
             if (IsHS0102())
             {
-                string data = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
-                string[] cmdata = data.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string reply = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
+                string[] cmdata = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
                 // The thirteen fields come in this order: frequency air and water, amplitude air
                 // and water, then electronics, resonator and material temperature offsets,

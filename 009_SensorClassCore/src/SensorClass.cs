@@ -851,17 +851,17 @@ namespace SensorClassCore
             LiveDataRequired = new List<LiveDataType>();
         }
 
-         public Sensor(HydroLink HLinkObject, HydroLinkCore.HydroLink.SensorInfo Sensor, uint TimeOut, int TXNum)
+         public Sensor(HydroLink HLinkObject, HydroLinkCore.HydroLink.SensorInfo Info, uint TimeOut, int TXNum)
         {
             hydrolinkcomms = HLinkObject;
-            sensoraddress = Sensor.Address;
-            sensorname = Sensor.Name;
+            sensoraddress = Info.Address;
+            sensorname = Info.Name;
             sensortimeout = TimeOut;    //on serial comms in mSeconds?
-            firmwareversion = Sensor.FirmwareVersion;
-            producttype = Sensor.ProductType;
+            firmwareversion = Info.FirmwareVersion;
+            producttype = Info.ProductType;
             // Only this constructor takes the serial id and name from the SensorInfo instead of
             // waiting for a loopback.
-            id = Sensor.SensorID;
+            id = Info.SensorID;
             txnum = TXNum;
 
             UKDecimalSeperator.NumberDecimalSeparator = ".";
