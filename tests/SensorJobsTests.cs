@@ -242,7 +242,7 @@ namespace Tests
             Assert.Equal(HS_STATUS.HS_SUCCESS, sensor.PrivateRestoreFactoryConfiguration("00AB5E05"));
             Assert.Equal(new[] { "00AB5E05", "00AB5E05" }, new[] { fx.Bus.Sensors[Address].Private[11], fx.Bus.Sensors[Address].Private[12] });
             fx.Bus.Sensors[Address].Private[30] = "";
-            sensor.PrivateBinaryParameters("00AB5E05", false);
+            sensor.PrivateSetPassword("00AB5E05", false);
             Assert.Equal("00AB5E05", fx.Bus.Sensors[Address].Private[30]);
         }
 

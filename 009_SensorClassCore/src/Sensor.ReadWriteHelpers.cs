@@ -8,7 +8,7 @@ namespace SensorClassCore
     public partial class Sensor
     {
         #region private methods
-        public string PrivateBinaryParameters(string Password, bool AddToQueue)
+        public string PrivateSetPassword(string Password, bool AddToQueue)
         {
 
             // When AddToQueue is false the password is sent at once, as the queued path sends it,
