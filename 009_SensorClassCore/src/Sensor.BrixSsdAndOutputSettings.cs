@@ -9,7 +9,7 @@ namespace SensorClassCore
         /// ---- writeCalibCoeff
 
         public HS_STATUS WriteCalibrationCoefficientC(double Number, int TableNumber = 0,
-            Mode ModeToWrite = Mode.Standard) //Number - range 0.00000 â€“ 4.00000
+            Mode ModeToWrite = Mode.Standard) //Number - range 0.00000 – 4.00000
         {
             // Parameter 3 is written into the given table slot in the given mode. The local copy
             // is found by reflection under the name "calibcoeffCMode" plus the trimmed mode
@@ -128,7 +128,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFA
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
 
         public double ReadBRIXCoefficientA()
         {
@@ -188,7 +188,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFB
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
         public double ReadBRIXCoefficientB()
         {
             brixcoeffB = ReadSensorDouble(26);
@@ -243,7 +243,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFC
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
         public double ReadBRIXCoefficientC()
         {
             brixcoeffC = ReadSensorDouble(27);
@@ -298,7 +298,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFD
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
         public double ReadBRIXCoefficientD()
         {
             brixcoeffD = ReadSensorDouble(28);
@@ -1205,7 +1205,7 @@ namespace SensorClassCore
             return 0;
         }
 
-        public HS_STATUS WriteFrequencyWaterCalibration(double Number)//Number - range 50.00 â€“ 10000.00
+        public HS_STATUS WriteFrequencyWaterCalibration(double Number)//Number - range 50.00 – 10000.00
         {
             // Only Number > 0 is enforced here, not the 50-10000 range in the header comment.
             // Zero, negative values and NaN fail because the comparison is false.

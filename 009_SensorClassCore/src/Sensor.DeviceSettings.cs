@@ -829,7 +829,7 @@ namespace SensorClassCore
         /// </example>
         public double ReadFilterSeedPoint()
         {
-            // An int reading is widened into the double field. Unsupported modes store -99 rather
+            // The int field is widened to double on return. Unsupported modes store -99 rather
             // than CommsError.
             filterSeedPoint = ((IsMultiMode == true) || (IsModeRestricted) == true) ? ReadSensorInt(335) : -99;
             return filterSeedPoint;

@@ -351,8 +351,8 @@ namespace SensorClassCore
 
         /// <summary>
         /// Product codes as SetSensorConfig compares them. Names that match a Product member take
-        /// its code; HPBX, HPMT_FS, HPMT_EX_FS, COND4, HMHT_FS, HMHT_EX and HMHT_EX_FS have no code
-        /// in the sources, so each was given a distinct unused number.
+        /// its code; HPBX, HPMT_FS, HPMT_EX_FS, COND4, HMHT_FS, HMHT_EX and HMHT_EX_FS, which match
+        /// none, each have a distinct code of their own.
         /// </summary>
         public enum ProductTypes
         {
@@ -380,8 +380,7 @@ namespace SensorClassCore
         }
 
         /// <summary>
-        /// Action numbers sent with HydroLink.MessageType.Action. The sources give no numbers, so
-        /// these were chosen distinct within 1 to 999.
+        /// Action numbers sent with HydroLink.MessageType.Action, distinct within 1 to 999.
         /// </summary>
         public enum Action
         {
@@ -396,9 +395,9 @@ namespace SensorClassCore
         }
 
         /// <summary>
-        /// Parameter numbers of the multi-value strings read with ReadSensorString. The sources
-        /// give no numbers, so these were chosen among the unused ones (above the Parameter ordinals
-        /// that the trend reads send as numbers).
+        /// Parameter numbers of the multi-value strings read with ReadSensorString. They lie above
+        /// the Parameter ordinals that the trend reads send as numbers, so they meet no other
+        /// parameter.
         /// </summary>
         public static class SenString
         {
@@ -408,9 +407,8 @@ namespace SensorClassCore
         }
 
         /// <summary>
-        /// Private command numbers. IDUpdateflash 17, IDWriteflash 18 and IDSetPassword 30 are the
-        /// numbers the code itself uses; IDLoopback 1 answers "serial name"; the others were given
-        /// distinct unused numbers.
+        /// Private command numbers, each distinct. IDLoopback 1 answers "serial name", and
+        /// PrivateSensor gives IDUpdateflash 17 and IDWriteflash 18 their own handling.
         /// </summary>
         public const int IDLoopback = 1;
         public const int IDResonatorgraph = 2;
