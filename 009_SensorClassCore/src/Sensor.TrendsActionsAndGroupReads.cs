@@ -883,20 +883,20 @@ namespace SensorClassCore
                 // Splitting on single spaces and dropping empty entries lets fields be separated
                 // by any number of spaces. The packed form is used only when exactly 9 fields come
                 // back, and only the first 7 are read.
-                string[] cmdata = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string[] fields = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
-                if (cmdata.Length == 9)
+                if (fields.Length == 9)
                 {
                     try
                     {
-                        configoutputtype = Convert.ToInt32(cmdata[0]);
+                        configoutputtype = Convert.ToInt32(fields[0]);
                         // Only the first run of digits is taken. A field with no digits gives an
                         // empty match, Int32.Parse then throws, and the catch falls back to the
                         // per-value reads.
-                        string outvariable = System.Text.RegularExpressions.Regex.Match(cmdata[1], @"\d+").Value;
+                        string outvariable = System.Text.RegularExpressions.Regex.Match(fields[1], @"\d+").Value;
                         outputvariable = Int32.Parse(outvariable);
                         
-                        switch(cmdata[1][cmdata[1].Length-1])
+                        switch(fields[1][fields[1].Length-1])
                         {
                             case 'F':
                                 configOutput1VariableMode = 0;
@@ -918,12 +918,12 @@ namespace SensorClassCore
                             case 'H':
                                 break;
                         }
-                        string outvariable2 = System.Text.RegularExpressions.Regex.Match(cmdata[2], @"\d+").Value;
+                        string outvariable2 = System.Text.RegularExpressions.Regex.Match(fields[2], @"\d+").Value;
                         output2variable = Int32.Parse(outvariable2);
 
                         // Same letter-to-mode mapping as output 1, applied to
                         // configOutput2VariableMode.
-                        switch (cmdata[2][cmdata[2].Length - 1])
+                        switch (fields[2][fields[2].Length - 1])
                         {
                             case 'F':
                                 configOutput2VariableMode = 0;
@@ -947,10 +947,10 @@ namespace SensorClassCore
                         }
                         // Convert follows the current culture when parsing numbers. Any value that
                         // fails to convert throws into the catch below.
-                        outputlowmoisture = Convert.ToDouble(cmdata[3]);
-                        outputhighmoisture = Convert.ToDouble(cmdata[4]);
-                        inputuse = Convert.ToInt32(cmdata[5]);
-                        io2use = Convert.ToInt32(cmdata[6]);
+                        outputlowmoisture = Convert.ToDouble(fields[3]);
+                        outputhighmoisture = Convert.ToDouble(fields[4]);
+                        inputuse = Convert.ToInt32(fields[5]);
+                        io2use = Convert.ToInt32(fields[6]);
 
                     }
                     catch
@@ -982,33 +982,33 @@ namespace SensorClassCore
             if (IsHS0102())
             {
                 string reply = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
-                string[] cmdata = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string[] fields = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
                 // The packed form needs exactly 18 fields. Field 13 is not read, and the alarms
                 // come high at 14, then low at 15.
-                if (cmdata.Length == 18)
+                if (fields.Length == 18)
                 {
                     try
                     {
-                        avholddelay = Convert.ToInt32(cmdata[0]);
-                        smoothtime = Convert.ToInt32(cmdata[1]);
-                        slewpos = Convert.ToInt32(cmdata[2]);
-                        slewneg = Convert.ToInt32(cmdata[3]);
+                        avholddelay = Convert.ToInt32(fields[0]);
+                        smoothtime = Convert.ToInt32(fields[1]);
+                        slewpos = Convert.ToInt32(fields[2]);
+                        slewneg = Convert.ToInt32(fields[3]);
 
-                        dsptype = Convert.ToInt32(cmdata[4]);
-                        autotracktime = Convert.ToInt32(cmdata[5]);
-                        autotrackdeviationthreshold = Convert.ToDouble(cmdata[6]);
-                        averageincludelow = Convert.ToDouble(cmdata[7]);
-                        averageincludehigh = Convert.ToDouble(cmdata[8]);
+                        dsptype = Convert.ToInt32(fields[4]);
+                        autotracktime = Convert.ToInt32(fields[5]);
+                        autotrackdeviationthreshold = Convert.ToDouble(fields[6]);
+                        averageincludelow = Convert.ToDouble(fields[7]);
+                        averageincludehigh = Convert.ToDouble(fields[8]);
 
-                        unscaledincludelow = Convert.ToDouble(cmdata[9]);
-                        unscaledincludehigh = Convert.ToDouble(cmdata[10]);
-                        configaveragingmode = Convert.ToInt32(cmdata[11]);
-                        confighydrolabmeasurementtime = Convert.ToInt32(cmdata[12]);
-                        configMaterialTempHighAlarm = Convert.ToDouble(cmdata[14]);
-                        configMaterialTempLowAlarm = Convert.ToDouble(cmdata[15]);
-                        unscaledtype = Convert.ToInt32(cmdata[16]);
-                        unscaledtype2 = Convert.ToInt32(cmdata[17]);
+                        unscaledincludelow = Convert.ToDouble(fields[9]);
+                        unscaledincludehigh = Convert.ToDouble(fields[10]);
+                        configaveragingmode = Convert.ToInt32(fields[11]);
+                        confighydrolabmeasurementtime = Convert.ToInt32(fields[12]);
+                        configMaterialTempHighAlarm = Convert.ToDouble(fields[14]);
+                        configMaterialTempLowAlarm = Convert.ToDouble(fields[15]);
+                        unscaledtype = Convert.ToInt32(fields[16]);
+                        unscaledtype2 = Convert.ToInt32(fields[17]);
                     }
                     catch
                     {
@@ -1044,32 +1044,32 @@ namespace SensorClassCore
             if (IsHS0102())
             {
                 string reply = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
-                string[] cmdata = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string[] fields = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
                 // The thirteen fields come in this order: frequency air and water, amplitude air
                 // and water, then electronics, resonator and material temperature offsets,
                 // frequency coefficients and amplitude coefficients. This matches the order in
                 // ReadTemperatureCompensation.
-                if (cmdata.Length == 13)
+                if (fields.Length == 13)
                 {
                     try
                     {
-                        frequencyaircal = Convert.ToDouble(cmdata[0]);
-                        frequencywatercal = Convert.ToDouble(cmdata[1]);
-                        amplitudeaircal = Convert.ToDouble(cmdata[2]);
-                        amplitudewatercal = Convert.ToDouble(cmdata[3]);
+                        frequencyaircal = Convert.ToDouble(fields[0]);
+                        frequencywatercal = Convert.ToDouble(fields[1]);
+                        amplitudeaircal = Convert.ToDouble(fields[2]);
+                        amplitudewatercal = Convert.ToDouble(fields[3]);
 
-                        electempoffset = Convert.ToDouble(cmdata[4]);
-                        restempoffset = Convert.ToDouble(cmdata[5]);
-                        materialtempoffset = Convert.ToDouble(cmdata[6]);
+                        electempoffset = Convert.ToDouble(fields[4]);
+                        restempoffset = Convert.ToDouble(fields[5]);
+                        materialtempoffset = Convert.ToDouble(fields[6]);
 
-                        elecfreqcoeff = Convert.ToDouble(cmdata[7]);
-                        resfreqcoeff = Convert.ToDouble(cmdata[8]);
-                        matfreqcoeff = Convert.ToDouble(cmdata[9]);
+                        elecfreqcoeff = Convert.ToDouble(fields[7]);
+                        resfreqcoeff = Convert.ToDouble(fields[8]);
+                        matfreqcoeff = Convert.ToDouble(fields[9]);
 
-                        elecampcoeff = Convert.ToDouble(cmdata[10]);
-                        resampcoeff = Convert.ToDouble(cmdata[11]);
-                        matampcoeff = Convert.ToDouble(cmdata[12]);
+                        elecampcoeff = Convert.ToDouble(fields[10]);
+                        resampcoeff = Convert.ToDouble(fields[11]);
+                        matampcoeff = Convert.ToDouble(fields[12]);
                     }
                     catch
                     {
