@@ -899,19 +899,19 @@ namespace SensorClassCore
                         switch(fields[1][fields[1].Length-1])
                         {
                             case 'F':
-                                configOutput1VariableMode = 0;
+                                configOutput1VariableMode = (int)Mode.F;
                                 break;
                             case 'A':
-                                configOutput1VariableMode = 1;
+                                configOutput1VariableMode = (int)Mode.A;
                                 break;
                             case 'V':
-                                configOutput1VariableMode = 2;
+                                configOutput1VariableMode = (int)Mode.V;
                                 break;
                             case 'E':
-                                configOutput1VariableMode = 3;
+                                configOutput1VariableMode = (int)Mode.E;
                                 break;
                             case 'I':
-                                configOutput1VariableMode = 4;
+                                configOutput1VariableMode = (int)Mode.I;
                                 break;
                             case 'G':
                                 break;
@@ -926,19 +926,19 @@ namespace SensorClassCore
                         switch (fields[2][fields[2].Length - 1])
                         {
                             case 'F':
-                                configOutput2VariableMode = 0;
+                                configOutput2VariableMode = (int)Mode.F;
                                 break;
                             case 'A':
-                                configOutput2VariableMode = 1;
+                                configOutput2VariableMode = (int)Mode.A;
                                 break;
                             case 'V':
-                                configOutput2VariableMode = 2;
+                                configOutput2VariableMode = (int)Mode.V;
                                 break;
                             case 'E':
-                                configOutput2VariableMode = 3;
+                                configOutput2VariableMode = (int)Mode.E;
                                 break;
                             case 'I':
-                                configOutput2VariableMode = 4;
+                                configOutput2VariableMode = (int)Mode.I;
                                 break;
                             case 'G':
                                 break;
