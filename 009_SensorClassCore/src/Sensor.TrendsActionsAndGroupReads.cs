@@ -587,11 +587,11 @@ namespace SensorClassCore
             try
             {
                 calibratestatus = ActionToSensor((int)Action.CALIBRATESTATUS);
-                int temp;
+                int status;
 
-                bool number = int.TryParse(calibratestatus, out temp);
+                bool isNumber = int.TryParse(calibratestatus, out status);
 
-                if (number && (temp == 1 || temp == 0))
+                if (isNumber && (status == 1 || status == 0))
                 {
                     // Calibration data is re-read before the event fires, so handlers see the
                     // refreshed air and water values.
@@ -599,7 +599,7 @@ namespace SensorClassCore
                     if (AirWaterCalWritten != null)
                         AirWaterCalWritten(this, HS_STATUS.HS_SUCCESS);
                 }
-                else if (temp == 2)
+                else if (status == 2)
                 {
                     // The data is also re-read on failure, before HS_FAIL is raised.
                     ReadCalibrationData();
@@ -653,10 +653,10 @@ namespace SensorClassCore
             // with HS_FAIL without contacting the sensor.
             if (!((customconfigs != SensorConfig.HPORBPRE214) && (customconfigs != SensorConfig.HPORBPOST214) && (customconfigs != SensorConfig.HPORB2) && (customconfigs != SensorConfig.HM07) && (customconfigs != SensorConfig.HT02) && (customconfigs != SensorConfig.HL01) && (customconfigs != SensorConfig.HP03) && (!IsMultiMode)) || IsModeRestricted)
             {
-                string ModeStr = ActionToSensor((int)Action.CALIBRATE);
+                string reply = ActionToSensor((int)Action.CALIBRATE);
                 // The sensor has accepted calibration when it answers either "0" or "!". Any other
                 // reply returns HS_FAIL and raises no event here.
-                if ((String.Compare(ModeStr, "0") == 0) || (String.Compare(ModeStr, "!") == 0))
+                if ((String.Compare(reply, "0") == 0) || (String.Compare(reply, "!") == 0))
                 {
                     return HS_STATUS.HS_SUCCESS;
                 }
@@ -742,35 +742,35 @@ namespace SensorClassCore
         {
             if (IsMultiMode || IsModeRestricted)
             {
-                string[] temp = Regex.Split(ReadSensorString((int)Parameter.MODECAL), @"\s+");
+                string[] coefficients = Regex.Split(ReadSensorString((int)Parameter.MODECAL), @"\s+");
 
                 // A reply with fewer than 18 tokens leaves every mode coefficient as it was. A
                 // token that fails double.TryParse sets its coefficient to 0.
-                if (temp.Length >= 18)
+                if (coefficients.Length >= 18)
                 {
-                    double.TryParse(temp[0], out calibcoeffAModeF);
-                    double.TryParse(temp[1], out calibcoeffBModeF);
-                    double.TryParse(temp[2], out calibcoeffCModeF);
+                    double.TryParse(coefficients[0], out calibcoeffAModeF);
+                    double.TryParse(coefficients[1], out calibcoeffBModeF);
+                    double.TryParse(coefficients[2], out calibcoeffCModeF);
 
-                    double.TryParse(temp[3], out calibcoeffAModeA);
-                    double.TryParse(temp[4], out calibcoeffBModeA);
-                    double.TryParse(temp[5], out calibcoeffCModeA);
+                    double.TryParse(coefficients[3], out calibcoeffAModeA);
+                    double.TryParse(coefficients[4], out calibcoeffBModeA);
+                    double.TryParse(coefficients[5], out calibcoeffCModeA);
 
-                    double.TryParse(temp[6], out calibcoeffAModeV);
-                    double.TryParse(temp[7], out calibcoeffBModeV);
-                    double.TryParse(temp[8], out calibcoeffCModeV);
+                    double.TryParse(coefficients[6], out calibcoeffAModeV);
+                    double.TryParse(coefficients[7], out calibcoeffBModeV);
+                    double.TryParse(coefficients[8], out calibcoeffCModeV);
 
-                    double.TryParse(temp[9], out calibcoeffAModeE);
-                    double.TryParse(temp[10], out calibcoeffBModeE);
-                    double.TryParse(temp[11], out calibcoeffCModeE);
+                    double.TryParse(coefficients[9], out calibcoeffAModeE);
+                    double.TryParse(coefficients[10], out calibcoeffBModeE);
+                    double.TryParse(coefficients[11], out calibcoeffCModeE);
 
-                    double.TryParse(temp[12], out calibcoeffAModeI);
-                    double.TryParse(temp[13], out calibcoeffBModeI);
-                    double.TryParse(temp[14], out calibcoeffCModeI);
+                    double.TryParse(coefficients[12], out calibcoeffAModeI);
+                    double.TryParse(coefficients[13], out calibcoeffBModeI);
+                    double.TryParse(coefficients[14], out calibcoeffCModeI);
 
-                    double.TryParse(temp[15], out calibcoeffAMode);
-                    double.TryParse(temp[16], out calibcoeffBMode);
-                    double.TryParse(temp[17], out calibcoeffCMode);
+                    double.TryParse(coefficients[15], out calibcoeffAMode);
+                    double.TryParse(coefficients[16], out calibcoeffBMode);
+                    double.TryParse(coefficients[17], out calibcoeffCMode);
                 }
             }
             // The single-set coefficients and SSD are read in every mode, after the MODECAL
@@ -879,66 +879,66 @@ namespace SensorClassCore
         {
             if (IsHS0102())
             {
-                string data = ReadSensorString((int)Parameter.CONFIGINTERFACECONFIG);
+                string reply = ReadSensorString((int)Parameter.CONFIGINTERFACECONFIG);
                 // Splitting on single spaces and dropping empty entries lets fields be separated
                 // by any number of spaces. The packed form is used only when exactly 9 fields come
                 // back, and only the first 7 are read.
-                string[] cmdata = data.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string[] fields = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
-                if (cmdata.Length == 9)
+                if (fields.Length == 9)
                 {
                     try
                     {
-                        configoutputtype = Convert.ToInt32(cmdata[0]);
+                        configoutputtype = Convert.ToInt32(fields[0]);
                         // Only the first run of digits is taken. A field with no digits gives an
                         // empty match, Int32.Parse then throws, and the catch falls back to the
                         // per-value reads.
-                        string outvariable = System.Text.RegularExpressions.Regex.Match(cmdata[1], @"\d+").Value;
+                        string outvariable = System.Text.RegularExpressions.Regex.Match(fields[1], @"\d+").Value;
                         outputvariable = Int32.Parse(outvariable);
                         
-                        switch(cmdata[1][cmdata[1].Length-1])
+                        switch(fields[1][fields[1].Length-1])
                         {
                             case 'F':
-                                configOutput1VariableMode = 0;
+                                configOutput1VariableMode = (int)Mode.F;
                                 break;
                             case 'A':
-                                configOutput1VariableMode = 1;
+                                configOutput1VariableMode = (int)Mode.A;
                                 break;
                             case 'V':
-                                configOutput1VariableMode = 2;
+                                configOutput1VariableMode = (int)Mode.V;
                                 break;
                             case 'E':
-                                configOutput1VariableMode = 3;
+                                configOutput1VariableMode = (int)Mode.E;
                                 break;
                             case 'I':
-                                configOutput1VariableMode = 4;
+                                configOutput1VariableMode = (int)Mode.I;
                                 break;
                             case 'G':
                                 break;
                             case 'H':
                                 break;
                         }
-                        string outvariable2 = System.Text.RegularExpressions.Regex.Match(cmdata[2], @"\d+").Value;
+                        string outvariable2 = System.Text.RegularExpressions.Regex.Match(fields[2], @"\d+").Value;
                         output2variable = Int32.Parse(outvariable2);
 
                         // Same letter-to-mode mapping as output 1, applied to
                         // configOutput2VariableMode.
-                        switch (cmdata[2][cmdata[2].Length - 1])
+                        switch (fields[2][fields[2].Length - 1])
                         {
                             case 'F':
-                                configOutput2VariableMode = 0;
+                                configOutput2VariableMode = (int)Mode.F;
                                 break;
                             case 'A':
-                                configOutput2VariableMode = 1;
+                                configOutput2VariableMode = (int)Mode.A;
                                 break;
                             case 'V':
-                                configOutput2VariableMode = 2;
+                                configOutput2VariableMode = (int)Mode.V;
                                 break;
                             case 'E':
-                                configOutput2VariableMode = 3;
+                                configOutput2VariableMode = (int)Mode.E;
                                 break;
                             case 'I':
-                                configOutput2VariableMode = 4;
+                                configOutput2VariableMode = (int)Mode.I;
                                 break;
                             case 'G':
                                 break;
@@ -947,10 +947,10 @@ namespace SensorClassCore
                         }
                         // Convert follows the current culture when parsing numbers. Any value that
                         // fails to convert throws into the catch below.
-                        outputlowmoisture = Convert.ToDouble(cmdata[3]);
-                        outputhighmoisture = Convert.ToDouble(cmdata[4]);
-                        inputuse = Convert.ToInt32(cmdata[5]);
-                        io2use = Convert.ToInt32(cmdata[6]);
+                        outputlowmoisture = Convert.ToDouble(fields[3]);
+                        outputhighmoisture = Convert.ToDouble(fields[4]);
+                        inputuse = Convert.ToInt32(fields[5]);
+                        io2use = Convert.ToInt32(fields[6]);
 
                     }
                     catch
@@ -981,34 +981,34 @@ namespace SensorClassCore
         {
             if (IsHS0102())
             {
-                string data = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
-                string[] cmdata = data.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string reply = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
+                string[] fields = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
                 // The packed form needs exactly 18 fields. Field 13 is not read, and the alarms
                 // come high at 14, then low at 15.
-                if (cmdata.Length == 18)
+                if (fields.Length == 18)
                 {
                     try
                     {
-                        avholddelay = Convert.ToInt32(cmdata[0]);
-                        smoothtime = Convert.ToInt32(cmdata[1]);
-                        slewpos = Convert.ToInt32(cmdata[2]);
-                        slewneg = Convert.ToInt32(cmdata[3]);
+                        avholddelay = Convert.ToInt32(fields[0]);
+                        smoothtime = Convert.ToInt32(fields[1]);
+                        slewpos = Convert.ToInt32(fields[2]);
+                        slewneg = Convert.ToInt32(fields[3]);
 
-                        dsptype = Convert.ToInt32(cmdata[4]);
-                        autotracktime = Convert.ToInt32(cmdata[5]);
-                        autotrackdeviationthreshold = Convert.ToDouble(cmdata[6]);
-                        averageincludelow = Convert.ToDouble(cmdata[7]);
-                        averageincludehigh = Convert.ToDouble(cmdata[8]);
+                        dsptype = Convert.ToInt32(fields[4]);
+                        autotracktime = Convert.ToInt32(fields[5]);
+                        autotrackdeviationthreshold = Convert.ToDouble(fields[6]);
+                        averageincludelow = Convert.ToDouble(fields[7]);
+                        averageincludehigh = Convert.ToDouble(fields[8]);
 
-                        unscaledincludelow = Convert.ToDouble(cmdata[9]);
-                        unscaledincludehigh = Convert.ToDouble(cmdata[10]);
-                        configaveragingmode = Convert.ToInt32(cmdata[11]);
-                        confighydrolabmeasurementtime = Convert.ToInt32(cmdata[12]);
-                        configMaterialTempHighAlarm = Convert.ToDouble(cmdata[14]);
-                        configMaterialTempLowAlarm = Convert.ToDouble(cmdata[15]);
-                        unscaledtype = Convert.ToInt32(cmdata[16]);
-                        unscaledtype2 = Convert.ToInt32(cmdata[17]);
+                        unscaledincludelow = Convert.ToDouble(fields[9]);
+                        unscaledincludehigh = Convert.ToDouble(fields[10]);
+                        configaveragingmode = Convert.ToInt32(fields[11]);
+                        confighydrolabmeasurementtime = Convert.ToInt32(fields[12]);
+                        configMaterialTempHighAlarm = Convert.ToDouble(fields[14]);
+                        configMaterialTempLowAlarm = Convert.ToDouble(fields[15]);
+                        unscaledtype = Convert.ToInt32(fields[16]);
+                        unscaledtype2 = Convert.ToInt32(fields[17]);
                     }
                     catch
                     {
@@ -1043,33 +1043,33 @@ namespace SensorClassCore
         {
             if (IsHS0102())
             {
-                string data = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
-                string[] cmdata = data.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
+                string reply = ReadSensorString((int)Parameter.CONFIGSIGPROCCONFIG);
+                string[] fields = reply.Split(' ').Where(x => !string.IsNullOrEmpty(x)).ToArray();
 
                 // The thirteen fields come in this order: frequency air and water, amplitude air
                 // and water, then electronics, resonator and material temperature offsets,
                 // frequency coefficients and amplitude coefficients. This matches the order in
                 // ReadTemperatureCompensation.
-                if (cmdata.Length == 13)
+                if (fields.Length == 13)
                 {
                     try
                     {
-                        frequencyaircal = Convert.ToDouble(cmdata[0]);
-                        frequencywatercal = Convert.ToDouble(cmdata[1]);
-                        amplitudeaircal = Convert.ToDouble(cmdata[2]);
-                        amplitudewatercal = Convert.ToDouble(cmdata[3]);
+                        frequencyaircal = Convert.ToDouble(fields[0]);
+                        frequencywatercal = Convert.ToDouble(fields[1]);
+                        amplitudeaircal = Convert.ToDouble(fields[2]);
+                        amplitudewatercal = Convert.ToDouble(fields[3]);
 
-                        electempoffset = Convert.ToDouble(cmdata[4]);
-                        restempoffset = Convert.ToDouble(cmdata[5]);
-                        materialtempoffset = Convert.ToDouble(cmdata[6]);
+                        electempoffset = Convert.ToDouble(fields[4]);
+                        restempoffset = Convert.ToDouble(fields[5]);
+                        materialtempoffset = Convert.ToDouble(fields[6]);
 
-                        elecfreqcoeff = Convert.ToDouble(cmdata[7]);
-                        resfreqcoeff = Convert.ToDouble(cmdata[8]);
-                        matfreqcoeff = Convert.ToDouble(cmdata[9]);
+                        elecfreqcoeff = Convert.ToDouble(fields[7]);
+                        resfreqcoeff = Convert.ToDouble(fields[8]);
+                        matfreqcoeff = Convert.ToDouble(fields[9]);
 
-                        elecampcoeff = Convert.ToDouble(cmdata[10]);
-                        resampcoeff = Convert.ToDouble(cmdata[11]);
-                        matampcoeff = Convert.ToDouble(cmdata[12]);
+                        elecampcoeff = Convert.ToDouble(fields[10]);
+                        resampcoeff = Convert.ToDouble(fields[11]);
+                        matampcoeff = Convert.ToDouble(fields[12]);
                     }
                     catch
                     {

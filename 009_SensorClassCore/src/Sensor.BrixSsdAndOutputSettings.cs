@@ -9,7 +9,7 @@ namespace SensorClassCore
         /// ---- writeCalibCoeff
 
         public HS_STATUS WriteCalibrationCoefficientC(double Number, int TableNumber = 0,
-            Mode ModeToWrite = Mode.Standard) //Number - range 0.00000 â€“ 4.00000
+            Mode ModeToWrite = Mode.Standard) //Number - range 0.00000 – 4.00000
         {
             // Parameter 3 is written into the given table slot in the given mode. The local copy
             // is found by reflection under the name "calibcoeffCMode" plus the trimmed mode
@@ -44,10 +44,10 @@ namespace SensorClassCore
         {
             if (AddToQueue)
             {
-                // A queued read leaves the message type at 0, where queued writes use
+                // A queued read uses HydroLink.MessageType.READ, where queued writes use
                 // HydroLink.MessageType.WRITE. ReturnValue is only a placeholder here.
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.CALIBSSD;
                 t.ParamNumber = 4;
@@ -128,7 +128,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFA
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
 
         public double ReadBRIXCoefficientA()
         {
@@ -143,7 +143,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFA;
                 t.ParamNumber = 25;
@@ -188,7 +188,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFB
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
         public double ReadBRIXCoefficientB()
         {
             brixcoeffB = ReadSensorDouble(26);
@@ -200,7 +200,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFB;
                 t.ParamNumber = 26;
@@ -243,7 +243,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFC
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
         public double ReadBRIXCoefficientC()
         {
             brixcoeffC = ReadSensorDouble(27);
@@ -255,7 +255,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFC;
                 t.ParamNumber = 27;
@@ -298,7 +298,7 @@ namespace SensorClassCore
         }
 
         /// ---- BRIXCOEFFD
-        //Number - range 0.00000 â€“ 9.99999
+        //Number - range 0.00000 – 9.99999
         public double ReadBRIXCoefficientD()
         {
             brixcoeffD = ReadSensorDouble(28);
@@ -310,7 +310,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.BRIXCOEFFD;
                 t.ParamNumber = 28;
@@ -381,7 +381,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGOUTPUTTYPE;
                 t.ParamNumber = 5;
@@ -463,7 +463,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.UNSCALEDTYPE2;
                 t.ParamNumber = 47;
@@ -564,7 +564,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGORBARMTYPE;
                 t.ParamNumber = 79;
@@ -656,10 +656,10 @@ namespace SensorClassCore
             // attached. Outside these modes configOutput1VariableMode is left as it was.
             if (IsMultiMode || IsModeRestricted)
             {
-                string data = ReadSensorString(6);
-                if (data.Contains(" "))
+                string reply = ReadSensorString(6);
+                if (reply.Contains(" "))
                 {
-                    string[] significantdata = data.Split(' ');
+                    string[] significantdata = reply.Split(' ');
                     // Split(' ') keeps empty tokens. A reply with a leading space therefore puts
                     // an empty string here, and Convert.ToInt32 throws FormatException. Any
                     // non-numeric first token throws as well.
@@ -680,7 +680,7 @@ namespace SensorClassCore
                 }
                 else
                 {
-                    outputvariable = Convert.ToInt32(data);
+                    outputvariable = Convert.ToInt32(reply);
                     configOutput1VariableMode = -1;
                 }
             }
@@ -695,7 +695,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGOUTPUTVARIABLE;
                 t.ParamNumber = 6;
@@ -783,10 +783,10 @@ namespace SensorClassCore
                     // This uses the same reply format and parsing rules as
                     // ReadConfigOutputVariable. The results go into output2variable and
                     // configOutput2VariableMode, and -1 again means no mode.
-                    string data = ReadSensorString(29);
-                    if (data.Contains(" "))
+                    string reply = ReadSensorString(29);
+                    if (reply.Contains(" "))
                     {
-                        string[] significantdata = data.Split(' ');
+                        string[] significantdata = reply.Split(' ');
                         output2variable = Convert.ToInt32(significantdata[0]);
 
                         if (significantdata.Length > 1 && !string.IsNullOrEmpty(significantdata[1]))
@@ -800,7 +800,7 @@ namespace SensorClassCore
                     }
                     else
                     {
-                        output2variable = Convert.ToInt32(data);
+                        output2variable = Convert.ToInt32(reply);
                         configOutput2VariableMode = -1;
                     }
                 }
@@ -820,7 +820,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.CONFIGOUTPUTVARIABLE2;
                 t.ParamNumber = 29;
@@ -933,7 +933,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.OUTPUTLOWMOISTURE;
                 t.ParamNumber = 7;
@@ -991,7 +991,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0.000;
                 t.SendParameter = Parameter.OUTPUTHIGHMOISTURE;
                 t.ParamNumber = 8;
@@ -1054,7 +1054,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.INPUTUSE;
                 t.ParamNumber = 9;
@@ -1110,8 +1110,8 @@ namespace SensorClassCore
 
         public int ReadIO2Use()
         {
-            // Config 0 and both HM05V1 configs skip the read and store -99.
-            if (customconfigs != 0 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
+            // HP02V1 and both HM05V1 configs skip the read and store -99.
+            if (customconfigs != SensorConfig.HP02V1 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
             {
                 io2use = ReadSensorInt(24);
             }
@@ -1126,7 +1126,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0;
                 t.SendParameter = Parameter.IO2USE;
                 t.ParamNumber = 24;
@@ -1143,7 +1143,7 @@ namespace SensorClassCore
         {
             // The config gate is the same as in ReadIO2Use. Accepted values are 0 to 9; anything
             // else returns HS_FAIL before any write.
-            if (customconfigs != 0 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
+            if (customconfigs != SensorConfig.HP02V1 && customconfigs != SensorConfig.HM05V1PRE15 && customconfigs != SensorConfig.HM05V1POST15)
             {
                 if (Number >= 0 && Number < 10)
                 {
@@ -1192,7 +1192,7 @@ namespace SensorClassCore
             if (AddToQueue)
             {
                 SensorUpdate t = new SensorUpdate();
-                t.MessageTyperequired = 0;
+                t.MessageTyperequired = HydroLink.MessageType.READ;
                 t.ReturnValue = 0d;
                 t.SendParameter = Parameter.FREQUENCYWATERCAL;
                 t.ParamNumber = 10;
@@ -1205,7 +1205,7 @@ namespace SensorClassCore
             return 0;
         }
 
-        public HS_STATUS WriteFrequencyWaterCalibration(double Number)//Number - range 50.00 â€“ 10000.00
+        public HS_STATUS WriteFrequencyWaterCalibration(double Number)//Number - range 50.00 – 10000.00
         {
             // Only Number > 0 is enforced here, not the 50-10000 range in the header comment.
             // Zero, negative values and NaN fail because the comparison is false.
