@@ -78,59 +78,59 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		private bool ConfigureEthernetDevice(LantronixEthernetDevice NewSettings)
 		{
-			byte[] array = new byte[18];
-			byte[] array2 = new byte[256];
-			byte[] array3 = new byte[256];
-			byte[] array4 = new byte[4];
-			int num = 0;
-			for (; num < 18u; num++)
+			byte[] configQuery = new byte[18];
+			byte[] currentConfig = new byte[256];
+			byte[] newConfig = new byte[256];
+			byte[] newAddress = new byte[4];
+			int byteIndex = 0;
+			for (; byteIndex < 18; byteIndex++)
 			{
-				array[num] = 0;
+				configQuery[byteIndex] = 0;
 			}
-			array[3] = 248;
-			int num2 = ChannelAddress.IndexOf(":");
-			string s = ChannelAddress.Substring(0, num2);
+			configQuery[3] = 248;
+			int colonIndex = ChannelAddress.IndexOf(":");
+			string adapterAddress = ChannelAddress.Substring(0, colonIndex);
 			using TcpClient tcpClient = new TcpClient();
 			try
 			{
-				tcpClient.Connect(System.Net.IPAddress.Parse(s), 30718);
+				tcpClient.Connect(System.Net.IPAddress.Parse(adapterAddress), 30718);
 				NetworkStream stream = tcpClient.GetStream();
-				stream.Write(array, 0, array.Length);
-				int num3 = 0;
+				stream.Write(configQuery, 0, configQuery.Length);
+				int pollCount = 0;
 				// Polls for about 500 ms at most (500 sleeps of 1 ms) for the first reply bytes.
 				// Only bytes already available are read, up to 256.
-				while (tcpClient.Client.Available < 1 && num3++ < 500)
+				while (tcpClient.Client.Available < 1 && pollCount++ < 500)
 				{
 					System.Threading.Thread.Sleep(1);
 				}
 				if (tcpClient.Client.Available > 0)
 				{
-					int available = Math.Min(tcpClient.Client.Available, array2.Length);
-					available = stream.Read(array2, 0, available);
-					if (array2[3] == 249)
+					int available = Math.Min(tcpClient.Client.Available, currentConfig.Length);
+					available = stream.Read(currentConfig, 0, available);
+					if (currentConfig[3] == 249)
 					{
 						try
 						{
 							// With DHCP the address is sent as 0.0.0.0.
 							if (NewSettings.DHCP)
 							{
-								array4[0] = 0;
-								array4[1] = 0;
-								array4[2] = 0;
-								array4[3] = 0;
+								newAddress[0] = 0;
+								newAddress[1] = 0;
+								newAddress[2] = 0;
+								newAddress[3] = 0;
 							}
 							else
 							{
 								// Expects exactly four dotted decimal parts, each 0 to 255.
 								// Anything else returns false without setting ErrorText.
-								int num4 = NewSettings.Address.IndexOf(".");
-								array4[0] = Convert.ToByte(NewSettings.Address.Substring(0, num4));
-								int num5 = NewSettings.Address.IndexOf(".", num4 + 1);
-								array4[1] = Convert.ToByte(NewSettings.Address.Substring(num4 + 1, num5 - num4 - 1));
-								num4 = num5;
-								num5 = NewSettings.Address.IndexOf(".", num4 + 1);
-								array4[2] = Convert.ToByte(NewSettings.Address.Substring(num4 + 1, num5 - num4 - 1));
-								array4[3] = Convert.ToByte(NewSettings.Address.Substring(num5 + 1, NewSettings.Address.Length - num5 - 1));
+								int dotIndex = NewSettings.Address.IndexOf(".");
+								newAddress[0] = Convert.ToByte(NewSettings.Address.Substring(0, dotIndex));
+								int nextDotIndex = NewSettings.Address.IndexOf(".", dotIndex + 1);
+								newAddress[1] = Convert.ToByte(NewSettings.Address.Substring(dotIndex + 1, nextDotIndex - dotIndex - 1));
+								dotIndex = nextDotIndex;
+								nextDotIndex = NewSettings.Address.IndexOf(".", dotIndex + 1);
+								newAddress[2] = Convert.ToByte(NewSettings.Address.Substring(dotIndex + 1, nextDotIndex - dotIndex - 1));
+								newAddress[3] = Convert.ToByte(NewSettings.Address.Substring(nextDotIndex + 1, NewSettings.Address.Length - nextDotIndex - 1));
 							}
 						}
 						catch
@@ -143,28 +143,28 @@ namespace SensorCommunicationCore.Contracts
 							switch (i)
 							{
 								case 3:
-									array3[3] = 253;
+									newConfig[3] = 253;
 									break;
 								case 4:
-									array3[4] = array4[0];
+									newConfig[4] = newAddress[0];
 									break;
 								case 5:
-									array3[5] = array4[1];
+									newConfig[5] = newAddress[1];
 									break;
 								case 6:
-									array3[6] = array4[2];
+									newConfig[6] = newAddress[2];
 									break;
 								case 7:
-									array3[7] = array4[3];
+									newConfig[7] = newAddress[3];
 									break;
 								case 24:
-									array3[24] = Convert.ToByte(NewSettings.Port % 256);
+									newConfig[24] = Convert.ToByte(NewSettings.Port % 256);
 									break;
 								case 25:
-									array3[25] = Convert.ToByte(NewSettings.Port / 256);
+									newConfig[25] = Convert.ToByte(NewSettings.Port / 256);
 									break;
 								default:
-									array3[i] = array2[i];
+									newConfig[i] = currentConfig[i];
 									break;
 							}
 
@@ -172,7 +172,7 @@ namespace SensorCommunicationCore.Contracts
 						}
 						// Only as many bytes as were received are sent back, so a short reply
 						// gives a short write.
-						stream.Write(array3, 0, available);
+						stream.Write(newConfig, 0, available);
 					}
 					else
 					{
