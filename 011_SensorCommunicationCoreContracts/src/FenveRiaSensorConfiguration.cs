@@ -671,8 +671,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsHS0102()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			switch (customConfigs)
+			switch (CustomConfigs)
 			{
 				case Sensor.SensorConfig.BrixOnlyMasterFuture:
 				case Sensor.SensorConfig.BrixOnlyArmorFuture:
@@ -699,8 +698,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsHS0089()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			switch (customConfigs)
+			switch (CustomConfigs)
 			{
 				case Sensor.SensorConfig.SlurryLineExternal:
 				case Sensor.SensorConfig.GaugeMaster2:
@@ -719,8 +717,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsModeRestricted()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			if (customConfigs != Sensor.SensorConfig.BrixOnlyMasterFuture && customConfigs != Sensor.SensorConfig.BrixOnlyArmorFuture && customConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (CustomConfigs != Sensor.SensorConfig.BrixOnlyMasterFuture && CustomConfigs != Sensor.SensorConfig.BrixOnlyArmorFuture && CustomConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
@@ -729,8 +726,7 @@ namespace SensorCommunicationCore.Contracts
 
 		public static bool IsModeRestricted(Sensor.SensorConfig ConfigurationType)
 		{
-			Sensor.SensorConfig sensorConfig = ConfigurationType;
-			if (sensorConfig != Sensor.SensorConfig.BrixOnlyMasterFuture && sensorConfig != Sensor.SensorConfig.BrixOnlyArmorFuture && sensorConfig != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (ConfigurationType != Sensor.SensorConfig.BrixOnlyMasterFuture && ConfigurationType != Sensor.SensorConfig.BrixOnlyArmorFuture && ConfigurationType != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
@@ -743,8 +739,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsMultiMode()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			switch (customConfigs)
+			switch (CustomConfigs)
 			{
 				case Sensor.SensorConfig.Blade:
 				case Sensor.SensorConfig.MixerBladeFuture:
@@ -790,8 +785,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsBrixOnly()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			if (customConfigs != Sensor.SensorConfig.BrixOnlyMaster && customConfigs != Sensor.SensorConfig.BrixOnlyArmor && customConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (CustomConfigs != Sensor.SensorConfig.BrixOnlyMaster && CustomConfigs != Sensor.SensorConfig.BrixOnlyArmor && CustomConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
@@ -800,8 +794,7 @@ namespace SensorCommunicationCore.Contracts
 
 		public static bool IsBrixOnly(Sensor.SensorConfig ConfigurationType)
 		{
-			Sensor.SensorConfig sensorConfig = ConfigurationType;
-			if (sensorConfig != Sensor.SensorConfig.BrixOnlyMaster && sensorConfig != Sensor.SensorConfig.BrixOnlyArmor && sensorConfig != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (ConfigurationType != Sensor.SensorConfig.BrixOnlyMaster && ConfigurationType != Sensor.SensorConfig.BrixOnlyArmor && ConfigurationType != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
