@@ -838,44 +838,44 @@ namespace SensorCommunicationCore.Contracts
 			double result = 0.0;
 			try
 			{
-				string[] array = FirmwareVersion.Split(new char[]
+				string[] tokens = FirmwareVersion.Split(new char[]
 				{
 					' '
 				});
 				// A version with no space in it returns 0.0.
-				if (array.Length > 1)
+				if (tokens.Length > 1)
 				{
 					int i;
-					for (i = 0; i < array[1].Length; i++)
+					for (i = 0; i < tokens[1].Length; i++)
 					{
-						if (char.IsDigit(array[1][i]))
+						if (char.IsDigit(tokens[1][i]))
 						{
 							break;
 						}
 					}
 
-					if (i < array[1].Length)
+					if (i < tokens[1].Length)
 					{
-						string[] array2 = array[1].Substring(i).Split(new char[]
+						string[] versionParts = tokens[1].Substring(i).Split(new char[]
 						{
 							'.'
 						});
-						double num = 1.0;
-						double num2 = 0.0;
-						foreach (string s in array2)
+						double divisor = 1.0;
+						double exponent = 0.0;
+						foreach (string part in versionParts)
 						{
-							double num3;
-							if (double.TryParse(s, out num3))
+							double partValue;
+							if (double.TryParse(part, out partValue))
 							{
-								num2 += (double)s.Length;
-								// The divisor compounds. With a third part "4", num2 becomes 3 and
+								exponent += part.Length;
+								// The divisor compounds. With a third part "4", exponent becomes 3 and
 								// the divisor becomes 100^3, so that part adds only 4e-6.
-								num = Math.Pow(num, num2);
-								result += num3 / num;
-								if (num == 1.0)
+								divisor = Math.Pow(divisor, exponent);
+								result += partValue / divisor;
+								if (divisor == 1.0)
 								{
-									num2 = 0.0;
-									num = 10.0;
+									exponent = 0.0;
+									divisor = 10.0;
 								}
 							}
 						}
