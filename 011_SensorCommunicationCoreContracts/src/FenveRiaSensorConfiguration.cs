@@ -636,12 +636,12 @@ namespace SensorCommunicationCore.Contracts
 					}
 					else if ((value != null && value.GetType() == typeof(string)) && GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).GetValue(this) != null && GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).GetValue(this).GetType() == typeof(Guid))
 					{
-						Guid value2;
+						Guid parsedGuid;
 						// A string that does not parse as a Guid leaves the current value in
 						// place.
-						if (Guid.TryParse(value.ToString(), out value2))
+						if (Guid.TryParse(value.ToString(), out parsedGuid))
 						{
-							GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).SetValue(this, value2, null);
+							GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).SetValue(this, parsedGuid, null);
 						}
 					}
 					else
@@ -907,7 +907,7 @@ namespace SensorCommunicationCore.Contracts
 			{
 				// The version shown in the header comment is empty when there is no entry
 				// assembly, for example when hosted in some test runners.
-				string value = Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "";
+				string version = Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "";
 				xmlWriter.WriteStartDocument(true);
 				xmlWriter.WriteStartElement("DalvevioSensorBackup");
 				xmlWriter.WriteStartElement("FileInformation");
@@ -917,7 +917,7 @@ namespace SensorCommunicationCore.Contracts
 				xmlWriter.WriteEndElement();
 				xmlWriter.WriteStartElement("ConfigurationData");
 				xmlWriter.WriteComment(Environment.NewLine + "#===========================================#" + Environment.NewLine);
-				xmlWriter.WriteComment("        Hydro-Net: HS0113 v" + value + Environment.NewLine);
+				xmlWriter.WriteComment("        Hydro-Net: HS0113 v" + version + Environment.NewLine);
 				xmlWriter.WriteComment("#===========================================#" + Environment.NewLine);
 				xmlWriter.WriteComment(Environment.NewLine ?? "");
 				xmlWriter.WriteComment(DateTime.Now.ToString("g") + Environment.NewLine);
@@ -934,8 +934,8 @@ namespace SensorCommunicationCore.Contracts
 				{
 					try
 					{
-						object value2 = GetType().GetProperty(propertyInfo.Name).GetValue(this, null);
-						xmlWriter.WriteElementString(propertyInfo.Name, value2.ToString());
+						object propertyValue = GetType().GetProperty(propertyInfo.Name).GetValue(this, null);
+						xmlWriter.WriteElementString(propertyInfo.Name, propertyValue.ToString());
 					}
 					catch
 					{
@@ -948,13 +948,13 @@ namespace SensorCommunicationCore.Contracts
 				xmlWriter.WriteStartElement("CalibrationData");
 				if (calPoints != null)
 				{
-					int num = 0;
+					int pointIndex = 0;
 					foreach (CalibrationRecord calibrationRecord in calPoints)
 					{
 						// The element name carries a zero-based index, for example Point0, Point1,
 						// because XML element names must be unique per record to be told apart by
 						// position.
-						xmlWriter.WriteStartElement("Point" + num.ToString());
+						xmlWriter.WriteStartElement("Point" + pointIndex.ToString());
 						xmlWriter.WriteElementString("SampleTime", calibrationRecord.SampleTime.ToString());
 						xmlWriter.WriteElementString("ModeF", calibrationRecord.ModeF.ToString());
 						xmlWriter.WriteElementString("ModeA", calibrationRecord.ModeA.ToString());
@@ -967,15 +967,15 @@ namespace SensorCommunicationCore.Contracts
 						// aborts the whole backup.
 						xmlWriter.WriteElementString("Note", calibrationRecord.Note.ToString());
 						xmlWriter.WriteEndElement();
-						num++;
+						pointIndex++;
 					}
 				}
 				xmlWriter.WriteEndElement();
 				xmlWriter.WriteStartElement("EventLogData");
-				int num2 = 0;
+				int recordIndex = 0;
 				foreach (EventLogEventEntry item in Events)
 				{
-					xmlWriter.WriteStartElement("Record" + num2.ToString());
+					xmlWriter.WriteStartElement("Record" + recordIndex.ToString());
 					xmlWriter.WriteElementString("MinutesRun", item.MinutesRun.ToString());
 					xmlWriter.WriteStartElement("EventDescription");
 					// A missing description is written as all flags "False", so every record has
@@ -1018,29 +1018,28 @@ namespace SensorCommunicationCore.Contracts
 					// depend on this exact name.
 					xmlWriter.WriteElementString("ResestCause", Convert.ToInt32(item.ResestCause).ToString());
 					xmlWriter.WriteEndElement();
-					num2++;
+					recordIndex++;
 				}
 				xmlWriter.WriteEndElement();
 				xmlWriter.WriteStartElement("DiagnosticsData");
 				xmlWriter.WriteElementString("MinimumTemperature", diagData.MinimumTemperature.ToString());
 				xmlWriter.WriteElementString("MaximumTemperature", diagData.MaximumTemperature.ToString());
 				xmlWriter.WriteElementString("RunTime", runtime.ToString());
-				PropertyInfo[] properties2 = typeof(DiagnosticsData).GetProperties();
-				PropertyInfo[] array = properties2;
-				foreach (PropertyInfo propertyInfo2 in array)
+				PropertyInfo[] diagnosticsProperties = typeof(DiagnosticsData).GetProperties();
+				foreach (PropertyInfo diagnosticsProperty in diagnosticsProperties)
 				{
 					// ResonatorGraphData is a collection, so it is expanded into indexed X/Y
 					// points instead of being written with ToString.
-					if (propertyInfo2.Name == "ResonatorGraphData")
+					if (diagnosticsProperty.Name == "ResonatorGraphData")
 					{
 						xmlWriter.WriteStartElement("ResonatorGraphData");
-						int num3 = 0;
-						foreach (DataPoint item2 in diagData.ResonatorGraphData)
+						int graphPointIndex = 0;
+						foreach (DataPoint graphPoint in diagData.ResonatorGraphData)
 						{
-							xmlWriter.WriteStartElement("Point" + num3.ToString());
-							xmlWriter.WriteElementString("X", item2.X.ToString());
-							xmlWriter.WriteElementString("Y", item2.Y.ToString());
-							num3++;
+							xmlWriter.WriteStartElement("Point" + graphPointIndex.ToString());
+							xmlWriter.WriteElementString("X", graphPoint.X.ToString());
+							xmlWriter.WriteElementString("Y", graphPoint.Y.ToString());
+							graphPointIndex++;
 							xmlWriter.WriteEndElement();
 						}
 						xmlWriter.WriteEndElement();
@@ -1049,12 +1048,12 @@ namespace SensorCommunicationCore.Contracts
 					{
 						try
 						{
-							object value3 = diagData.GetType().GetProperty(propertyInfo2.Name).GetValue(diagData, null);
-							xmlWriter.WriteElementString(propertyInfo2.Name, value3.ToString());
+							object propertyValue = diagData.GetType().GetProperty(diagnosticsProperty.Name).GetValue(diagData, null);
+							xmlWriter.WriteElementString(diagnosticsProperty.Name, propertyValue.ToString());
 						}
 						catch
 						{
-							xmlWriter.WriteElementString(propertyInfo2.Name, string.Empty);
+							xmlWriter.WriteElementString(diagnosticsProperty.Name, string.Empty);
 						}
 					}
 				}
