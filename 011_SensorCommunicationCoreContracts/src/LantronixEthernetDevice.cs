@@ -18,22 +18,22 @@ namespace SensorCommunicationCore.Contracts
 		/// <summary>
 		/// Accepts "ip" or "ip:port". A port that is not a number throws FormatException.
 		/// </summary>
-		public LantronixEthernetDevice(string Address, bool UseDCHP)
+		public LantronixEthernetDevice(string Address, bool UseDHCP)
 		{
-			string[] array = Address.Split(new char[]
+			string[] addressParts = Address.Split(new char[]
 			{
 				':'
 			});
-			base.Address = array[0];
-			if (array.Length > 1)
+			base.Address = addressParts[0];
+			if (addressParts.Length > 1)
 			{
-				base.Port = Convert.ToInt32(array[1]);
+				base.Port = Convert.ToInt32(addressParts[1]);
 			}
 			else
 			{
 				base.Port = 0L;
 			}
-			base.DHCP = UseDCHP;
+			base.DHCP = UseDHCP;
 			base.Gateway = "0.0.0.0";
 			base.BaudRate = 2;
 		}
