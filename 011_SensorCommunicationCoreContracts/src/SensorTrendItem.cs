@@ -24,8 +24,8 @@ namespace SensorCommunicationCore.Contracts
                 {
                     // A property that T has but this class lacks makes GetProperty return null,
                     // which lands in the catch below.
-                    object p = sensorData.GetType().GetProperty(item.Name).GetValue(sensorData, null);
-                    GetType().GetProperty(item.Name).SetValue(this, p, null);
+                    object value = sensorData.GetType().GetProperty(item.Name).GetValue(sensorData, null);
+                    GetType().GetProperty(item.Name).SetValue(this, value, null);
                 }
                 catch (NullReferenceException)
                 {
