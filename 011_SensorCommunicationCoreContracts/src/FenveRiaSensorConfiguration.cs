@@ -636,12 +636,12 @@ namespace SensorCommunicationCore.Contracts
 					}
 					else if ((value != null && value.GetType() == typeof(string)) && GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).GetValue(this) != null && GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).GetValue(this).GetType() == typeof(Guid))
 					{
-						Guid value2;
+						Guid parsedGuid;
 						// A string that does not parse as a Guid leaves the current value in
 						// place.
-						if (Guid.TryParse(value.ToString(), out value2))
+						if (Guid.TryParse(value.ToString(), out parsedGuid))
 						{
-							GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).SetValue(this, value2, null);
+							GetType().GetProperty(propertyInfo.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.IgnoreCase).SetValue(this, parsedGuid, null);
 						}
 					}
 					else
@@ -671,8 +671,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsHS0102()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			switch (customConfigs)
+			switch (CustomConfigs)
 			{
 				case Sensor.SensorConfig.BrixOnlyMasterFuture:
 				case Sensor.SensorConfig.BrixOnlyArmorFuture:
@@ -699,8 +698,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsHS0089()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			switch (customConfigs)
+			switch (CustomConfigs)
 			{
 				case Sensor.SensorConfig.SlurryLineExternal:
 				case Sensor.SensorConfig.GaugeMaster2:
@@ -719,8 +717,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsModeRestricted()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			if (customConfigs != Sensor.SensorConfig.BrixOnlyMasterFuture && customConfigs != Sensor.SensorConfig.BrixOnlyArmorFuture && customConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (CustomConfigs != Sensor.SensorConfig.BrixOnlyMasterFuture && CustomConfigs != Sensor.SensorConfig.BrixOnlyArmorFuture && CustomConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
@@ -729,8 +726,7 @@ namespace SensorCommunicationCore.Contracts
 
 		public static bool IsModeRestricted(Sensor.SensorConfig ConfigurationType)
 		{
-			Sensor.SensorConfig sensorConfig = ConfigurationType;
-			if (sensorConfig != Sensor.SensorConfig.BrixOnlyMasterFuture && sensorConfig != Sensor.SensorConfig.BrixOnlyArmorFuture && sensorConfig != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (ConfigurationType != Sensor.SensorConfig.BrixOnlyMasterFuture && ConfigurationType != Sensor.SensorConfig.BrixOnlyArmorFuture && ConfigurationType != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
@@ -743,8 +739,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsMultiMode()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			switch (customConfigs)
+			switch (CustomConfigs)
 			{
 				case Sensor.SensorConfig.Blade:
 				case Sensor.SensorConfig.MixerBladeFuture:
@@ -790,8 +785,7 @@ namespace SensorCommunicationCore.Contracts
 		/// </summary>
 		public bool IsBrixOnly()
 		{
-			Sensor.SensorConfig customConfigs = CustomConfigs;
-			if (customConfigs != Sensor.SensorConfig.BrixOnlyMaster && customConfigs != Sensor.SensorConfig.BrixOnlyArmor && customConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (CustomConfigs != Sensor.SensorConfig.BrixOnlyMaster && CustomConfigs != Sensor.SensorConfig.BrixOnlyArmor && CustomConfigs != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
@@ -800,8 +794,7 @@ namespace SensorCommunicationCore.Contracts
 
 		public static bool IsBrixOnly(Sensor.SensorConfig ConfigurationType)
 		{
-			Sensor.SensorConfig sensorConfig = ConfigurationType;
-			if (sensorConfig != Sensor.SensorConfig.BrixOnlyMaster && sensorConfig != Sensor.SensorConfig.BrixOnlyArmor && sensorConfig != Sensor.SensorConfig.BrixOnlyBladeFuture)
+			if (ConfigurationType != Sensor.SensorConfig.BrixOnlyMaster && ConfigurationType != Sensor.SensorConfig.BrixOnlyArmor && ConfigurationType != Sensor.SensorConfig.BrixOnlyBladeFuture)
 			{
 				return false;
 			}
@@ -845,44 +838,44 @@ namespace SensorCommunicationCore.Contracts
 			double result = 0.0;
 			try
 			{
-				string[] array = FirmwareVersion.Split(new char[]
+				string[] tokens = FirmwareVersion.Split(new char[]
 				{
 					' '
 				});
 				// A version with no space in it returns 0.0.
-				if (array.Length > 1)
+				if (tokens.Length > 1)
 				{
 					int i;
-					for (i = 0; i < array[1].Length; i++)
+					for (i = 0; i < tokens[1].Length; i++)
 					{
-						if (char.IsDigit(array[1][i]))
+						if (char.IsDigit(tokens[1][i]))
 						{
 							break;
 						}
 					}
 
-					if (i < array[1].Length)
+					if (i < tokens[1].Length)
 					{
-						string[] array2 = array[1].Substring(i).Split(new char[]
+						string[] versionParts = tokens[1].Substring(i).Split(new char[]
 						{
 							'.'
 						});
-						double num = 1.0;
-						double num2 = 0.0;
-						foreach (string s in array2)
+						double divisor = 1.0;
+						double exponent = 0.0;
+						foreach (string part in versionParts)
 						{
-							double num3;
-							if (double.TryParse(s, out num3))
+							double partValue;
+							if (double.TryParse(part, out partValue))
 							{
-								num2 += (double)s.Length;
-								// The divisor compounds. With a third part "4", num2 becomes 3 and
+								exponent += part.Length;
+								// The divisor compounds. With a third part "4", exponent becomes 3 and
 								// the divisor becomes 100^3, so that part adds only 4e-6.
-								num = Math.Pow(num, num2);
-								result += num3 / num;
-								if (num == 1.0)
+								divisor = Math.Pow(divisor, exponent);
+								result += partValue / divisor;
+								if (divisor == 1.0)
 								{
-									num2 = 0.0;
-									num = 10.0;
+									exponent = 0.0;
+									divisor = 10.0;
 								}
 							}
 						}
@@ -914,7 +907,7 @@ namespace SensorCommunicationCore.Contracts
 			{
 				// The version shown in the header comment is empty when there is no entry
 				// assembly, for example when hosted in some test runners.
-				string value = Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "";
+				string version = Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "";
 				xmlWriter.WriteStartDocument(true);
 				xmlWriter.WriteStartElement("DalvevioSensorBackup");
 				xmlWriter.WriteStartElement("FileInformation");
@@ -924,7 +917,7 @@ namespace SensorCommunicationCore.Contracts
 				xmlWriter.WriteEndElement();
 				xmlWriter.WriteStartElement("ConfigurationData");
 				xmlWriter.WriteComment(Environment.NewLine + "#===========================================#" + Environment.NewLine);
-				xmlWriter.WriteComment("        Hydro-Net: HS0113 v" + value + Environment.NewLine);
+				xmlWriter.WriteComment("        Hydro-Net: HS0113 v" + version + Environment.NewLine);
 				xmlWriter.WriteComment("#===========================================#" + Environment.NewLine);
 				xmlWriter.WriteComment(Environment.NewLine ?? "");
 				xmlWriter.WriteComment(DateTime.Now.ToString("g") + Environment.NewLine);
@@ -941,8 +934,8 @@ namespace SensorCommunicationCore.Contracts
 				{
 					try
 					{
-						object value2 = GetType().GetProperty(propertyInfo.Name).GetValue(this, null);
-						xmlWriter.WriteElementString(propertyInfo.Name, value2.ToString());
+						object propertyValue = GetType().GetProperty(propertyInfo.Name).GetValue(this, null);
+						xmlWriter.WriteElementString(propertyInfo.Name, propertyValue.ToString());
 					}
 					catch
 					{
@@ -955,13 +948,13 @@ namespace SensorCommunicationCore.Contracts
 				xmlWriter.WriteStartElement("CalibrationData");
 				if (calPoints != null)
 				{
-					int num = 0;
+					int pointIndex = 0;
 					foreach (CalibrationRecord calibrationRecord in calPoints)
 					{
 						// The element name carries a zero-based index, for example Point0, Point1,
 						// because XML element names must be unique per record to be told apart by
 						// position.
-						xmlWriter.WriteStartElement("Point" + num.ToString());
+						xmlWriter.WriteStartElement("Point" + pointIndex.ToString());
 						xmlWriter.WriteElementString("SampleTime", calibrationRecord.SampleTime.ToString());
 						xmlWriter.WriteElementString("ModeF", calibrationRecord.ModeF.ToString());
 						xmlWriter.WriteElementString("ModeA", calibrationRecord.ModeA.ToString());
@@ -974,15 +967,15 @@ namespace SensorCommunicationCore.Contracts
 						// aborts the whole backup.
 						xmlWriter.WriteElementString("Note", calibrationRecord.Note.ToString());
 						xmlWriter.WriteEndElement();
-						num++;
+						pointIndex++;
 					}
 				}
 				xmlWriter.WriteEndElement();
 				xmlWriter.WriteStartElement("EventLogData");
-				int num2 = 0;
+				int recordIndex = 0;
 				foreach (EventLogEventEntry item in Events)
 				{
-					xmlWriter.WriteStartElement("Record" + num2.ToString());
+					xmlWriter.WriteStartElement("Record" + recordIndex.ToString());
 					xmlWriter.WriteElementString("MinutesRun", item.MinutesRun.ToString());
 					xmlWriter.WriteStartElement("EventDescription");
 					// A missing description is written as all flags "False", so every record has
@@ -1025,29 +1018,28 @@ namespace SensorCommunicationCore.Contracts
 					// depend on this exact name.
 					xmlWriter.WriteElementString("ResestCause", Convert.ToInt32(item.ResestCause).ToString());
 					xmlWriter.WriteEndElement();
-					num2++;
+					recordIndex++;
 				}
 				xmlWriter.WriteEndElement();
 				xmlWriter.WriteStartElement("DiagnosticsData");
 				xmlWriter.WriteElementString("MinimumTemperature", diagData.MinimumTemperature.ToString());
 				xmlWriter.WriteElementString("MaximumTemperature", diagData.MaximumTemperature.ToString());
 				xmlWriter.WriteElementString("RunTime", runtime.ToString());
-				PropertyInfo[] properties2 = typeof(DiagnosticsData).GetProperties();
-				PropertyInfo[] array = properties2;
-				foreach (PropertyInfo propertyInfo2 in array)
+				PropertyInfo[] diagnosticsProperties = typeof(DiagnosticsData).GetProperties();
+				foreach (PropertyInfo diagnosticsProperty in diagnosticsProperties)
 				{
 					// ResonatorGraphData is a collection, so it is expanded into indexed X/Y
 					// points instead of being written with ToString.
-					if (propertyInfo2.Name == "ResonatorGraphData")
+					if (diagnosticsProperty.Name == "ResonatorGraphData")
 					{
 						xmlWriter.WriteStartElement("ResonatorGraphData");
-						int num3 = 0;
-						foreach (DataPoint item2 in diagData.ResonatorGraphData)
+						int graphPointIndex = 0;
+						foreach (DataPoint graphPoint in diagData.ResonatorGraphData)
 						{
-							xmlWriter.WriteStartElement("Point" + num3.ToString());
-							xmlWriter.WriteElementString("X", item2.X.ToString());
-							xmlWriter.WriteElementString("Y", item2.Y.ToString());
-							num3++;
+							xmlWriter.WriteStartElement("Point" + graphPointIndex.ToString());
+							xmlWriter.WriteElementString("X", graphPoint.X.ToString());
+							xmlWriter.WriteElementString("Y", graphPoint.Y.ToString());
+							graphPointIndex++;
 							xmlWriter.WriteEndElement();
 						}
 						xmlWriter.WriteEndElement();
@@ -1056,12 +1048,12 @@ namespace SensorCommunicationCore.Contracts
 					{
 						try
 						{
-							object value3 = diagData.GetType().GetProperty(propertyInfo2.Name).GetValue(diagData, null);
-							xmlWriter.WriteElementString(propertyInfo2.Name, value3.ToString());
+							object propertyValue = diagData.GetType().GetProperty(diagnosticsProperty.Name).GetValue(diagData, null);
+							xmlWriter.WriteElementString(diagnosticsProperty.Name, propertyValue.ToString());
 						}
 						catch
 						{
-							xmlWriter.WriteElementString(propertyInfo2.Name, string.Empty);
+							xmlWriter.WriteElementString(diagnosticsProperty.Name, string.Empty);
 						}
 					}
 				}
