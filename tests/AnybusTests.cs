@@ -131,7 +131,7 @@ namespace Tests
             Assert.Equal(12.5f, com.Get_ADI_Float(5));
 
             // Instance 25 is read in the standard map and written in this one.
-            SwitchMap(com.CreateStandardMapEqualLength);
+            SwitchMap(com.CreateStandardMapEqaulLength);
             com.Set_ADI(25, (ushort)9);
             STUB_NetWrite(4, 3);
             WaitFor(() => STUB_NetRead(25) == 9 && com.Get_ADI_UInt16(4) == 3);

@@ -80,7 +80,7 @@ namespace Tests
             driver.SetInput(PresencePin, PinValue.Low);
             Drive(0, 2, 4, 7, 8, 14);
 
-            DigInExpansionBoard copy = HHUB16DigIn.GetSerializedHHUB16DigIn(board);
+            DigInExpansionBoard copy = HHUB16DigIn.GetSerializedHHUb16DigIn(board);
 
             Assert.True(copy.IsConnected);
             Assert.True(copy.Trigger);

@@ -261,7 +261,7 @@ namespace Dalvevio.Anybus
         /// Variant of the standard map padded with RESERVED instances 26 to 41 as read data.
         /// Instance 25 is written here, while the standard map reads it.
         /// </summary>
-        public void CreateStandardMapEqualLength()
+        public void CreateStandardMapEqaulLength()
         {
             ADI_List.Clear();
             ADI_List.Add(new ADI_Entry { iInstance = 1, pacName = "SENSOR_ADDRESS", bDataType = 5, bNumOfElements = 1, bDesc = 19, dataTypeStructure = 6 }); // Instance 1

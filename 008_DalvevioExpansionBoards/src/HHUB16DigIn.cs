@@ -341,7 +341,7 @@ namespace Dalvevio.ExpansionBoards
         }
 
         /// <summary>Returns the digInExpansionBoard in a "SensorCommunicationCore.Contracts.DigInExpansionBoard" format for GRPC</summary>
-        public static SensorCommunicationCore.Contracts.DigInExpansionBoard GetSerializedHHUB16DigIn(HHUB16DigIn digInExpansionBoard)
+        public static SensorCommunicationCore.Contracts.DigInExpansionBoard GetSerializedHHUb16DigIn(HHUB16DigIn digInExpansionBoard)
         {
             // The contract object is filled only through the reflection loop below, so any
             // property that is not copied keeps its default value.
