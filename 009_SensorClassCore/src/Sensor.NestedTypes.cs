@@ -351,8 +351,8 @@ namespace SensorClassCore
 
         /// <summary>
         /// Product codes as SetSensorConfig compares them. Names that match a Product member take
-        /// its code; HPBX, HPMT_FS, HPMT_EX_FS, COND4, HMHT_FS, HMHT_EX and HMHT_EX_FS, which match
-        /// none, each have a distinct code of their own.
+        /// its code; HPBX, HPMT_FS, HPMT_EX_FS, COND4, HMHT_FS, HMHT_EX and HMHT_EX_FS have no known
+        /// code, so each was given a distinct unused number.
         /// </summary>
         public enum ProductTypes
         {
@@ -380,7 +380,8 @@ namespace SensorClassCore
         }
 
         /// <summary>
-        /// Action numbers sent with HydroLink.MessageType.Action, distinct within 1 to 999.
+        /// Action numbers sent with HydroLink.MessageType.Action. No numbers are known for them, so
+        /// these were chosen distinct within 1 to 999.
         /// </summary>
         public enum Action
         {
@@ -395,9 +396,9 @@ namespace SensorClassCore
         }
 
         /// <summary>
-        /// Parameter numbers of the multi-value strings read with ReadSensorString. They lie above
-        /// the Parameter ordinals that the trend reads send as numbers, so they meet no other
-        /// parameter.
+        /// Parameter numbers of the multi-value strings read with ReadSensorString. No numbers are
+        /// known for them, so these were chosen among the unused ones (above the Parameter ordinals
+        /// that the trend reads send as numbers).
         /// </summary>
         public static class SenString
         {
@@ -407,8 +408,9 @@ namespace SensorClassCore
         }
 
         /// <summary>
-        /// Private command numbers, each distinct. IDLoopback 1 answers "serial name", and
-        /// PrivateSensor gives IDUpdateflash 17 and IDWriteflash 18 their own handling.
+        /// Private command numbers. IDUpdateflash 17, IDWriteflash 18 and IDSetPassword 30 are known
+        /// numbers, and PrivateSensor gives 17 and 18 their own handling;
+        /// IDLoopback 1 answers "serial name"; the others were given distinct unused numbers.
         /// </summary>
         public const int IDLoopback = 1;
         public const int IDResonatorgraph = 2;
