@@ -3,7 +3,7 @@
  * It exports the functions that Dalvevio.Anybus.CompactCom imports and keeps the state of one
  * simulated module: presence, reset line, driver, Anybus state, addresses and the ADI table.
  * The STUB_ functions at the end let tests act as the network side and control the module.
- * Enum values match 007_DalvevioAnybus/src/AnybusTypes.cs. Built by Dalvevio.Anybus.csproj.
+ * Enum values match Dalvevio.Anybus/AnybusTypes.cs. Built by Dalvevio.Anybus.csproj.
  */
 #include <stdint.h>
 #include <string.h>
