@@ -1635,10 +1635,8 @@ namespace HydroLinkCore
         {
             Byte[] ByteData = new byte[1];
             HLSTATUS Status = SendMessage(Address, TXNum, Type, Message, out ByteData, TimeOut);
-            int i = ByteData.Length;
 
-            // The reply is padded so literal '+' characters survive UTF7 decoding.
-            RData = System.Text.Encoding.UTF7.GetString(UTF7Pad(ByteData, ref i), 0, i);
+            RData = UTF7Decode(ByteData);
             return Status;
         }
 
@@ -1894,9 +1892,7 @@ namespace HydroLinkCore
                 Byte[] ByteData = new Byte[1];
                 HLSTATUS Status = SendMessage(Address, TXNum, Type, Message, TData, out ByteData, Timeout);
                 if (ByteData == null) { RData = String.Empty; return Status; }     // an early failure leaves no reply
-                int i = ByteData.Length;
-                // Padded so a '+' in the reply survives UTF7 decoding.
-                RData = System.Text.Encoding.UTF7.GetString(UTF7Pad(ByteData, ref i), 0, i);     // Parity checking should not be required at this time
+                RData = UTF7Decode(ByteData);     // Parity checking should not be required at this time
                 return Status;
             }
             catch (Exception e)
@@ -3280,11 +3276,8 @@ namespace HydroLinkCore
         {
             Byte[] TextReply = new byte[1];
             HLSTATUS Status = GetReply(ref TextReply, Command, TimeOut, ref EthernetPort);
-            int i = TextReply.Length;
 
-            // The reply is padded so literal '+' characters survive UTF7 decoding; only the first
-            // i bytes of the padded buffer are decoded.
-            Reply = System.Text.Encoding.UTF7.GetString(UTF7Pad(TextReply, ref i), 0, i);
+            Reply = UTF7Decode(TextReply);
             return Status;
         }
 
@@ -3542,8 +3535,7 @@ namespace HydroLinkCore
                 }
                 // If the first data byte was 0, it reads as empty, so a reply whose data starts
                 // with 0x00 is merged with the bytes that follow.
-                int i = ReceivedArray.Length;
-                Reply = System.Text.Encoding.UTF7.GetString(UTF7Pad(ReceivedArray, ref i), 0, i);     // padded so a '+' survives
+                Reply = UTF7Decode(ReceivedArray);
                 return MessageStatus;
             }
             catch
@@ -3690,6 +3682,15 @@ namespace HydroLinkCore
             // Resets both counters together so CommsReliability starts from zero.
             MessagesSent = 0;
             Errors = 0;
+        }
+
+        /// <summary>
+        /// Decodes a reply as UTF7, padded first so literal '+' characters survive.
+        /// </summary>
+        private String UTF7Decode(Byte[] data)
+        {
+            int length = data.Length;
+            return System.Text.Encoding.UTF7.GetString(UTF7Pad(data, ref length), 0, length);
         }
 
         /// <summary>
